@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class Banner : MonoBehaviour {
+
+	public tk2dTextMesh bannerText;
+	
+	public int animationIndex;
+
+	void Start()
+	{
+		DetermineAnimationName(0);
+	}
+	
+	void DetermineAnimationName(int num)
+	{
+		string animName = string.Empty;
+		int tempInt = num;
+		
+		foreach(AnimationState state in animation) {
+			// tempInt starts at num, so num 1 selects the animation one place earlier in the list
+			// than num 0 would.
+			if (tempInt == animationIndex) {
+				animName = state.name;
+				break;
+			}
+
+			tempInt ++;
+		}
+		
+		if(animName != string.Empty) {
+			animation.Play(animName);
+		}
+	}
+	
+	public void SetBannerText(string newText)
+	{
+		SetBannerText(newText, false);
+	}
+	
+	public void SetBannerText(string newText, bool fastBanner)
+	{
+		if (fastBanner) {
+			DetermineAnimationName(1);
+		}
+		
+		bannerText.text = newText.ToUpper();		
+		bannerText.Commit();
+		// Plays the default clip, which may differ from the one chosen by DetermineAnimationName.
+		animation.Play();
+	}
+	
+	public void AnimationComplete()
+	{
+		// Meant to be called from an animation event at the end of the banner clip.
+		Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,148 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+public class GoalsXMLParser
+{
+	#region Variables
+	/***
+	 * Maps the "totalType" attribute text onto the GoalObject.TotalTypes values
+	 * */
+	private static Dictionary<string, int> dictGoalTotalType = new Dictionary<string, int>()
+		{
+			{ "level", (int)GoalObject.TotalTypes.Level },
+			{ "group", (int)GoalObject.TotalTypes.Group },
+			{ "game", (int)GoalObject.TotalTypes.Game },
+		};
+	#endregion
+	#region Constructor
+	public GoalsXMLParser()
+	{
+	}
+	#endregion
+	#region Static Funcitons
+	/// <summary>
+	/// Same as the three-argument form with no discard list.
+	/// </summary>
+	public static List<GoalObject> ParseGoalsXML(string xml, bool notCompletedOnly)
+	{
+		return ParseGoalsXML(xml, notCompletedOnly, null);
+    }
+	public static List<GoalObject> ParseGoalsXML(string xml, bool notCompletedOnly, List<GoalObject> discardList)
+	{
+		List<GoalObject> goalList = new List<GoalObject>();
+		
+		// Parse goal info
+		TinyXmlReader reader = new TinyXmlReader(xml);
+		while(reader .Read())
+        {
+			if (reader.tagName == "goal" && reader.isOpeningTag)
+            {
+				string tempA, tempB;
+
+				// Defaults for attributes the tag leaves out: id -1, goal value 1, game-wide
+				// total, no type.
+				int id = -1;
+				string name = string.Empty;
+				GoalObject.GoalTypes type = GoalObject.GoalTypes.None;
+				GoalObject.TotalTypes totalType = GoalObject.TotalTypes.Game;
+				int goalValue = 1;
+				int tossableItemType = 0;
+
+				string customVar = string.Empty;
+
+				WorldLevel levelUnlock = new WorldLevel(string.Empty);
+				WorldLevel[] specificLevelList = null;
+				int reward = 0;
+				
+				GoalObject tempGoal ;
+
+				bool completedCheck = true;
+
+				for(int i = 0; i < reader.attributes.Length; ++i)
+				{
+					tempA = reader.attributes[i];
+					tempB = reader.attributeValues[i];
+					// Attribute names are matched exactly, including "levelSpecfic"; unknown
+					// attributes are ignored. Unparsable numbers throw and stop the whole parse.
+					switch(tempA)
+					{
+					case "id":
+						id = int.Parse(tempB);
+						break;
+					case "name":
+						name = tempB;
+						break;
+					case "type":
+						type = (GoalObject.GoalTypes)int.Parse(tempB);
+						break;
+					case "totalType":
+						// The number is cast directly; the text-to-value table is not consulted
+						// here.
+						totalType = (GoalObject.TotalTypes)int.Parse(tempB);
+						break;
+					case "value":
+						goalValue = int.Parse(tempB);
+						break;
+					case "tossableItemType":
+						tossableItemType = int.Parse(tempB);
+						break;
+					case "customVar":
+						customVar = tempB;
+						break;
+					case "levelUnlock":
+						levelUnlock = new WorldLevel(tempB.Trim());
+						break;
+					case "levelSpecfic":
+						if (tempB != string.Empty)
+							specificLevelList = WorldLevel.ParseWLListStr(tempB.Trim());
+						break;
+					case "reward":
+						reward = int.Parse(tempB);
+						break;
+					default:
+						break;
+					}
+                }
+				// "[value]" in a name becomes the absolute goal value, so a value of -3 shows as
+				// "3". A literal "\n" becomes a line break.
+				name = name.Replace("[value]", string.Empty + Mathf.Abs(goalValue));
+				name = name.Replace("\\n", "\n");
+				tempGoal = new GoalObject(id, name, type, totalType, goalValue, tossableItemType, customVar, levelUnlock, specificLevelList, reward);
+
+				if(SaveData.GetGoalComplete(tempGoal.ID))
+				{
+					tempGoal.SetToComplete();
+				}
+				// Must follow construction, because the setter clamps against GoalValue.
+				tempGoal.CurrentValue = SaveData.GetGoalCurrentValue(tempGoal);			//NOTE: Need to have const value set to properly calculate
+
+				// A goal is kept only if it is not complete (when asked) and its id is not in
+				// discardList.
+				if(notCompletedOnly && tempGoal.IsComplete)
+					completedCheck = false;
+                
+				if(completedCheck && discardList != null)
+                {
+					foreach(GoalObject go in discardList)
+					{
+						if(go.ID == tempGoal.ID)
+                        {
+							completedCheck = false;
+							break;
+                        }
+                    }
+                }
+				
+				if(completedCheck)
+					goalList.Add(tempGoal);
+            }
+        }
+
+		return goalList;
+	}
+	#endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no data or behavior.
+/// </summary>
+public class GroupItem : MonoBehaviour {
+}
