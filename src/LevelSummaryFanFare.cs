@@ -85,7 +85,7 @@ public class LevelSummaryFanfare : MonoBehaviour {
 		// The sash starts at the old status and switches to newStatus only at the sash moment near
 		// the end of the fanfare.
 		animalAnimalscript.SetSashBasedOnAwardStatus(oldStatus);
-		if(newStatus > LevelDetailsObject.AwardStatuses.NotAwarded){
+		if(newStatus > LevelDetailsObject.AwardStatuses.None){
 			animalAnimalscript.SetSilhouette(false);
 		}
 		

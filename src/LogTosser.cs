@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Commons;
  
 public class LogTosser : MonoBehaviour {
 	public delegate void EventHandler();
@@ -480,7 +479,7 @@ public class LogTosser : MonoBehaviour {
 			TossableItem item = child.GetComponent<TossableItem>();
 
 			if (item != null && item.tossObj.CutStatus == TossObject.CutStatuses.None) {
-				if ((item.itemType & TossableItem.TossableItemTypes.MapleSyrupJug) == 0) {
+				if ((item.itemType & (int)TossableItem.TossableItemTypes.MapleSyrupJug) == 0) {
 					// Clearing logTosser keeps fading items from reporting removal and ending the
 					// group.
 					item.logTosser = null;	// Nullify so that remove all is not trigged (no need to end the whole level)

@@ -223,7 +223,7 @@ public class MASScoreManager : ScoreManager
 		if ( GameCenterPlayerAuthed ) {
 			var levels = new List< string >( unreportedScores.Keys );
 			foreach ( string lvl in levels ) {
-				int score = unreportedScores[ lvl ];
+				int score = (int)unreportedScores[ lvl ];
 				Social.ReportScore( score, lvl, delegate( bool success ) {
 					if ( success ) {
 						NetworkSucceeded();

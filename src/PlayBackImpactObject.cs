@@ -7,8 +7,8 @@ using UnityEngine;
 public class PlayBackImpactObject 
 {
     /// <summary>
-    /// Start and Complete values come in pairs. InstantSuccess belongs to neither, so both helpers
-    /// below return false for it.
+    /// Start and Complete values come in pairs. InstantSuccess and ForceBreak belong to neither, so
+    /// both helpers below return false for them.
     /// </summary>
     public enum ImpactTypes
     {
@@ -18,7 +18,8 @@ public class PlayBackImpactObject
         FailureComplete,
         StepStart,
         StepComplete,
-        InstantSuccess
+        InstantSuccess,
+        ForceBreak
     }
 
     public enum BonusTypes

@@ -253,7 +253,7 @@ public class RecordRoute : MonoBehaviour{
 	/*
 	 * We now only need to report if the impact was successful or not
 	 */
-	public PlayBackImpactObject RecordImpact(int positionIndex, GameObject gameObj, int tossableItemType, PlayBackImpactObject.ImpactTypes impactType, Vector3 impactPos, Collider impactCollider) {
+	public PlayBackImpactObject RecordImpact(int positionIndex, GameObject gameObj, int tossableItemType, PlayBackImpactObject.ImpactTypes impactType, Vector3 impactPos, Collider impactCollider = null) {
 		PlayBackImpactObject playBackImpactObj = new PlayBackImpactObject(gameObj, tossableItemType, impactType, impactPos, impactCollider);
 
 		// if at least 1 special Impact was made, end the recording at the end of this frame
@@ -516,8 +516,8 @@ public class RecordRoute : MonoBehaviour{
 
 			// The flag chooses Straight or Maple for the popup, the stored bonus and the stat
 			// counter alike.
-			PopBonusSwipe.BonusSwipeType bonusSwipeType = isRegularSpecialCutsEnabled ? PopBonusSwipe.BonusSwipeType.Straight : PopBonusSwipe.BonusSwipeType.Maple;
-			PlayBackImpactObject.BonusTypes bonusType = isRegularSpecialCutsEnabled ? PlayBackImpactObject.BonusTypes.Straight : PlayBackImpactObject.BonusTypes.Maple;
+			PopBonusSwipe.BonusSwipeType bonusSwipeType = isRegularSpecialCutsEnabled ? PopBonusSwipe.BonusSwipeType.StraightShot : PopBonusSwipe.BonusSwipeType.MapleShot;
+			PlayBackImpactObject.BonusTypes bonusType = isRegularSpecialCutsEnabled ? PlayBackImpactObject.BonusTypes.StraightShot : PlayBackImpactObject.BonusTypes.MapleShot;
 			VisualMessageManager.Instance.SpawnBonusSwipe(bonusSwipeType, Vector3.Lerp(currentLogCut.ImpactPoint, lastLogCut.ImpactPoint, 0.5f));
 			lastLogCut.BonusType = bonusType;
 

@@ -131,6 +131,7 @@ public class TossableItem : MonoBehaviour
         Animal = 1 << 11,
         Fire = 1 << 12,
         Ice = 1 << 13,
+        Mushroom = 1 << 14,
     }
 
     public Specials Special

@@ -280,10 +280,11 @@ public class Utilities : MonoBehaviour
 	
 	/// <summary>
 	/// Fading up first enables the renderer and sets alpha to 0. Fading down disables it when done.
-	/// Both end exactly at endAlpha.
+	/// Both end exactly at endAlpha; left out, it is 0 fading down and 1 fading up.
 	/// </summary>
-	public static IEnumerator FadeRenderer(Renderer r, float speed, bool down, float endAlpha)
+	public static IEnumerator FadeRenderer(Renderer r, float speed, bool down, float endAlpha = -1f)
 	{
+		if(endAlpha < 0f) endAlpha = down ? 0f : 1f;
 		if(!down)
 		{
 			r.enabled = true;

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine's Gizmos (editor drawing; engine not available here): nothing is drawn.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawRay(Ray r) { }
+	}
+}
