@@ -23,7 +23,9 @@ namespace Host
 				Console.Error.WriteLine("usage: Host [--scene NAME] [--prefs FILE] [--platform NAME]");
 				return 2;
 			}
-			HostSession session = new HostSession(Console.Out, prefs, platform);
+			HostSession session;
+			try { session = new HostSession(Console.Out, prefs, platform); }
+			catch (ArgumentException e) { Console.Error.WriteLine(e.Message); return 2; }
 			session.Start(scene);
 			session.RunAll(Console.In);
 			return 0;

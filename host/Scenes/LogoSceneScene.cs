@@ -21,7 +21,6 @@ namespace Host
 			logo.text = SceneKit.Plane("LogoText", null, 0, -40, 10);
 			logo.logoPlaneDORBETOR = SceneKit.Plane("DorbetorLogo", null, 0, 0, 10);
 			logo.emitter = SceneKit.Add<ParticleEmitter>("Particles", null, 0, 10, 5);
-			logo.emitter.emit = true;
 		}
 	}
 }
