@@ -57,6 +57,21 @@ namespace Host
 			LoaderScreenScene.Register();
 			LogoSceneScene.Register();
 			TitleScreenScene.Register();
+			LoaderIntermediateScene.Register();
+			HomeBaseScene.Register();
+			Storyboard1Scene.Register();
+			Storyboard2Scene.Register();
+			Storyboard3Scene.Register();
+			Storyboard4Scene.Register();
+			Storyboard5Scene.Register();
+			AnimalSkeeballScene.Register();
+			BonusSceneScene.Register();
+			ApparitionTestScene.Register();
+			StraightShotTestScene.Register();
+			SpecialRunnerScene.Register();
+			ThankYouScreenScene.Register();
+			GameSceneScene.Register();
+			IntroAnimationScene.Register();
 			Stopped = false;
 			Engine.LoadScene(scene);
 		}

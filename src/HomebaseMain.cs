@@ -99,7 +99,8 @@ public class HomebaseMain : MonoBehaviour {
 		backgroundFire = AudioManager.Singleton.PlayMusic( HomeBaseSounds.Singleton.homeBaseFireplace );
 		
 		// If the player just finished the game, show the win animation screen and, when closed, return to base as normal
-		if( GlobalStorage.Instance.IsFirstReturnToHomeBaseSinceCompletingTheGame )
+		bool showWinScreen = GlobalStorage.Instance.IsFirstReturnToHomeBaseSinceCompletingTheGame;
+		if( showWinScreen )
 		{
 			// Cleared at once so the win screen plays only on the first return.
 			GlobalStorage.Instance.IsFirstReturnToHomeBaseSinceCompletingTheGame = false;
@@ -122,9 +123,8 @@ public class HomebaseMain : MonoBehaviour {
 		
 		ResearchManager.Instance.CabinEnter();
 		
-		// The flag was cleared above, so this is always true here and input is blocked briefly
-		// even when the win screen is showing.
-		if( !GlobalStorage.Instance.IsFirstReturnToHomeBaseSinceCompletingTheGame )
+		// The win screen keeps the UI locked until it closes.
+		if( !showWinScreen )
 			StartCoroutine( BlockInput() );
 	}
 	

@@ -16,9 +16,11 @@ public class Map : MonoBehaviour {
 	public GameObject overview;			// the world overview, active while no world is zoomed
 	public GameObject[] worldViews;		// one per world, active while that world is zoomed
 	public GameObject mapInCabin;		// the map on the cabin wall
+	public tk2dButton[] worldButtons;	// ZoomWorld1..n on the overview; a locked world's button answers no menu
 
 	private const int OVERVIEW_MENU_INDEX = 2;
 	private const int ZOOMED_MENU_INDEX = 3;
+	private const int LOCKED_MENU_INDEX = -2;
 
 	private int zoomedWorld;			// 0: overview
 	private bool levelStarted;
@@ -33,6 +35,11 @@ public class Map : MonoBehaviour {
 	void Awake() {
 		Instance = this;
 		CurrentLevel = new WorldLevel(0, 0);
+	}
+
+	// Hidden at Start, not Awake, so the level details panel under the map gets its own Start
+	// (which notes its layout) before the map first fills it.
+	void Start() {
 		ShowView(false, 0);
 	}
 
@@ -46,6 +53,9 @@ public class Map : MonoBehaviour {
 		IsOpen = true;
 		AudioManager.Singleton.Play(HomeBaseSounds.Singleton.mapOpen);
 		HideMapInCabin();
+		for (int i = 0; worldButtons != null && i < worldButtons.Length; i++) {
+			worldButtons[i].validMenuIndex = WorldsDetailsManager.IsWorldUnlocked(i + 1) ? OVERVIEW_MENU_INDEX : LOCKED_MENU_INDEX;
+		}
 		ShowView(true, 0);
 		HomebaseMain.Instance.ShowBackButtonAndUI(OVERVIEW_MENU_INDEX);
 		SelectLevel(GlobalStorage.Instance.RecommendedNextLevel);

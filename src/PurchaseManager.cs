@@ -29,8 +29,8 @@ public class PurchaseManager
 	public bool IsPurchasing { get; private set; }
 
 	public void RequestProductData(List<InventoryItem> items) {
-		string[] ids = items.ConvertAll(item => item.storeIdentifier.ToString()).ToArray();
-		BillingService.RequestProductData(ids, delegate(BillingProduct[] products) {
+		BillingProduct[] asked = items.ConvertAll(item => new BillingProduct { productId = item.storeIdentifier.ToString(), price = item.storePrice }).ToArray();
+		BillingService.RequestProductData(asked, delegate(BillingProduct[] products) {
 			foreach (BillingProduct product in products) {
 				InventoryManager.Instance.UpdateItem(ParseType(product.productId), product.price, product.formattedPrice);
 			}

@@ -425,8 +425,8 @@ public class RecordRoute : MonoBehaviour{
 		var kvArray = new KeyValuePair<int, PlayBackImpactObject> [2,2];
 
 		// Walks impacts newest first. Slots fill from the back, so row 1 holds the newest
-		// completed cut and row 0 the one before it. Column 1 takes the matching StepStart or
-		// ForceBreak of that same object.
+		// completed cut and row 0 the one before it. Column 1 takes the matching SuccessStart,
+		// StepStart or ForceBreak of that same object.
 		foreach (var item in playBackImpactObjDictionary.Reverse()) {
 			if (item.Value == null) {
 				continue;
@@ -440,7 +440,8 @@ public class RecordRoute : MonoBehaviour{
 					++casterIndex;
 				}
 				// and if second time this object appears, add it
-				else if (replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.StepStart
+				else if (replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.SuccessStart
+					|| replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.StepStart
 					|| replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.ForceBreak){
 					// Only rows already filled by a completed cut are searched. A start impact
 					// whose object has no completion yet is skipped.

@@ -56,7 +56,14 @@ public class ScoreManager : MonoBehaviour
       {
         // Create Container - add to root so that the object doesnt die on scenechange
         GameObject container = new GameObject("_ScoreManager");
-        singleton = container.AddComponent<ScoreManager>();
+        // The platform's service: Steam on the standalone player, Scoreloop on BB10, Game Center on iPhone and iPad.
+        singleton = Platforms.platform switch
+        {
+          Platform.Standalone => container.AddComponent<SteamScoreManager>(),
+          Platform.BB10 => container.AddComponent<ScoreloopManager>(),
+          Platform.iPhone or Platform.iPhoneRetina or Platform.iPhone5 or Platform.iPad or Platform.iPadRetina => container.AddComponent<MASScoreManager>(),
+          _ => container.AddComponent<ScoreManager>()
+        };
 
         singleton.Init();
 

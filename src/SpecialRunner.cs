@@ -59,11 +59,8 @@ public class SpecialRunner : MonoBehaviour {
 	    Vector2 min = cam.WorldToScreenPoint(bounds.min);
 	    Vector2 max = cam.WorldToScreenPoint(bounds.max);
 		
-		float extraHeight = max.y - min.y;
-		
-	    // The Y origin is moved up by one extra height to match the flipped Y from
-	    // Utilities.InvertYVector3 used in CheckClick.
-	    return new Rect(min.x - dialationAmount/2, max.y + extraHeight - dialationAmount/2, max.x - min.x + dialationAmount, max.y - min.y + dialationAmount);
+	    // The Y origin is flipped to match Utilities.InvertYVector3 used in CheckClick.
+	    return new Rect(min.x - dialationAmount/2, ScreenEx.height - max.y - dialationAmount/2, max.x - min.x + dialationAmount, max.y - min.y + dialationAmount);
 	}
 		
 	void Reset()

@@ -25,7 +25,7 @@ public class ThankYouScreen : MonoBehaviour {
 			{
 				// Set first so a second click cannot load the level again.
 				isComplete = true;
-				Application.LoadLevel("LogoScreen");
+				Application.LoadLevel("LogoScene");
 			}
 		}
 	}

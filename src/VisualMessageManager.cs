@@ -4,8 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// Spawns the game scene's pop-up messages from its prefabs: bonus pops with their special banner,
-/// combo numbers, tutorial check marks, failure marks, hit effects and used-syrup banners. A
-/// missing prefab spawns nothing; without a manager in the scene an empty one is made.
+/// combo numbers, tutorial check marks, failure marks, hit effects and used-syrup banners. Combo,
+/// failure and hit-effect pops come from pools of its own, which they return to; with every pop of
+/// a pool on screen a new one is skipped. A missing prefab spawns nothing; without a manager in
+/// the scene an empty one is made.
 /// </summary>
 public class VisualMessageManager : MonoBehaviour {
 
@@ -18,6 +20,9 @@ public class VisualMessageManager : MonoBehaviour {
 	public GameObject[] specialBarPrefabs;	// a SpecialBar under a parent, indexed by SpecialType
 
 	private const float CHECK_MARK_TIME = 1f;	// real seconds
+	private const int POOL_SIZE = 10;
+
+	private GameObjectPool comboPool, failurePool, hitEffectPool;
 
 	private static VisualMessageManager instance;
 	public static VisualMessageManager Instance {
@@ -30,6 +35,12 @@ public class VisualMessageManager : MonoBehaviour {
 			}
 			return instance;
 		}
+	}
+
+	void Awake() {
+		comboPool = MakePool(comboPrefab);
+		failurePool = MakePool(failurePrefab);
+		hitEffectPool = MakePool(hitEffectPrefab);
 	}
 
 	private bool messagesDisabled;
@@ -62,8 +73,9 @@ public class VisualMessageManager : MonoBehaviour {
 	}
 
 	public void SpawnComboMessage(int multiplier, Vector3 pos) {
-		GameObject pop = Spawn(comboPrefab, pos);
+		GameObject pop = Fetch(comboPool, pos);
 		if (pop != null) {
+			pop.GetComponent<PopCombo>().InitPool(comboPool);
 			pop.GetComponent<PopCombo>().SetComboNum(multiplier);
 		}
 	}
@@ -76,11 +88,17 @@ public class VisualMessageManager : MonoBehaviour {
 	}
 
 	public void SpawnFailure(Vector3 pos) {
-		Spawn(failurePrefab, pos);
+		GameObject pop = Fetch(failurePool, pos);
+		if (pop != null) {
+			pop.GetComponent<PopFailure>().InitPool(failurePool);
+		}
 	}
 
 	public void SpawnHitEffectMessage(Vector3 pos) {
-		Spawn(hitEffectPrefab, pos);
+		GameObject pop = Fetch(hitEffectPool, pos);
+		if (pop != null) {
+			pop.GetComponent<PopHitEffect>().InitPool(hitEffectPool);
+		}
 	}
 
 	public void SpawnConsumeSyrupMessage(InventoryType syrup) {
@@ -113,6 +131,11 @@ public class VisualMessageManager : MonoBehaviour {
 			}
 		}
 		spawned.Clear();
+		foreach (GameObjectPool pool in new GameObjectPool[] { comboPool, failurePool, hitEffectPool }) {
+			if (pool != null) {
+				pool.ReleaseAll();
+			}
+		}
 	}
 
 	private IEnumerator ShowSyrupBanner(InventoryType syrup, float delay) {
@@ -141,6 +164,23 @@ public class VisualMessageManager : MonoBehaviour {
 		GameObject obj = (GameObject)Instantiate(prefab, pos, prefab.transform.rotation);
 		spawned.Add(obj);
 		return obj;
+	}
+
+	private GameObjectPool MakePool(GameObject prefab) {
+		if (prefab == null) {
+			return null;
+		}
+		GameObjectPool pool = gameObject.AddComponent<GameObjectPool>();
+		pool.Init(prefab, POOL_SIZE, true, false, transform);
+		return pool;
+	}
+
+	// A pop from the pool at the position (null when all are in use); it returns itself when done.
+	private GameObject Fetch(GameObjectPool pool, Vector3 pos) {
+		if (pool == null || messagesDisabled) {
+			return null;
+		}
+		return pool.Fetch(pos, Quaternion.identity);
 	}
 
 	private static int SpecialTypeOf(PopBonusSwipe.BonusSwipeType type) {

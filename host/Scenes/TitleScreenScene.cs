@@ -49,6 +49,7 @@ namespace Host
 			Transform mb = title.mainButtonsContainer.transform;
 			title.playButton = K.Button("PlayButton", mb, 0, -20, t, "Start", Main, 50, 20).gameObject;
 			title.buckSignButton = K.Button("BuckSignButton", mb, -70, -30, t, "ToggleTrees", Main, 30, 30).gameObject;
+			K.Button("ExitButton", mb, -80, 60, t, "Exit", Main);
 			title.gcButton = K.Button("GameCenterButton", mb, 70, -45, t, "GameCenter", Main).gameObject;
 			title.moreGamesButtonGo = K.Button("MoreGamesButton", mb, 70, -30, t, "MoreGames", Main).gameObject;
 			title.shelfTab = K.Button("ShelfTab", mb, 80, 14, t, "OpenShelf", Main, 20, 10).gameObject;
@@ -70,6 +71,7 @@ namespace Host
 			fade.AddComponent<FadePlane>();
 
 			BuildDialog(title, fade);
+			ScoreBoardKit.AchievementBoard(title);
 		}
 
 		// The panel that slides in from the left; TitleScreenDialog hides every child named "...Page" in its Awake.

@@ -1,5 +1,6 @@
-// Stand-in for the platform's in-app billing service: no store is reachable, so it knows no products and never charges on its own.
+// Stand-in for the platform's in-app billing service: a sandbox store that lists the products asked and never charges on its own.
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class BillingProduct
@@ -14,11 +15,14 @@ public static class BillingService
 {
 	static bool nextPurchasePaid;
 
-	/// <summary>Store data for the given product ids: only products the store knows are listed, and with no store there are none.</summary>
-	public static void RequestProductData(string[] productIds, Action<BillingProduct[]> onProducts)
+	/// <summary>Store data for the products asked: the sandbox lists each one at the list price the game gives, formatted in US dollars.</summary>
+	public static void RequestProductData(BillingProduct[] asked, Action<BillingProduct[]> onProducts)
 	{
-		Debug.Log("Billing: product data for " + productIds.Length + " products unavailable (no store)");
-		if (onProducts != null) onProducts(new BillingProduct[0]);
+		BillingProduct[] listed = new BillingProduct[asked.Length];
+		for (int i = 0; i < asked.Length; i++)
+			listed[i] = new BillingProduct { productId = asked[i].productId, price = asked[i].price, formattedPrice = "$" + asked[i].price.ToString("0.00", CultureInfo.InvariantCulture) };
+		Debug.Log("Billing: product data for " + listed.Length + " products");
+		if (onProducts != null) onProducts(listed);
 	}
 
 	/// <summary>Reports (productId, purchased): not purchased (cancelled), unless a test set the result with SetNextPurchaseResult.</summary>

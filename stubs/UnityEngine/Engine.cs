@@ -65,7 +65,7 @@ namespace UnityEngine
 			deferring = buildingAssets = 0;
 			Time.now = Time.fixedNow = Time.real = Time.levelLoaded = 0; Time.frameDelta = 0f;
 			Time.scale = 1f; Time.fixedStep = 0.02f; Time.inFixedStep = false; Time.frameCount = 0;
-			Input.Reset();
+			Input.Reset(); Physics.Reset(); Random.Reset();
 			Application.levelName = "";
 			QuitRequested = quitSent = false;
 		}
@@ -299,7 +299,10 @@ namespace UnityEngine
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray())
 					if (c is MonoBehaviour mb && mb.started && mb.isEnabled && !mb.destroyed && go.activeInHierarchy)
+					{
+						if (message == "OnGUI") GUILayout.Begin();
 						Messages.Send(mb, message, null);
+					}
 			}
 		}
 

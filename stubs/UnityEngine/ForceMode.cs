@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's ForceMode (engine not available here).
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 }

@@ -1,9 +1,18 @@
-// Stand-in for UnityEngine.SocialPlatforms.GameCenter's GameCenterPlatform (Game Center is not rebuilt): there is no platform UI to show.
+// Stand-in for UnityEngine.SocialPlatforms.GameCenter's GameCenterPlatform (Game Center is not rebuilt): the completion banner setting, and a leaderboard screen that prints what it would show.
+using System.Collections.Generic;
+
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
 	public class GameCenterPlatform
 	{
-		public static void ShowDefaultAchievementCompletionBanner(bool value) { }
-		public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope) { }
+		public static void ShowDefaultAchievementCompletionBanner(bool value) { SocialService.completionBanner = value; }
+
+		public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope)
+		{
+			string shown = "";
+			foreach (Score s in SocialService.Ranked(leaderboardID))
+				shown += " " + s.rank + ". " + Social.localUser.userName + " " + s.value;
+			Debug.Log("Game Center: leaderboard UI opens: " + leaderboardID + " (" + timeScope + "):" + (shown == "" ? " no scores" : shown));
+		}
 	}
 }

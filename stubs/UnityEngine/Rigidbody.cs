@@ -43,7 +43,6 @@ namespace UnityEngine
 				case ForceMode.Force: accel += force / mass; break;
 				case ForceMode.Acceleration: accel += force; break;
 				case ForceMode.Impulse: v += force / mass; break;
-				case ForceMode.VelocityChange: v += force; break;
 			}
 		}
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 				case ForceMode.Force: angAccel += InverseInertia(torque); break;
 				case ForceMode.Acceleration: angAccel += torque; break;
 				case ForceMode.Impulse: w += InverseInertia(torque); break;
-				case ForceMode.VelocityChange: w += torque; break;
 			}
 		}
 

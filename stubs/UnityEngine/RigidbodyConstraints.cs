@@ -3,11 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+	// Unity's bit values: position X/Y/Z are 2/4/8, rotation X/Y/Z are 16/32/64.
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
+	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8 }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Social (the platform sign-in service is not rebuilt): nobody is signed in, so loads and reports fail.
+// Stand-in for UnityEngine's Social (the platform's sign-in service is not rebuilt): the device's player signs in, scores and progress are kept for the run, answers come on a later frame.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -8,10 +8,52 @@ namespace UnityEngine
 	{
 		public static ILocalUser localUser { get; } = new LocalUser();
 
-		public static void ShowAchievementsUI() { }
+		// The platform's own screen is not drawn; it prints what it would show.
+		public static void ShowAchievementsUI()
+		{
+			string shown = "";
+			foreach (var p in SocialService.progress)
+				shown += " " + p.Key + " " + p.Value.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + "%";
+			Debug.Log("Game Center: achievements UI opens:" + (shown == "" ? " none" : shown));
+		}
+
 		public static ILeaderboard CreateLeaderboard() { return new Leaderboard(); }
-		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { callback(new IUserProfile[0]); }
-		public static void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
-		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
+
+		public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
+		{
+			SocialService.Later(() => callback(SocialService.signedIn && Array.IndexOf(userIDs, localUser.id) >= 0 ? new IUserProfile[] { localUser } : new IUserProfile[0]));
+		}
+
+		public static void ReportScore(long score, string board, Action<bool> callback)
+		{
+			SocialService.Later(() =>
+			{
+				if (SocialService.signedIn)
+				{
+					if (!SocialService.best.TryGetValue(board, out long old) || score > old)
+						SocialService.best[board] = score;
+					Debug.Log("Game Center: " + board + " score " + score + " (best " + SocialService.best[board] + ")");
+				}
+				callback(SocialService.signedIn);
+			});
+		}
+
+		// Progress only grows; with the completion banner on, reaching 100 shows it once.
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			SocialService.Later(() =>
+			{
+				if (SocialService.signedIn)
+				{
+					SocialService.progress.TryGetValue(achievementID, out double old);
+					if (progress > old)
+						SocialService.progress[achievementID] = progress;
+					Debug.Log("Game Center: achievement " + achievementID + " " + SocialService.progress[achievementID].ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + "%");
+					if (SocialService.completionBanner && old < 100 && progress >= 100)
+						Debug.Log("Game Center banner: achievement " + achievementID + " completed");
+				}
+				callback(SocialService.signedIn);
+			});
+		}
 	}
 }

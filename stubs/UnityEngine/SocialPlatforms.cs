@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.SocialPlatforms (the platform sign-in service is not rebuilt): the types MASScoreManager uses; the local user is never signed in.
+// Stand-in for UnityEngine.SocialPlatforms (the platform's sign-in service is not rebuilt): the types MASScoreManager uses and a service for one run that answers on a later frame.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.SocialPlatforms
 {
@@ -41,13 +42,22 @@ namespace UnityEngine.SocialPlatforms
 		void LoadScores(Action<bool> callback);
 	}
 
-	// A user who is not signed in: sign-in fails.
+	// The device's player; signing in succeeds on a later frame.
 	class LocalUser : ILocalUser
 	{
-		public string userName { get { return ""; } }
-		public string id { get { return ""; } }
-		public bool authenticated { get { return false; } }
-		public void Authenticate(Action<bool> callback) { callback(false); }
+		public string userName { get { return authenticated ? Environment.UserName : ""; } }
+		public string id { get { return authenticated ? "G:" + Environment.UserName : ""; } }
+		public bool authenticated { get { return SocialService.signedIn; } }
+
+		public void Authenticate(Action<bool> callback)
+		{
+			SocialService.Later(() =>
+			{
+				SocialService.signedIn = true;
+				Debug.Log("Game Center: " + userName + " signed in");
+				callback(true);
+			});
+		}
 	}
 
 	class Score : IScore
@@ -57,13 +67,77 @@ namespace UnityEngine.SocialPlatforms
 		public long value { get; set; }
 	}
 
-	// A board that cannot be loaded: it holds no scores and the player has no rank.
+	// A board: loading fills the scores ranked range.from to range.from + range.count - 1 and the player's own score.
 	class Leaderboard : ILeaderboard
 	{
 		public string id { get; set; }
 		public Range range { get; set; }
-		public IScore localUserScore { get; } = new Score { userID = "" };
-		public IScore[] scores { get; } = new IScore[0];
-		public void LoadScores(Action<bool> callback) { callback(false); }
+		public IScore localUserScore { get; private set; } = new Score { userID = "" };
+		public IScore[] scores { get; private set; } = new IScore[0];
+
+		public void LoadScores(Action<bool> callback)
+		{
+			SocialService.Later(() =>
+			{
+				if (!SocialService.signedIn)
+				{
+					callback(false);
+					return;
+				}
+				List<Score> ranked = SocialService.Ranked(id);
+				localUserScore = ranked.Find(s => s.userID == Social.localUser.id) ?? new Score { userID = Social.localUser.id };
+				scores = ranked.FindAll(s => s.rank >= range.from && s.rank < range.from + range.count).ToArray();
+				callback(true);
+			});
+		}
+	}
+
+	/// <summary>
+	/// The service for one run: the best score per board and the progress per achievement of the signed-in
+	/// player (higher is better). Its kept object answers calls made on earlier frames; its end ends the run.
+	/// </summary>
+	class SocialService : MonoBehaviour
+	{
+		internal static bool signedIn, completionBanner;
+		internal static readonly Dictionary<string, long> best = new Dictionary<string, long>();
+		internal static readonly Dictionary<string, double> progress = new Dictionary<string, double>();
+		static SocialService instance;
+		static readonly List<(float time, Action answer)> pending = new List<(float, Action)>();
+
+		internal static void Later(Action answer)
+		{
+			if (instance == null)
+			{
+				GameObject go = new GameObject("_GameCenter");
+				DontDestroyOnLoad(go);
+				instance = go.AddComponent<SocialService>();
+			}
+			pending.Add((Time.realtimeSinceStartup, answer));
+		}
+
+		internal static List<Score> Ranked(string board)
+		{
+			List<Score> ranked = new List<Score>();
+			if (best.TryGetValue(board, out long value))
+				ranked.Add(new Score { userID = Social.localUser.id, value = value, rank = 1 });
+			return ranked;
+		}
+
+		void Update()
+		{
+			float now = Time.realtimeSinceStartup;
+			List<(float time, Action answer)> due = pending.FindAll(p => p.time < now);
+			pending.RemoveAll(p => p.time < now);
+			foreach (var p in due)
+				p.answer();
+		}
+
+		void OnDestroy()
+		{
+			pending.Clear();
+			signedIn = completionBanner = false;
+			best.Clear();
+			progress.Clear();
+		}
 	}
 }

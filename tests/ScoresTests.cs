@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class ScoresTests
+{
+	// A session for the platform (as --platform picks it) on its own prefs file (lines "type\tkey\tvalue"), started at scene.
+	static void Run(string platform, string scene, string[] prefs, Action<HostSession, StringWriter> body)
+	{
+		string file = Path.GetTempFileName();
+		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
+		try
+		{
+			GlobalStorage.ClearSingleton();
+			StringWriter output = new StringWriter();
+			HostSession host = new HostSession(output, file, platform);
+			host.Start(scene);
+			host.Run("wait 1");
+			body(host, output);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
+	static void Do(HostSession host, params string[] lines)
+	{
+		foreach (string line in lines)
+			host.Run(line);
+	}
+
+	// Runs frames until the condition holds, at most 60 s.
+	static void Until(HostSession host, Func<bool> done)
+	{
+		for (int i = 0; i < 3600 && !done(); i++)
+			host.Frames(1);
+		Assert.True(done(), host.Output.ToString());
+	}
+
+	static LevelSummary Summary() { return (LevelSummary)UnityEngine.Object.FindObjectOfType(typeof(LevelSummary)); }
+
+	static string Name(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
+
+	// From the title (signed in there) through the cabin's map to level W1L2 and its summary.
+	static readonly string[] ToLevelTwo = { "press PlayButton", "wait 1", "press map", "press ZoomWorld1", "press SelectWorld1Level2", "press SelectWorld1Level2" };
+	static readonly string[] LevelTwoDone = { "int\tLevelRecordW1L2\t20", "string\tLastLevelCompleted\tW1L3", "int\tLevelRecordW1L3\t20",
+		"int\tStoryboardWatched1\t1", "int\tAnimalHitCount\t10", "int\tnumTimesUntilShowRating\t100" };
+
+	[Fact]
+	public void LevelBestOverallTotalAndFullAchievementsReachSteamAndTheTitleReportsThemAgain()
+	{
+		// W1L1 played without a cut: the stored best 20 is reported, and the tenth animal hit completes HitAnimals10.
+		Run("Standalone", "GameScene", new[] { "int\tLevelRecordW1L1\t20", "int\tAnimalHitCount\t10" }, (host, output) =>
+		{
+			Until(host, () => output.ToString().Contains("Steam: achievement HitAnimals10 unlocked"));
+			Assert.Contains("Steam: JL1_W1L1 uploaded 20 (best 20)", output.ToString());
+			Assert.Contains("Steam: JL1_OVERALL uploaded 20 (best 20)", output.ToString());
+			Assert.DoesNotContain("UseSyrup", output.ToString());
+
+			host.Start("TitleScreen");
+			host.Run("wait 1.5");
+			Assert.Equal(3, output.ToString().Split("Steam: achievement HitAnimals10 unlocked").Length);
+		});
+	}
+
+	[Fact]
+	public void SummaryRowsShowTheLevelsLeaderboardOrOffline()
+	{
+		Run("Standalone", "GameScene", new[] { "int\tLevelRecordW1L1\t20" }, (host, output) =>
+		{
+			LeaderboardItem row = Summary().leaderboardItems[0];
+			Until(host, () => row.gameObject.activeSelf);
+			Assert.Equal("1.", row.rank.text);
+			Assert.Equal(Environment.UserName, row.name.text);
+			Assert.Equal("20", row.score.text);
+			Assert.Equal(row.playerColor, row.name.color);
+			Assert.False(Summary().leaderboardItems[1].gameObject.activeSelf);
+			Assert.False(Summary().leaderboardRetrieving.gameObject.activeSelf);
+		});
+		// No best yet: a score of 0 is never uploaded, so the board has no entry for the player.
+		Run("Standalone", "GameScene", new string[0], (host, output) =>
+		{
+			Until(host, () => Summary().leaderboardRetrieving.text == "(CURRENTLY OFFLINE)");
+			Assert.False(Summary().leaderboardItems[0].gameObject.activeSelf);
+		});
+	}
+
+	[Fact]
+	public void ScoreloopSignsInTakesScoresAndAchievementsAndPagesTheBoard()
+	{
+		Run("BB10", "TitleScreen", LevelTwoDone, (host, output) =>
+		{
+			Assert.Contains("Scoreloop: " + Environment.UserName + " signed in", output.ToString());
+			Assert.True(GameObject.Find("ScoreloopButton").GetComponent<Renderer>().enabled);
+
+			Do(host, "press CreditsButton", "wait 1", "swipe 100 700 100 700 9", "tap 100 700", "wait 0.5");
+			Assert.Contains("Scoreloop: achievement Credits unlocked", output.ToString());
+
+			Do(host, "press ScoreloopButton", "wait 1");
+			Assert.True(ScoreloopManager.showingAchievementBoard);
+			Assert.Equal(92f, GameObject.Find("AchievementBoard").transform.position.y, 0);
+			Assert.Equal("Credits", Name("AchievementName1"));
+			Assert.Equal(Color.white, GameObject.Find("AchievementName1").GetComponent<TextMesh>().color);
+			Assert.Equal(0.8f, GameObject.Find("AchievementName0").GetComponent<TextMesh>().color.r, 3);
+			Do(host, "press NextAchievementsButton", "press NextAchievementsButton");
+			Assert.Equal("BuyAllBeards", Name("AchievementName0"));
+			Assert.Equal("", Name("AchievementName7"));
+			Do(host, "press PrevAchievementsButton");
+			Assert.Equal("PlaidAll", Name("AchievementName0"));
+			Do(host, "press CloseAchievementsButton");
+			Assert.False(ScoreloopManager.showingAchievementBoard);
+			Assert.Null(GameObject.Find("AchievementBoard"));
+
+			Do(host, ToLevelTwo);
+			Until(host, () => output.ToString().Contains("Scoreloop: achievement HitAnimals10 unlocked"));
+			Assert.Contains("Scoreloop: JL1_W1L2 score 20 (best 20)", output.ToString());
+		});
+	}
+}

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A run on its own prefs file (lines "type\tkey\tvalue"), the level chosen as the zoomed world map leaves it.</summary>
+sealed class TutorialRun : IDisposable
+{
+	readonly string prefs = Path.GetTempFileName();
+	public readonly StringWriter Output = new StringWriter();
+	public readonly HostSession Host;
+
+	public TutorialRun(string scene, string level, string saved = "")
+	{
+		File.WriteAllText(prefs, saved);
+		Engine.PrefsFile = prefs;
+		// Statics a new run starts without, as Unity reloads them on Play: the session state and GoalManager's
+		// instance, whose teardown would set its "destroyed" flag, and that flag.
+		GlobalStorage.ClearSingleton();
+		typeof(GoalManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		if (level != null)
+			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
+		tk2dButton.currentMenuIndex = 3;
+		Host = new HostSession(Output, prefs);
+		Host.Start(scene);
+	}
+
+	public void Do(params string[] lines)
+	{
+		foreach (string line in lines)
+			Host.Run(line);
+	}
+
+	public void WaitFor(Func<bool> done, string what)
+	{
+		for (int i = 0; i < 60 * 60 && !done(); i++)
+			Host.Frames(1);
+		Assert.True(done(), "waited 60 s for " + what + "\n" + Output);
+	}
+
+	public static GameObject Find(string name) { return GameObject.Find(name); }
+
+	public static string Text(string name) { return Find(name).GetComponent<tk2dTextMesh>().text; }
+
+	public static LevelManager Level() { return (LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager)); }
+
+	public void Dispose() { File.Delete(prefs); }
+}
+
+public class TutorialTests
+{
+	[Fact]
+	public void FirstLevelDemonstratesTheCutThenStartsW1L1()
+	{
+		using TutorialRun run = new TutorialRun("GameScene", "W1L1");
+		run.WaitFor(() => TutorialRun.Find("TutorialThinPanel(Clone)") != null, "the first message");
+		Assert.Equal("WATCH HOW TO CHOP!", TutorialRun.Text("BannerText"));
+		Transform logs = GameObject.Find("LogsContainer").transform;
+		Assert.Equal(3, logs.childCount);
+		Assert.NotNull(TutorialRun.Find("TutorialFinger(Clone)"));
+		run.Do("wait 1.5", "tap 512 384");
+		run.WaitFor(() => TutorialRun.Find("MainText") != null && TutorialRun.Text("MainText") == "DRAW ONE PATH\nTHROUGH THE LOGS!", "the second message");
+		run.Do("wait 1.5", "tap 512 384");
+		run.WaitFor(() => TutorialRun.Find("TutorialSheet(Clone)") != null, "the sheet");
+		// The replayed route cut all three logs.
+		foreach (Transform log in logs)
+			Assert.True(log.GetComponent<TossableItem>().IsComplete);
+		run.Do("wait 1", "press TutorialSheet(Clone)", "wait 3");
+		Assert.Null(TutorialRun.Find("TutorialSheet(Clone)"));
+		Assert.Equal("W1L1", TutorialRun.Level().levelXMLName);
+		Assert.False(InteractionController.singleton.IsTutorial || InteractionController.singleton.IsDisabled);
+	}
+
+	[Fact]
+	public void CompletedFirstLevelAsksWhetherToReplayTheTutorial()
+	{
+		foreach (bool replay in new[] { true, false })
+		{
+			using TutorialRun run = new TutorialRun("GameScene", "W1L1", "int\tLevelRecordW1L1\t14\n");
+			run.WaitFor(() => TutorialRun.Find("ReplayTutorialPopup") != null, "the question");
+			run.Do("press " + (replay ? "replay" : "skip"), "wait 2");
+			Assert.Null(TutorialRun.Find("ReplayTutorialPopup"));
+			Assert.Equal(3, tk2dButton.currentMenuIndex);
+			Assert.Equal(replay ? "Tutorial1" : "W1L1", TutorialRun.Level().levelXMLName);
+			Assert.Equal(replay, TutorialRun.Find("Banner(Clone)") != null);
+		}
+	}
+
+	[Fact]
+	public void GroupBannersShowOnlyTheFirstTimeAndEndWithTheirAnimation()
+	{
+		foreach (bool completed in new[] { false, true })
+		{
+			using TutorialRun run = new TutorialRun("GameScene", "W2L1", completed ? "int\tLevelRecordW2L1\t1000\n" : "");
+			run.WaitFor(() => GameObject.Find("LogsContainer").transform.childCount > 0, "the first group");
+			Assert.Equal(!completed, TutorialRun.Find("Banner(Clone)") != null);
+			if (completed)
+				continue;
+			Assert.Equal("CUT EXPLODING BARRELS!", TutorialRun.Text("BannerText"));
+			run.WaitFor(() => TutorialRun.Find("Banner(Clone)") == null, "the banner's end");
+		}
+	}
+
+	[Fact]
+	public void FirstLevelOfSessionGoesThroughTheAnimaticToTheLevel()
+	{
+		using TutorialRun run = new TutorialRun("HomeBase", null, "string\tLastLevelCompleted\tW1L1\nint\tLevelRecordW1L1\t14\n");
+		run.Do("wait 1", "press map", "wait 1", "press ZoomWorld1", "wait 1", "press SelectWorld1Level2", "press SelectWorld1Level2");
+		run.WaitFor(() => TutorialRun.Find("AnimaticCamera") != null && TutorialRun.Find("AnimaticCamera").GetComponent<Camera>().enabled, "the animatic");
+		run.Do("wait 3");
+		FrameSetter frames = (FrameSetter)UnityEngine.Object.FindObjectOfType(typeof(FrameSetter));
+		Assert.InRange(frames.frame, (int)(frames.audio.time * 24) - 1, (int)(frames.audio.time * 24) + 1);
+		Assert.True(frames.frame > 48 && TutorialRun.Find("Frame0").GetComponent<Renderer>().enabled);
+		run.WaitFor(() => TutorialRun.Find("IntroAnimation") == null, "the white-out");
+		Assert.False(GlobalStorage.Instance.IsFirstLevelOfSession);
+		Assert.DoesNotContain("GameLevelStart", run.Output.ToString());
+		run.WaitFor(() => run.Output.ToString().Contains("Research: GameLevelStart W1L2"), "the level after the forest explosion");
+		string log = run.Output.ToString();
+		Assert.True(log.IndexOf("Loaded scene IntroAnimation") < log.IndexOf("Loaded scene GameScene"));
+		Assert.Equal("HomeBase", Application.loadedLevelName);
+	}
+}
