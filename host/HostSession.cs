@@ -71,6 +71,7 @@ namespace Host
 			SpecialRunnerScene.Register();
 			ThankYouScreenScene.Register();
 			GameSceneScene.Register();
+			BossPrefabs.Register();
 			IntroAnimationScene.Register();
 			Stopped = false;
 			Engine.LoadScene(scene);

@@ -410,7 +410,10 @@ public class GoalManager : MonoBehaviour
 	#region Singleton
 	private void OnDestroy()
 	{
-		DestroySingleton();
+		// Only quitting bars a new manager (OnApplicationQuit comes first); one destroyed otherwise,
+		// as by a fresh run of the host, lets Instance create the next.
+		if (_instance == this)
+			_instance = null;
 	}
 	
 	private void OnApplicationQuit()
@@ -422,7 +425,7 @@ public class GoalManager : MonoBehaviour
 	{
 		if (_instance == this)
 		{
-			// isDestroyed stops Instance from recreating the manager during teardown or quit.
+			// isDestroyed stops Instance from recreating the manager after quit.
 			isDestroyed = true;
 			_instance = null;
 		}

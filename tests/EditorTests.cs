@@ -81,10 +81,12 @@ public class EditorTests
 		string prefs = Path.GetTempFileName();
 		try
 		{
+			GlobalStorage.ClearSingleton();
 			HostSession host = new HostSession(new StringWriter(), prefs);
 			host.Start("GameScene");
-			while (InteractionController.singleton.IsDisabled)
-				host.Run("frames 1");
+			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel("W1L2"));
+			for (int i = 0; i < 600 && InteractionController.singleton.IsDisabled; i++)
+				host.Frames(1);
 			LogTosser tosser = (LogTosser)UnityEngine.Object.FindObjectOfType(typeof(LogTosser));
 			tosser.KillAllGroupTosses(); // the editor holds the level: its first group, still waiting, is not tossed
 			Transform logs = GameObject.Find("LogsContainer").transform;
@@ -103,6 +105,8 @@ public class EditorTests
 		}
 		finally
 		{
+			Engine.Reset();
+			GlobalStorage.ClearSingleton();
 			File.Delete(prefs);
 		}
 	}

@@ -17,22 +17,28 @@ public class GameplayTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
-			// A new run starts without the last run's statics, as Unity reloads them on Play: the session state and
-			// GoalManager's "destroyed at quit" flag, which tearing the last run down sets.
-			Engine.Reset();
-			GlobalStorage.ClearSingleton();
-			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Fresh();
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start("GameScene");
 			if (level != null)
 				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
-			try { body(host, output); } finally { File.WriteAllText("/tmp/gp.log", output.ToString()); }
+			body(host, output);
 		}
 		finally
 		{
+			Fresh();
 			File.Delete(file);
 		}
+	}
+
+	// No objects and none of a run's statics, as Unity has them on Play: the session state, and GoalManager's
+	// "destroyed at quit" flag, which tearing a run down sets.
+	static void Fresh()
+	{
+		Engine.Reset();
+		GlobalStorage.ClearSingleton();
+		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	static TossableItem[] Flying()
@@ -44,7 +50,6 @@ public class GameplayTests
 	{
 		for (int i = 0; i < 60 * 40 && !done(); i++)
 			host.Frames(1);
-		if (!done()) File.WriteAllText("/tmp/gp.log", host.Output.ToString());
 		Assert.True(done(), "waited 40 s for " + what);
 	}
 
@@ -102,7 +107,8 @@ public class GameplayTests
 	[Fact]
 	public void TheSummarySavesABetterScoreAndTheProgressItReaches()
 	{
-		// A first score of 14 on W1L1 (bronze 5, gold 10): the record, the reserve, the level completed, a gold sash.
+		// A first score of 14 on W1L1 (bronze 5, gold 10): the record, the reserve (30 + 14, and 50 + 75 for the two
+		// goals the run completes), the level completed, a gold sash.
 		Play(null, new[] { "int\tLogReserve\t30" }, (host, output) =>
 		{
 			for (int i = 0; i < 3; i++)
@@ -115,10 +121,10 @@ public class GameplayTests
 			WaitFor(host, () => tk2dButton.currentMenuIndex == 1 && GameObject.Find("Animal") != null, "the fanfare");
 			host.Run("wait 6");
 			Assert.Equal(14, PlayerPrefs.GetInt("LevelRecordW1L1"));
-			Assert.Equal(44, PlayerPrefs.GetInt("LogReserve"));
+			Assert.Equal(169, PlayerPrefs.GetInt("LogReserve"));
 			Assert.Equal("W1L1", PlayerPrefs.GetString("LastLevelCompleted"));
 			Assert.Equal("W1L2", PlayerPrefs.GetString("RecommendedNextLevel"));
-			Assert.Equal("44", Summary().logReserveNumText.text);
+			Assert.Equal("169", Summary().logReserveNumText.text);
 			Assert.True(Summary().firstTimeButtonsContainer.activeSelf && !Summary().nextMedalContainer.activeSelf);
 			Animal rabbit = GameObject.Find("Animal").GetComponent<Animal>();
 			Assert.Equal("RabbitGold", rabbit.sashSprite.GetCurrentSpriteDef().name);
@@ -140,7 +146,8 @@ public class GameplayTests
 	[Fact]
 	public void SummaryButtonsRetryPlayNextAndLeave()
 	{
-		Play("W1L2", new string[0], (host, output) =>
+		// W1L2 already has a record (bronze is 8), so its summary offers "next" even after a run without a cut.
+		Play("W1L2", new[] { "int\tLevelRecordW1L2\t9" }, (host, output) =>
 		{
 			WaitFor(host, () => SummaryShown() && tk2dButton.currentMenuIndex == 1, "the summary");
 			host.Run("press retry");
@@ -151,10 +158,12 @@ public class GameplayTests
 			WaitFor(host, () => Flying().Length > 0, "the next level");
 			Assert.Equal("W1L3", ((LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager))).levelXMLName);
 		});
+		// The store button shows once 1-4 is completed.
 		Play("W1L2", new[] { "string\tLastLevelCompleted\tW1L4" }, (host, output) =>
 		{
 			WaitFor(host, () => SummaryShown() && tk2dButton.currentMenuIndex == 1, "the summary");
 			host.Run("press store");
+			host.Run("wait 1");
 			Assert.True(StoreManager.Instance.IsOpen);
 			host.Run("press ExitButton");
 			host.Run("wait 1");
@@ -244,8 +253,6 @@ public class GameplayTests
 		Play("W1L3", new string[0], (host, output) =>
 		{
 			CutAcross(host, AtTop(host, 3));
-			foreach (var kv in ((RecordRoute)UnityEngine.Object.FindObjectOfType(typeof(RecordRoute))).PlayBackImpactObjDictionary) foreach (var im in kv.Value) host.Output.WriteLine("IMPACT " + kv.Key + " " + im.ImpactObj.name + " " + im.ImpactType + " " + im.ImpactPoint + " " + im.BonusType);
-			var rl = ((RecordRoute)UnityEngine.Object.FindObjectOfType(typeof(RecordRoute))).RecordPosList; for (int q = 0; q < rl.Count; q++) host.Output.WriteLine("POS " + q + " " + rl[q]);
 			WaitFor(host, () => Score().TotalScore > 0, "the tally");
 			Assert.Equal(29, Score().TotalScore);
 		});

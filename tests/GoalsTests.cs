@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
@@ -17,11 +16,7 @@ public class GoalsTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
-			// A new run starts without the last run's statics (Unity reloads them on Play): the session state, and
-			// GoalManager's "destroyed" flag, which the last run's manager sets when the engine's reset destroys it.
-			Engine.Reset();
-			GlobalStorage.ClearSingleton();
-			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			GlobalStorage.ClearSingleton();	// session state a fresh run starts without
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start(scene);

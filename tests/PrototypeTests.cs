@@ -43,8 +43,19 @@ public class PrototypeTests
 			Assert.True(GameObject.Find("NukeLog") == null);
 			Assert.True(squirrel.transform.position.y < -10);
 			host.Run("tap 300 760");
-			Assert.Equal(-2f, GameObject.Find("Squirrel").transform.position.x);
+			squirrel = GameObject.Find("Squirrel");
+			Assert.Equal(-2f, squirrel.transform.position.x);
 			Assert.Equal(2, output.ToString().Split("Loaded scene AnimalSkeeball").Length - 1);
+
+			// Let go while still moving up, it is thrown (the host's swipe always ends at rest, so the engine's input is set here).
+			Vector3 p = Camera.main.WorldToScreenPoint(squirrel.transform.position);
+			for (int i = 0; i < 3; i++)
+			{
+				Engine.SetMouse(p + new Vector3(0, 40 * i, 0), i < 2);
+				host.Frames(1);
+			}
+			host.Run("wait 0.1");
+			Assert.True(squirrel.rigidbody.velocity.z > 10 && squirrel.rigidbody.velocity.y > 0);
 		});
 	}
 

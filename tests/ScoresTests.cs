@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -13,7 +14,9 @@ public class ScoresTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
+			Engine.Reset();	// then the statics a fresh run starts without, which tearing the last run down set
 			GlobalStorage.ClearSingleton();
+			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file, platform);
 			host.Start(scene);
@@ -117,6 +120,31 @@ public class ScoresTests
 			Do(host, ToLevelTwo);
 			Until(host, () => output.ToString().Contains("Scoreloop: achievement HitAnimals10 unlocked"));
 			Assert.Contains("Scoreloop: JL1_W1L2 score 20 (best 20)", output.ToString());
+		});
+	}
+
+	[Fact]
+	public void GameCenterSignsInTakesProgressAndScoresAndOpensItsScreens()
+	{
+		Run("iPhone", "TitleScreen", LevelTwoDone, (host, output) =>
+		{
+			string user = Environment.UserName;
+			Assert.Contains("Game Center: " + user + " signed in", output.ToString());
+			Assert.False(GameObject.Find("ScoreloopButton").GetComponent<Renderer>().enabled);
+
+			Do(host, "press CreditsButton", "wait 1", "swipe 100 700 100 700 9", "tap 100 700", "wait 0.5");
+			Assert.Contains("Game Center banner: achievement Credits completed", output.ToString());
+			Do(host, "press ScoreloopButton");
+			Assert.Contains("Game Center: achievements UI opens: Credits 100%", output.ToString());
+
+			Do(host, ToLevelTwo);
+			Until(host, () => output.ToString().Contains("Game Center: achievement HitAnimals10 100%"));
+			Assert.Contains("Game Center: JL1_W1L2 score 20 (best 20)", output.ToString());
+			Assert.Contains("Game Center: JL1_OVERALL score 20 (best 20)", output.ToString());
+			// The three entries around the player came back (the summary then names rows through Steam only, which a phone lacks).
+			Until(host, () => !Summary().leaderboardRetrieving.gameObject.activeSelf);
+			Do(host, "press leaderboards");
+			Assert.Contains("Game Center: leaderboard UI opens: JL1_W1L2 (Week): 1. " + user + " 20", output.ToString());
 		});
 	}
 }

@@ -58,16 +58,15 @@ public class TutorialTests
 		using TutorialRun run = new TutorialRun("GameScene", "W1L1");
 		run.WaitFor(() => TutorialRun.Find("TutorialThinPanel(Clone)") != null, "the first message");
 		Assert.Equal("WATCH HOW TO CHOP!", TutorialRun.Text("BannerText"));
-		Transform logs = GameObject.Find("LogsContainer").transform;
-		Assert.Equal(3, logs.childCount);
+		Assert.Equal(3, GameObject.Find("LogsContainer").transform.childCount);
 		Assert.NotNull(TutorialRun.Find("TutorialFinger(Clone)"));
 		run.Do("wait 1.5", "tap 512 384");
 		run.WaitFor(() => TutorialRun.Find("MainText") != null && TutorialRun.Text("MainText") == "DRAW ONE PATH\nTHROUGH THE LOGS!", "the second message");
 		run.Do("wait 1.5", "tap 512 384");
 		run.WaitFor(() => TutorialRun.Find("TutorialSheet(Clone)") != null, "the sheet");
-		// The replayed route cut all three logs.
-		foreach (Transform log in logs)
-			Assert.True(log.GetComponent<TossableItem>().IsComplete);
+		// The replayed route cut the group's three logs.
+		Assert.Equal(3, GamePlayStats.currTossObjList.Count);
+		Assert.All(GamePlayStats.currTossObjList, toss => Assert.Equal(TossObject.CutStatuses.Success, toss.CutStatus));
 		run.Do("wait 1", "press TutorialSheet(Clone)", "wait 3");
 		Assert.Null(TutorialRun.Find("TutorialSheet(Clone)"));
 		Assert.Equal("W1L1", TutorialRun.Level().levelXMLName);

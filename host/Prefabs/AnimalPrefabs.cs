@@ -73,6 +73,7 @@ namespace Host
 			item.itemType = (int)TossableItem.TossableItemTypes.Animal;
 			item.isLog = false;
 			item.logRenderer = a.renderer;
+			ItemPrefabs.AnimalZones(item);
 			return a.gameObject;
 		}
 

@@ -22,6 +22,7 @@ namespace Host
 		{
 			Engine.RegisterScene("GameScene", Build);
 			LogPrefabs.Register();
+			ItemPrefabs.Register();
 			PopPrefabs.Register();
 			TutorialKit.Register();
 		}
@@ -147,15 +148,10 @@ namespace Host
 			return cam;
 		}
 
-		// LogTosser's items by XML itemID; the indices the code names (1 crystal, 3 pineapple, 8 multicut, 11 titanium,
-		// 13 pineapple multicut, 22 maple syrup jug) hold the standard log until the items are built.
+		// LogTosser's items by XML itemID (ItemPrefabs lists them).
 		static GameObject[] Catalogue()
 		{
-			GameObject log = (GameObject)Resources.Load("GameScene/Log");
-			GameObject[] items = new GameObject[23];
-			for (int i = 0; i < items.Length; i++)
-				items[i] = log;
-			return items;
+			return ItemPrefabs.Catalogue();
 		}
 
 		static void FillSounds(Sounds s)

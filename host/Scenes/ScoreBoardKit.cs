@@ -37,9 +37,13 @@ namespace Host
 			title.TitleAchievementBoardBackground.SetActive(false);
 		}
 
-		/// <summary>The summary's three leaderboard rows (rank, name, score), hidden until the level's leaderboard answers.</summary>
+		/// <summary>
+		/// The summary's three leaderboard rows (rank, name, score), hidden until the level's leaderboard answers, and the
+		/// button that opens the platform's leaderboard screen (summary menu page 1).
+		/// </summary>
 		public static void LeaderboardRows(LevelSummary summary)
 		{
+			K.Button("leaderboards", summary.transform, 0.8f, -0.5f, summary.gameObject, "leaderboards", 1, 0.4f, 0.15f);
 			for (int i = 0; i < 3; i++)
 			{
 				LeaderboardItem row = K.Add<LeaderboardItem>("LeaderboardRow" + i, summary.transform, 0.8f, -0.1f - 0.12f * i);

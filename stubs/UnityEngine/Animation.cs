@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's legacy Animation (engine not available here): plays clips in time, sends their events as messages; moves nothing (clips have no curves).
+// Stand-in for UnityEngine's legacy Animation (engine not available here): plays clips in time, applies their position curves, sends their events as messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,16 +59,26 @@ namespace UnityEngine
 			foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; }
 		}
 
-		public void Sample() { }	// clips have no curves, so there is nothing to apply
+		/// <summary>Applies the playing clips at their current times.</summary>
+		public void Sample()
+		{
+			foreach (AnimationState s in states)
+				if (s.enabled) s.clip.Apply(transform, s.time);
+		}
 
 		void OnEnable() { if (playAutomatically) Play(); }
 
-		// Advances each playing state by scaled time times its speed, then sends the events passed.
+		// Advances each playing state by scaled time times its speed and applies it (a clip that ends is left at
+		// its last pose), then sends the events passed.
 		internal override void OnEngineFrame()
 		{
 			List<AnimationEvent> passed = new List<AnimationEvent>();
 			foreach (AnimationState s in states)
-				if (s.enabled) Advance(s, Time.deltaTime * s.speed, passed);
+				if (s.enabled)
+				{
+					Advance(s, Time.deltaTime * s.speed, passed);
+					s.clip.Apply(transform, s.enabled ? s.time : s.clip.length);
+				}
 			foreach (AnimationEvent e in passed)
 				SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
 		}
