@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -14,6 +16,10 @@ namespace Host
 	public class HostSession
 	{
 		const int FramesPerSecond = 60;
+
+		// The game's "__Internal" calls (the app's native iOS plug-in) go to its stand-in built next to the host.
+		static HostSession() => NativeLibrary.SetDllImportResolver(typeof(iPhoneUtilities).Assembly, (name, assembly, path) =>
+			name == "__Internal" ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libios_plugin.so")) : IntPtr.Zero);
 
 		// The game's Platform names → the engine's platform and screen size the game's Platforms class reads back.
 		static readonly Dictionary<string, (RuntimePlatform platform, int width, int height)> Devices =
@@ -50,6 +56,10 @@ namespace Host
 		public void Start(string scene = "LoaderScreen")
 		{
 			Engine.Reset();
+			// Pressing Play reloads the scripts, so a run starts without the last run's statics: the session
+			// state, and GoalManager's flag that tearing the last run down has set.
+			GlobalStorage.ClearSingleton();
+			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			Engine.Log = Output;
 			Engine.PrefsFile = PrefsFile;
 			Engine.Platform = device.platform;

@@ -410,10 +410,7 @@ public class GoalManager : MonoBehaviour
 	#region Singleton
 	private void OnDestroy()
 	{
-		// Only quitting bars a new manager (OnApplicationQuit comes first); one destroyed otherwise,
-		// as by a fresh run of the host, lets Instance create the next.
-		if (_instance == this)
-			_instance = null;
+		DestroySingleton();
 	}
 	
 	private void OnApplicationQuit()
@@ -425,7 +422,7 @@ public class GoalManager : MonoBehaviour
 	{
 		if (_instance == this)
 		{
-			// isDestroyed stops Instance from recreating the manager after quit.
+			// isDestroyed stops Instance from recreating the manager during teardown or quit.
 			isDestroyed = true;
 			_instance = null;
 		}

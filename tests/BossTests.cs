@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -38,8 +37,6 @@ public class BossTests
 	static void Fresh()
 	{
 		Engine.Reset();
-		GlobalStorage.ClearSingleton();
-		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	static TossableItem[] Flying()

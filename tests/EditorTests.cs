@@ -81,7 +81,6 @@ public class EditorTests
 		string prefs = Path.GetTempFileName();
 		try
 		{
-			GlobalStorage.ClearSingleton();
 			HostSession host = new HostSession(new StringWriter(), prefs);
 			host.Start("GameScene");
 			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel("W1L2"));
@@ -106,7 +105,6 @@ public class EditorTests
 		finally
 		{
 			Engine.Reset();
-			GlobalStorage.ClearSingleton();
 			File.Delete(prefs);
 		}
 	}

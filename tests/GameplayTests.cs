@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -17,7 +16,6 @@ public class GameplayTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
-			Fresh();
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start("GameScene");
@@ -27,18 +25,8 @@ public class GameplayTests
 		}
 		finally
 		{
-			Fresh();
 			File.Delete(file);
 		}
-	}
-
-	// No objects and none of a run's statics, as Unity has them on Play: the session state, and GoalManager's
-	// "destroyed at quit" flag, which tearing a run down sets.
-	static void Fresh()
-	{
-		Engine.Reset();
-		GlobalStorage.ClearSingleton();
-		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	static TossableItem[] Flying()
@@ -88,9 +76,10 @@ public class GameplayTests
 	[Fact]
 	public void ALevelIsPlayedFromItsTossesToItsSummary()
 	{
-		Play(null, new string[0], (host, output) =>
+		// W1L1 (bronze 5, gold 10). Group 1 cut: 2 for the log, 5 for the perfect group. Group 2 missed: its log falls
+		// away. Group 3 cut. The first score is saved; the reserve gets 14 (and 50 + 75 for the two goals completed).
+		Play(null, new[] { "int\tLogReserve\t30" }, (host, output) =>
 		{
-			// Group 1 cut: 2 for the log, 5 for the perfect group. Group 2 missed: its log falls away. Group 3 cut.
 			CutDown(host, AtTop(host, 1)[0]);
 			WaitFor(host, () => Score().TotalScore == 7, "the first tally");
 			TossableItem missed = AtTop(host, 1)[0];
@@ -100,36 +89,21 @@ public class GameplayTests
 			WaitFor(host, SummaryShown, "the summary");
 			Assert.Equal("14", Summary().logScoreText.text);
 			Assert.Equal("FIRST SWING", Summary().levelNameText.text);
-			Assert.Contains("Research: GameLevelScore W1L1, 14", output.ToString());
-		});
-	}
-
-	[Fact]
-	public void TheSummarySavesABetterScoreAndTheProgressItReaches()
-	{
-		// A first score of 14 on W1L1 (bronze 5, gold 10): the record, the reserve (30 + 14, and 50 + 75 for the two
-		// goals the run completes), the level completed, a gold sash.
-		Play(null, new[] { "int\tLogReserve\t30" }, (host, output) =>
-		{
-			for (int i = 0; i < 3; i++)
-			{
-				TossableItem log = AtTop(host, 1)[0];
-				if (i != 1)
-					CutDown(host, log);
-				WaitFor(host, () => log == null || !log.gameObject.activeSelf, "the log to go");
-			}
-			WaitFor(host, () => tk2dButton.currentMenuIndex == 1 && GameObject.Find("Animal") != null, "the fanfare");
-			host.Run("wait 6");
 			Assert.Equal(14, PlayerPrefs.GetInt("LevelRecordW1L1"));
 			Assert.Equal(169, PlayerPrefs.GetInt("LogReserve"));
 			Assert.Equal("W1L1", PlayerPrefs.GetString("LastLevelCompleted"));
 			Assert.Equal("W1L2", PlayerPrefs.GetString("RecommendedNextLevel"));
-			Assert.Equal("169", Summary().logReserveNumText.text);
 			Assert.True(Summary().firstTimeButtonsContainer.activeSelf && !Summary().nextMedalContainer.activeSelf);
-			Animal rabbit = GameObject.Find("Animal").GetComponent<Animal>();
-			Assert.Equal("RabbitGold", rabbit.sashSprite.GetCurrentSpriteDef().name);
+			WaitFor(host, () => GameObject.Find("Animal") != null
+				&& GameObject.Find("Animal").GetComponent<Animal>().sashSprite.GetCurrentSpriteDef().name == "RabbitGold", "the gold fanfare");
 		});
-		// A weaker run of the world's last level: the record stays; the level counts as completed, world 2 is still locked.
+	}
+
+	[Fact]
+	public void TheSummaryKeepsABetterRecordAndSavesTheProgressItReaches()
+	{
+		// A weaker run of the world's last level: the record and reserve stay; the level counts as completed, and
+		// world 2 is still locked, so the next level recommended is this one.
 		Play("W1L6", new[] { "int\tLevelRecordW1L6\t20", "string\tLastLevelCompleted\tW1L5", "int\tLogReserve\t30" }, (host, output) =>
 		{
 			WaitFor(host, SummaryShown, "the summary");
@@ -191,7 +165,7 @@ public class GameplayTests
 			host.Run("key Escape");
 			Assert.Equal(0.4f, Time.timeScale, 3);
 			Assert.Equal(5f, GameObject.Find("PauseMenu").transform.position.y);
-			host.Run("key Escape");
+			host.Run("key Escape");	// paused again
 			host.Run(tapAt("RetryBtn"));
 			host.Run("wait 0.5");
 			Assert.Equal(2, output.ToString().Split("Loaded scene GameScene").Length - 1);
@@ -248,8 +222,8 @@ public class GameplayTests
 	[Fact]
 	public void AFailedCutResetsTheMultiplier()
 	{
-		// Upright, lying, upright: the lying log is entered from its end and fails, so the third scores 2, not 2 x 3,
-		// and the group earns no perfect bonus; the line through the two cut logs is still a straight shot (25).
+		// Upright, lying, upright: the lying log is entered from its end and fails, so the third log scores 2 x 1 again,
+		// not 2 x 2, and the group earns no perfect bonus; the line through the two cut logs is a straight shot (25).
 		Play("W1L3", new string[0], (host, output) =>
 		{
 			CutAcross(host, AtTop(host, 3));

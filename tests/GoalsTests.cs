@@ -16,7 +16,6 @@ public class GoalsTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
-			GlobalStorage.ClearSingleton();	// session state a fresh run starts without
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start(scene);

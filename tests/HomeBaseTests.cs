@@ -31,7 +31,6 @@ sealed class HomeRun : IDisposable
 
 	public HomeRun Start(string scene, string platform = "Standalone")
 	{
-		GlobalStorage.ClearSingleton();	// session state a fresh run starts without
 		Host = new HostSession(Output, Prefs, platform);
 		Host.Start(scene);
 		return this;

@@ -87,6 +87,10 @@ public class PrototypeTests
 			host.Run("tap 300 760");
 			host.Run("wait 1");
 			Assert.True(StoreManager.Instance.IsOpen);
+			// Closed again: an open store stays subscribed to the inventory's static event past the scene.
+			host.Run("key Escape");
+			host.Run("wait 1");
+			Assert.False(StoreManager.Instance.IsOpen);
 		});
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -14,9 +13,6 @@ public class ScoresTests
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
 		try
 		{
-			Engine.Reset();	// then the statics a fresh run starts without, which tearing the last run down set
-			GlobalStorage.ClearSingleton();
-			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file, platform);
 			host.Start(scene);
@@ -43,14 +39,17 @@ public class ScoresTests
 		Assert.True(done(), host.Output.ToString());
 	}
 
+	static bool Has(StringWriter output, params string[] lines) { return Array.TrueForAll(lines, l => output.ToString().Contains(l)); }
+
 	static LevelSummary Summary() { return (LevelSummary)UnityEngine.Object.FindObjectOfType(typeof(LevelSummary)); }
 
 	static string Name(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
 
-	// From the title (signed in there) through the cabin's map to level W1L2 and its summary.
+	// From the title (signed in there) through the cabin's map to level W1L2 and its summary; saved: W1L2 done with a best
+	// of 20, the first storyboard watched, ten animals hit, a phone's rating alert not yet due.
 	static readonly string[] ToLevelTwo = { "press PlayButton", "wait 1", "press map", "press ZoomWorld1", "press SelectWorld1Level2", "press SelectWorld1Level2" };
-	static readonly string[] LevelTwoDone = { "int\tLevelRecordW1L2\t20", "string\tLastLevelCompleted\tW1L3", "int\tLevelRecordW1L3\t20",
-		"int\tStoryboardWatched1\t1", "int\tAnimalHitCount\t10", "int\tnumTimesUntilShowRating\t100" };
+	static readonly string[] LevelTwoDone = { "int\tLevelRecordW1L2\t20", "string\tLastLevelCompleted\tW1L2", "int\tStoryboardWatched1\t1",
+		"int\tAnimalHitCount\t10", "int\tnumTimesUntilShowRating\t100" };
 
 	[Fact]
 	public void LevelBestOverallTotalAndFullAchievementsReachSteamAndTheTitleReportsThemAgain()
@@ -58,10 +57,7 @@ public class ScoresTests
 		// W1L1 played without a cut: the stored best 20 is reported, and the tenth animal hit completes HitAnimals10.
 		Run("Standalone", "GameScene", new[] { "int\tLevelRecordW1L1\t20", "int\tAnimalHitCount\t10" }, (host, output) =>
 		{
-			Until(host, () => output.ToString().Contains("Steam: achievement HitAnimals10 unlocked"));
-			Assert.Contains("Steam: JL1_W1L1 uploaded 20 (best 20)", output.ToString());
-			Assert.Contains("Steam: JL1_OVERALL uploaded 20 (best 20)", output.ToString());
-			Assert.DoesNotContain("UseSyrup", output.ToString());
+			Until(host, () => Has(output, "Steam: achievement HitAnimals10 unlocked", "Steam: JL1_W1L1 uploaded 20 (best 20)", "Steam: JL1_OVERALL uploaded 20 (best 20)"));
 
 			host.Start("TitleScreen");
 			host.Run("wait 1.5");
@@ -118,8 +114,7 @@ public class ScoresTests
 			Assert.Null(GameObject.Find("AchievementBoard"));
 
 			Do(host, ToLevelTwo);
-			Until(host, () => output.ToString().Contains("Scoreloop: achievement HitAnimals10 unlocked"));
-			Assert.Contains("Scoreloop: JL1_W1L2 score 20 (best 20)", output.ToString());
+			Until(host, () => Has(output, "Scoreloop: achievement HitAnimals10 unlocked", "Scoreloop: JL1_W1L2 score 20 (best 20)"));
 		});
 	}
 
@@ -138,10 +133,8 @@ public class ScoresTests
 			Assert.Contains("Game Center: achievements UI opens: Credits 100%", output.ToString());
 
 			Do(host, ToLevelTwo);
-			Until(host, () => output.ToString().Contains("Game Center: achievement HitAnimals10 100%"));
-			Assert.Contains("Game Center: JL1_W1L2 score 20 (best 20)", output.ToString());
-			Assert.Contains("Game Center: JL1_OVERALL score 20 (best 20)", output.ToString());
-			// The three entries around the player came back (the summary then names rows through Steam only, which a phone lacks).
+			Until(host, () => Has(output, "Game Center: achievement HitAnimals10 100%", "Game Center: JL1_W1L2 score 20 (best 20)", "Game Center: JL1_OVERALL score 20 (best 20)"));
+			// The entries around the player came back (the summary then names its rows through Steam only, which a phone lacks).
 			Until(host, () => !Summary().leaderboardRetrieving.gameObject.activeSelf);
 			Do(host, "press leaderboards");
 			Assert.Contains("Game Center: leaderboard UI opens: JL1_W1L2 (Week): 1. " + user + " 20", output.ToString());

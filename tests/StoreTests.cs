@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,15 +8,11 @@ public class StoreTests : IDisposable
 {
 	readonly string prefs = Path.GetTempFileName();
 
-	// Statics a fresh run starts without: GlobalStorage, GoalManager's instance (whose teardown would set its
-	// "destroyed at quit" flag) and that flag, and a store left open, which stays subscribed to the static
-	// InventoryChanged after its scene is gone (closed after each test too).
+	// A store left open stays subscribed to the static InventoryChanged after its scene is gone, which a fresh
+	// run starts without (closed after each test too).
 	public StoreTests()
 	{
 		CloseStore();
-		GlobalStorage.ClearSingleton();
-		typeof(GoalManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	public void Dispose()

@@ -13,7 +13,6 @@ public class TitleTests
 		File.WriteAllLines(file, Array.ConvertAll(prefs, p => "int\t" + (p.Contains("=") ? p.Replace("=", "\t") : p + "\t1")));
 		try
 		{
-			GlobalStorage.ClearSingleton();	// session state a fresh run would start without
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start(scene);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,16 +15,11 @@ sealed class TutorialRun : IDisposable
 	{
 		File.WriteAllText(prefs, saved);
 		Engine.PrefsFile = prefs;
-		// Statics a new run starts without, as Unity reloads them on Play: the session state and GoalManager's
-		// instance, whose teardown would set its "destroyed" flag, and that flag.
-		GlobalStorage.ClearSingleton();
-		typeof(GoalManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		if (level != null)
-			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 		tk2dButton.currentMenuIndex = 3;
 		Host = new HostSession(Output, prefs);
 		Host.Start(scene);
+		if (level != null)	// chosen on the map, before the scene's first frame
+			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 	}
 
 	public void Do(params string[] lines)

@@ -5,17 +5,14 @@ namespace Host
 {
 	/// <summary>
 	/// The boss of W4L1: "BossController", the prefab LevelManager loads, with its sounds (FinalBossSounds) and Buck
-	/// (BossBuck); and its items, by the groups' itemID (see Catalogue): GameScene/BossLog, the evil log of rounds one
-	/// to four, whose two halves (GameScene/BossLogPiece, FinalBossPieces) fall away and end the round; and
-	/// GameScene/FinalBarrel, the barrel of the last round, whose blast completes the sixteen evil logs (catalogue
-	/// index 10) round it and leaves the white-out to the boss.
+	/// (BossBuck); and its items, LogTosser's catalogue entries 23 and 24 after the items' 0 to 22: GameScene/BossLog,
+	/// the evil log of rounds one to four, whose two halves (GameScene/BossLogPiece, FinalBossPieces) fall away and end
+	/// the round; GameScene/FinalBarrel, the barrel of the last round, whose blast completes the sixteen evil logs
+	/// (catalogue index 10) round it and leaves the white-out to the boss.
 	/// </summary>
 	static class BossPrefabs
 	{
 		const float FinalBlastRadius = 2f;
-
-		/// <summary>The itemIDs of the boss's own items, after the items' catalogue (0 to 22).</summary>
-		public const int BossLogID = 23, FinalBarrelID = 24;
 
 		public static void Register()
 		{
@@ -23,12 +20,6 @@ namespace Host
 			Engine.RegisterPrefab("GameScene/BossLog", BossLog);
 			Engine.RegisterPrefab("GameScene/BossLogPiece", Piece);
 			Engine.RegisterPrefab("GameScene/FinalBarrel", FinalBarrel);
-		}
-
-		/// <summary>The catalogue entries from BossLogID on.</summary>
-		public static GameObject[] Catalogue()
-		{
-			return new[] { (GameObject)Resources.Load("GameScene/BossLog"), (GameObject)Resources.Load("GameScene/FinalBarrel") };
 		}
 
 		static AudioClip Clip(string name) { return K.Asset<AudioClip>("Audio/" + name); }

@@ -313,23 +313,31 @@ namespace Host
 			return go;
 		}
 
-		static DynamicTossableItemLoader Loader(Transform parent, float x, float y, float z = 0)
+		static DynamicTossableItemLoader Loader(Transform parent, float x, float y, float z = 0, float angle = 90)
 		{
 			DynamicTossableItemLoader loader = K.Add<DynamicTossableItemLoader>("Loader", parent, x, y, z);
-			loader.transform.localRotation = Quaternion.Euler(0, 0, 90);
+			loader.transform.localRotation = Quaternion.Euler(0, 0, angle);
 			loader.tossableItemPrefab = (GameObject)Resources.Load("GameScene/Log");
 			return loader;
 		}
 
-		// Three upright logs tied to the middle one by fixed joints (LogTosser calls Init), with the vine that
-		// snaps when the swipe comes near the middle.
+		// Three logs stacked (each a little left of the one above, the order in which Explode pushes them right, left
+		// and down) and tied to the middle one by fixed joints (LogTosser calls Init), with the vine that snaps when
+		// the swipe comes near the middle. rotAmount is in turns, as iTween's RotateBy takes it. LogTosser gives each
+		// log the push of the whole bundle (it looks for the log nearest the origin again after moving each into the
+		// container), so a bundle's toss has a third of a log's launchForce.
 		static GameObject Bundle()
 		{
 			GameObject go = new GameObject("Bundle");
 			TossableItemBundle bundle = go.AddComponent<TossableItemBundle>();
 			bundle.initOnAwake = false;
 			bundle.numOfItems = 3;
-			bundle.rotAmount = 30;
+			bundle.rotAmount = 0.05f;
+			DynamicTossableItemLoader center = Loader(go.transform, 0, 0, 0, 0);
+			center.isCenter = true;
+			Loader(go.transform, 0.04f, 0.38f, 0, 0).itemToHingeTo = center.gameObject;
+			Loader(go.transform, -0.04f, -0.38f, 0, 0).itemToHingeTo = center.gameObject;
+			// After the loaders: Init moves it under the middle log while it walks the children.
 			GameObject vine = K.Obj("Bundle", go.transform, 0, 0, -0.05f);
 			vine.layer = Layer("3DAboveLine");
 			vine.AddComponent<MeshRenderer>();
@@ -338,10 +346,6 @@ namespace Host
 			anim.anim.clips[0].frames = new tk2dSpriteAnimationFrame[4];
 			for (int i = 0; i < 4; i++)
 				anim.anim.clips[0].frames[i] = new tk2dSpriteAnimationFrame { spriteId = i };
-			DynamicTossableItemLoader center = Loader(go.transform, 0, 0);
-			center.isCenter = true;
-			Loader(go.transform, -0.35f, 0).itemToHingeTo = center.gameObject;
-			Loader(go.transform, 0.35f, 0).itemToHingeTo = center.gameObject;
 			return go;
 		}
 

@@ -21,6 +21,7 @@ namespace Host
 		public static void Register()
 		{
 			Engine.RegisterScene("GameScene", Build);
+			Engine.RegisterAsset("Audio/bg_w1", typeof(AudioClip));	// BackgroundMusic loads it without a type
 			LogPrefabs.Register();
 			ItemPrefabs.Register();
 			PopPrefabs.Register();

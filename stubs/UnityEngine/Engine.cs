@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Type> assetTypes = new Dictionary<string, Type>();
 		static readonly List<Component> pending = new List<Component>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> toDestroy = new List<Object>();
@@ -55,11 +56,19 @@ namespace UnityEngine
 			prefabs.Remove(resourcesPath);
 		}
 
+		/// <summary>Declares an art asset (an AudioClip, a Texture...) that the game loads by path without naming its type.</summary>
+		public static void RegisterAsset(string resourcesPath, Type type) { assetTypes[resourcesPath] = type; }
+
 		/// <summary>Destroys every object (sending OnDisable/OnDestroy), forgets built prefabs and loaded assets, and resets time and input.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.tr.parent == null) DestroyNow(go);
+			// Again while OnDisable/OnDestroy of the ones going create others, so that none outlives the reset.
+			for (int n = -1; n != objects.Count; )
+			{
+				n = objects.Count;
+				foreach (GameObject go in objects.ToArray())
+					if (!go.destroyed && go.tr.parent == null) DestroyNow(go);
+			}
 			objects.Clear(); pending.Clear(); coroutines.Clear(); toDestroy.Clear(); delayed.Clear(); loads.Clear();
 			prefabs.Clear(); Resources.cache.Clear();
 			deferring = buildingAssets = 0;

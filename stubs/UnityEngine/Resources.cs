@@ -28,6 +28,7 @@ namespace UnityEngine
 		/// </summary>
 		public static Object Load(string path, Type type)
 		{
+			if (type == null) Engine.assetTypes.TryGetValue(path, out type);
 			GameObject prefab = Engine.Prefab(path);
 			if (prefab != null)
 			{
