@@ -15,10 +15,10 @@ namespace Host
 	{
 		const float Length = 0.8f, Thickness = 0.22f, Band = 0.15f, BlastRadius = 1f;
 
-		// Index = itemID. 8 and 13 are the multicut forms the multicut beard turns 0, 1, 11 and 3 into; 22 the jug.
+		// Index = itemID. 8 and 13 are the multicut forms the multicut beard turns 0, 1, 11 and 3 into; 22 the jug; 23 and 24 the boss's (BossPrefabs).
 		static readonly string[] Names = { "Log", "Crystal", "OneWay", "Pineapple", "FourWay", "Spinner", "TimeFreeze", "Barrel",
 			"Multicut", "SpecialLog", "Evil", "Titanium", "Bundle", "PineappleMulticut", "Slot/Skunk", "Slot/Rabbit", "Slot/Raccoon",
-			"Slot/Squirrel", "Slot/Chipmunk", "Slot/Fox", "Slot/Owl", "Slot/Badger", "Jug" };
+			"Slot/Squirrel", "Slot/Chipmunk", "Slot/Fox", "Slot/Owl", "Slot/Badger", "Jug", "BossLog", "FinalBarrel" };
 
 		public static void Register()
 		{
@@ -55,7 +55,11 @@ namespace Host
 			return System.Array.ConvertAll(Names, n => (GameObject)Resources.Load("GameScene/" + n));
 		}
 
-		/// <summary>A tossed animal hits on its Inner zone, which fails the cut and ends it (its failure penalty).</summary>
+		/// <summary>
+		/// A tossed animal hits on its Inner zone, which fails the cut and ends it (its failure penalty). It has no
+		/// SimpleFailure: that fade would take the animal out of the group before InteractionController's animal
+		/// playback, which still needs its tosser, is done with it.
+		/// </summary>
 		public static void AnimalZones(TossableItem animal)
 		{
 			animal.failurePenalty = 1;
