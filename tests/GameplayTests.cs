@@ -67,6 +67,14 @@ public class GameplayTests
 		Swipe(host, new Vector3(logs[0].transform.position.x - 0.6f, y, 5), new Vector3(logs[logs.Length - 1].transform.position.x + 0.6f, y, 5));
 	}
 
+	// W1L1's tutorial group (played when the level was not completed before, tossed again until it is cut clean):
+	// its three upright logs in one straight swipe, 67 with the combo and bonuses.
+	static void CutTutorial(HostSession host)
+	{
+		CutAcross(host, AtTop(host, 3));
+		WaitFor(host, () => Score().TotalScore == 67, "the tutorial's tally");
+	}
+
 	static ScoreSystem Score() { return (ScoreSystem)UnityEngine.Object.FindObjectOfType(typeof(ScoreSystem)); }
 
 	static LevelSummary Summary() { return (LevelSummary)UnityEngine.Object.FindObjectOfType(typeof(LevelSummary)); }
@@ -76,21 +84,22 @@ public class GameplayTests
 	[Fact]
 	public void ALevelIsPlayedFromItsTossesToItsSummary()
 	{
-		// W1L1 (bronze 5, gold 10). Group 1 cut: 2 for the log, 5 for the perfect group. Group 2 missed: its log falls
-		// away. Group 3 cut. The first score is saved; the reserve gets 14 (and 50 + 75 for the two goals completed).
+		// W1L1 (bronze 5, gold 10). The tutorial group cut (67). Group 1 cut: 2 for the log, 5 for the perfect group.
+		// Group 2 missed: its log falls away. Group 3 cut. The first score is saved; the reserve gets 81 (and 200 for the three goals completed).
 		Play(null, new[] { "int\tLogReserve\t30" }, (host, output) =>
 		{
+			CutTutorial(host);
 			CutDown(host, AtTop(host, 1)[0]);
-			WaitFor(host, () => Score().TotalScore == 7, "the first tally");
+			WaitFor(host, () => Score().TotalScore == 74, "the first tally");
 			TossableItem missed = AtTop(host, 1)[0];
 			WaitFor(host, () => missed == null || !missed.gameObject.activeSelf, "the missed log to fall");
-			Assert.Equal(7, Score().TotalScore);
+			Assert.Equal(74, Score().TotalScore);
 			CutDown(host, AtTop(host, 1)[0]);
 			WaitFor(host, SummaryShown, "the summary");
-			Assert.Equal("14", Summary().logScoreText.text);
+			Assert.Equal("81", Summary().logScoreText.text);
 			Assert.Equal("FIRST SWING", Summary().levelNameText.text);
-			Assert.Equal(14, PlayerPrefs.GetInt("LevelRecordW1L1"));
-			Assert.Equal(169, PlayerPrefs.GetInt("LogReserve"));
+			Assert.Equal(81, PlayerPrefs.GetInt("LevelRecordW1L1"));
+			Assert.Equal(311, PlayerPrefs.GetInt("LogReserve"));
 			Assert.Equal("W1L1", PlayerPrefs.GetString("LastLevelCompleted"));
 			Assert.Equal("W1L2", PlayerPrefs.GetString("RecommendedNextLevel"));
 			Assert.True(Summary().firstTimeButtonsContainer.activeSelf && !Summary().nextMedalContainer.activeSelf);

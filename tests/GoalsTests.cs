@@ -49,6 +49,19 @@ public class GoalsTests
 		}
 	}
 
+	// W1L1's tutorial group first (it is thrown again until cut clean): its three upright logs in one swipe across,
+	// which also makes a 3x combo.
+	static void CutTutorial(HostSession host)
+	{
+		TossableItem[] logs = null;
+		WaitFor(host, () => (logs = UnityEngine.Object.FindObjectsOfType(typeof(TossableItem)).Cast<TossableItem>()
+			.Where(l => Mathf.Abs(l.rigidbody.velocity.y) < 1.5f).OrderBy(l => l.transform.position.x).ToArray()).Length == 3, "the tutorial's logs at the top");
+		Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(logs[0].transform.position.x - 0.6f, logs[1].transform.position.y, 5));
+		Vector3 b = Camera.main.WorldToScreenPoint(new Vector3(logs[2].transform.position.x + 0.6f, logs[1].transform.position.y, 5));
+		host.Run(string.Format(CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0}", a.x, a.y, b.x, b.y));
+		WaitFor(host, () => logs.All(l => l == null || l.IsComplete), "the tutorial's cut");
+	}
+
 	[Fact]
 	public void GoalButtonShowsThreeDealtGoalsUntilEscape()
 	{
@@ -82,12 +95,12 @@ public class GoalsTests
 	{
 		Run("GameScene", new string[0], (host, output) =>
 		{
-			CutLogs(host, 2);
+			CutTutorial(host);
 			GoalAchievedPopup popup = (GoalAchievedPopup)UnityEngine.Object.FindObjectOfType(typeof(GoalAchievedPopup));
 			WaitFor(host, () => Mathf.Abs(popup.transform.position.y - popup.yPosVisible) < 0.01f, "the goal banner");
-			Assert.Equal("CHOP 2 LOGS IN ONE LEVEL", popup.goalName.text);
-			Assert.Equal(1, PlayerPrefs.GetInt("GoalComplete1"));
-			Assert.Equal(50, PlayerPrefs.GetInt("LogReserve"));
+			Assert.Equal("GET A 2X COMBO", popup.goalName.text);
+			Assert.Equal(1, PlayerPrefs.GetInt("GoalComplete3"));
+			Assert.Equal(75, PlayerPrefs.GetInt("LogReserve"));
 		});
 	}
 
@@ -96,7 +109,9 @@ public class GoalsTests
 	{
 		Run("GameScene", new string[0], (host, output) =>
 		{
-			// Goal 1 (chop 2 logs) is met in play, goal 2 (no more than 2 misses) at the level's end.
+			// Goals 3 (a 2x combo, by the tutorial's swipe) and 1 (chop 2 logs) are met in play, goal 2 (no more than 2
+			// misses) at the level's end.
+			CutTutorial(host);
 			CutLogs(host, 3);
 			GoalSystemDisplay display = GoalSystemDisplay.Instance;
 			WaitFor(host, () => display.goalItems[0].checkmark.activeInHierarchy, "the first check mark");
@@ -104,14 +119,15 @@ public class GoalsTests
 			host.Run("tap 512 384");
 			WaitFor(host, () => display.goalItems[1].checkmark.activeInHierarchy, "the second check mark");
 			host.Run("tap 512 384");
-			WaitFor(host, () => display.goalItems.All(g => g.IsOnscreen) && display.goalItems[0].goalText.text == "BOTCH 2 CUTS IN ONE LEVEL", "the new goals");
+			WaitFor(host, () => display.goalItems[2].checkmark.activeInHierarchy, "the third check mark");
+			host.Run("tap 512 384");
+			WaitFor(host, () => display.goalItems.Take(2).All(g => g.IsOnscreen) && display.goalItems[0].goalText.text == "BOTCH 2 CUTS IN ONE LEVEL", "the new goals");
 			Assert.Equal("LET EVERY LOG IN A GROUP FLY BY", display.goalItems[1].goalText.text);
-			Assert.Equal("GET A 2X COMBO", display.goalItems[2].goalText.text);
 			Assert.StartsWith("4|", PlayerPrefs.GetString("GoalActive1"));
 			host.Run("tap 512 384");
 			LevelSummary summary = (LevelSummary)UnityEngine.Object.FindObjectOfType(typeof(LevelSummary));
 			WaitFor(host, () => summary.transform.position == Vector3.zero, "the summary");
-			// Untapped, the two check marks hold 3 s each and the new goals 5 s.
+			// Untapped, the three check marks hold 3 s each and the new goals 5 s.
 			Assert.True(Time.realtimeSinceStartup - start < 4, "fanfare took " + (Time.realtimeSinceStartup - start));
 			string log = output.ToString();
 			Assert.True(log.IndexOf("Research: GoalsComplete 2") < log.IndexOf("Research: GameLevelScore"), log);

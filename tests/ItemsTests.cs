@@ -20,9 +20,11 @@ public class ItemsTests
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file);
 			host.Start("GameScene");
-			// W1L1 chosen on the map starts with its tutorial; the scene's own level is W1L1 without it.
+			// W1L1 chosen on the map starts with the tutorial demonstration; the scene's own level is W1L1 without it.
 			if (level != "W1L1")
 				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
+			else
+				CutTutorial(host);
 			body(host, output);
 		}
 		finally
@@ -99,6 +101,14 @@ public class ItemsTests
 		Swipe(host, new Vector3(items[0].transform.position.x - 0.6f, y, 5), new Vector3(items[items.Length - 1].transform.position.x + 0.6f, y, 5));
 	}
 
+	// W1L1's tutorial group, its three upright logs cut clean in one swipe across (67), else it is thrown again.
+	static void CutTutorial(HostSession host)
+	{
+		CutAcross(host, AtTop(host, 3));
+		WaitFor(host, () => Total() > 0 && !InteractionController.singleton.IsRecorderPlaying(), "the tutorial's tally");
+		host.Run("wait 1");
+	}
+
 	static int Total() { return All<ScoreSystem>()[0].TotalScore; }
 
 	static void Tally(HostSession host, int total)
@@ -151,9 +161,9 @@ public class ItemsTests
 	[Fact]
 	public void AMulticutLogNeedsItsPassesAndTheMulticutBeardDoublesThemAtHalfTheScore()
 	{
-		// W1L1G1's log becomes a multicut of 2 passes worth 1 each; the beard raises the multiplier to 2: 4, and 5.
+		// W3L5G1's log becomes a multicut of 2 passes worth 1 each; the beard raises the multiplier to 2: 4, and 5.
 		// Down to the screen's edge keeps the cut going, and back up through the log makes the second pass.
-		Play("W1L1", Owned("BeardMultiCut"), (host, output) =>
+		Play("W3L5", Owned("BeardMultiCut"), (host, output) =>
 		{
 			TossableItem log = AtTop(host, 1)[0];
 			LogMulticut multi = log.GetComponent<LogMulticut>();
@@ -299,11 +309,11 @@ public class ItemsTests
 	[Fact]
 	public void HittingAnAnimalFailsTheCutAndWipesTheScoreUnlessBlueSpruceSyrupIsUsed()
 	{
-		// W1L1: the first log cut (7), the next two missed, then the rabbit of W1L1G10 hit.
+		// W1L1: the tutorial group cut (67), the first log cut (7), the next two missed, then the rabbit of W1L1G10 hit.
 		Play("W1L1", new string[0], (host, output) =>
 		{
 			CutDown(host, AtTop(host, 1)[0]);
-			WaitFor(host, () => Total() == 7, "the first tally");
+			WaitFor(host, () => Total() == 74, "the first tally");
 			WaitFor(host, () => All<Animal>().Length > 0, "the rabbit");
 			Animal rabbit = All<Animal>()[0];
 			AtTop(host, 2);
@@ -331,7 +341,7 @@ public class ItemsTests
 			for (int i = 0; i < 3; i++)
 			{
 				CutDown(host, AtTop(host, 1)[0]);
-				WaitFor(host, () => Total() == 7 * (i + 1), "tally " + (i + 1));
+				WaitFor(host, () => Total() == 67 + 7 * (i + 1), "tally " + (i + 1));
 			}
 			WaitFor(host, () => All<Animal>().Length > 0, "the rabbit");
 			Animal rabbit = All<Animal>()[0];
@@ -339,7 +349,7 @@ public class ItemsTests
 			CutDown(host, rabbit);
 			WaitFor(host, () => Banner("BLUE SPRUCE SYRUP USED!"), "the syrup message");
 			WaitFor(host, () => All<Animal>().Any(a => a != rabbit), "the group thrown again");
-			Assert.Equal(21, Total());
+			Assert.Equal(88, Total());
 			Assert.Equal(0, PlayerPrefs.GetInt("InventoryQuantitySyrupBlueSpruce"));
 		});
 	}
@@ -364,8 +374,8 @@ public class ItemsTests
 	public void BeardsAreUsedAtLevelStartAndEachRaisesTheStartingMultiplier()
 	{
 		// Speed-up: slow time runs at 0.05, not 0.01. Less-time: the multiplier starts at 2 (the speed-up beard is used
-		// up before it is counted), so W1L1G1's log scores 4, and the perfect bonus is doubled: 10.
-		Play("W1L1", Owned("BeardSpeedUp", "BeardLessTime"), (host, output) =>
+		// up before it is counted), so W3L5G1's log scores 4, and the perfect bonus is doubled: 10.
+		Play("W3L5", Owned("BeardSpeedUp", "BeardLessTime"), (host, output) =>
 		{
 			TossableItem log = AtTop(host, 1)[0];
 			Vector2 edge = EdgeBelow(log.transform.position);
@@ -376,15 +386,15 @@ public class ItemsTests
 			Assert.Equal(0, PlayerPrefs.GetInt("InventoryQuantityBeardSpeedUp"));
 			Assert.Equal(0, PlayerPrefs.GetInt("InventoryQuantityBeardLessTime"));
 		});
-		// Game-over: W1L1G1 cut (2 x 2, 5), W1L1G2 missed: the level ends there with 0.
-		Play("W1L1", Owned("BeardGameOver"), (host, output) =>
+		// Game-over: W3L5G1 cut (2 x 2, 5), W3L5G2 missed: the level ends there with 0.
+		Play("W3L5", Owned("BeardGameOver"), (host, output) =>
 		{
 			CutDown(host, AtTop(host, 1)[0]);
 			WaitFor(host, () => Total() == 9, "the first tally");
 			LevelSummary summary = All<LevelSummary>()[0];
 			WaitFor(host, () => summary.transform.position == Vector3.zero, "the summary");
 			Assert.Equal("0", summary.logScoreText.text);
-			Assert.Contains("Research: GameLevelScore W1L1, 0", output.ToString());
+			Assert.Contains("Research: GameLevelScore W3L5, 0", output.ToString());
 		});
 	}
 }

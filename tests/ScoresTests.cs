@@ -7,7 +7,7 @@ using Xunit;
 public class ScoresTests
 {
 	// A session for the platform (as --platform picks it) on its own prefs file (lines "type\tkey\tvalue"), started at scene.
-	static void Run(string platform, string scene, string[] prefs, Action<HostSession, StringWriter> body)
+	static void Run(string platform, string scene, string[] prefs, Action<HostSession, StringWriter> body, string level = null)
 	{
 		string file = Path.GetTempFileName();
 		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
@@ -16,6 +16,8 @@ public class ScoresTests
 			StringWriter output = new StringWriter();
 			HostSession host = new HostSession(output, file, platform);
 			host.Start(scene);
+			if (level != null)	// chosen on the map
+				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 			host.Run("wait 1");
 			body(host, output);
 		}
@@ -79,12 +81,13 @@ public class ScoresTests
 			Assert.False(Summary().leaderboardItems[1].gameObject.activeSelf);
 			Assert.False(Summary().leaderboardRetrieving.gameObject.activeSelf);
 		});
-		// No best yet: a score of 0 is never uploaded, so the board has no entry for the player.
+		// No best yet (W1L2; W1L1 would throw its tutorial group again until cut): a score of 0 is never uploaded, so
+		// the board has no entry for the player.
 		Run("Standalone", "GameScene", new string[0], (host, output) =>
 		{
 			Until(host, () => Summary().leaderboardRetrieving.text == "(CURRENTLY OFFLINE)");
 			Assert.False(Summary().leaderboardItems[0].gameObject.activeSelf);
-		});
+		}, "W1L2");
 	}
 
 	[Fact]

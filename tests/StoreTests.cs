@@ -153,6 +153,8 @@ public class StoreTests : IDisposable
 			+ "int\tInventoryQuantitySyrupBlueSpruce\t1\nint\tInventoryActiveSyrupBlueSpruce\t1\n");
 		HostSession host = new HostSession(new StringWriter(), prefs);
 		host.Start("GameScene");
+		// W1L2 chosen on the map (W1L1 would throw its tutorial group again until it is cut).
+		GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel("W1L2"));
 		host.Run("wait 1");
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryQuantityBeardSpeedUp"));
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryActiveBeardSpeedUp"));

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -65,6 +67,17 @@ public class TutorialTests
 		Assert.Null(TutorialRun.Find("TutorialSheet(Clone)"));
 		Assert.Equal("W1L1", TutorialRun.Level().levelXMLName);
 		Assert.False(InteractionController.singleton.IsTutorial || InteractionController.singleton.IsDisabled);
+		// Then the player's own tutorial group: missed, it is thrown again; cut clean in one swipe across, W1L1G1 follows.
+		run.WaitFor(() => run.Output.ToString().Contains("Research: GameTutorialRetry W1L1"), "the tutorial group thrown again");
+		TossableItem[] logs = null;
+		run.WaitFor(() => (logs = UnityEngine.Object.FindObjectsOfType(typeof(TossableItem)).Cast<TossableItem>().Where(l => !l.IsComplete
+			&& Mathf.Abs(l.rigidbody.velocity.y) < 1.5f).OrderBy(l => l.transform.position.x).ToArray()).Length == 3, "the logs at the top");
+		float y = logs[1].transform.position.y;
+		Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(logs[0].transform.position.x - 0.6f, y, 5));
+		Vector3 b = Camera.main.WorldToScreenPoint(new Vector3(logs[2].transform.position.x + 0.6f, y, 5));
+		run.Do(string.Format(CultureInfo.InvariantCulture, "swipe {0:0} {1:0} {2:0} {3:0}", a.x, a.y, b.x, b.y));
+		run.WaitFor(() => GamePlayStats.currTossObjList.Count == 1, "W1L1G1's log");
+		Assert.Equal(1, run.Output.ToString().Split("GameTutorialRetry").Length - 1);
 	}
 
 	[Fact]
