@@ -5,50 +5,28 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class BossTests
 {
 	// W4L1 in GameScene, as the map starts it, on a prefs file where world 3 is done with gold on every level.
 	static void PlayBoss(Action<HostSession, StringWriter> body)
 	{
-		string file = Path.GetTempFileName();
-		string prefs = "string\tLastLevelCompleted\tW3L9\n";
+		string[] prefs = { "string\tLastLevelCompleted\tW3L9" };
 		foreach (int w in new[] { 1, 2, 3 })
 			for (int l = 1; l <= (w == 1 ? 6 : 9); l++)
-				prefs += "int\tLevelRecordW" + w + "L" + l + "\t1000\n";
-		File.WriteAllText(file, prefs);
-		try
+				prefs = prefs.Append("int\tLevelRecordW" + w + "L" + l + "\t1000").ToArray();
+		Session.Run("GameScene", prefs, (host, output) =>
 		{
-			Fresh();
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start("GameScene");
 			Assert.True(WorldsDetailsManager.IsWorldUnlocked(4));
 			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(4, 1));
 			body(host, output);
-		}
-		finally
-		{
-			Fresh();
-			File.Delete(file);
-		}
-	}
-
-	static void Fresh()
-	{
-		Engine.Reset();
+		}, fresh: Engine.Reset);
 	}
 
 	static TossableItem[] Flying()
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(TossableItem)).Cast<TossableItem>().Where(l => !l.IsComplete && !l.IsFailure).ToArray();
-	}
-
-	static void WaitFor(HostSession host, Func<bool> done, string what)
-	{
-		for (int i = 0; i < 60 * 40 && !done(); i++)
-			host.Frames(1);
-		Assert.True(done(), "waited 40 s for " + what);
 	}
 
 	// The round's n logs at the top of their flight, left to right.

@@ -78,11 +78,8 @@ public class EditorTests
 	[Fact]
 	public void ManualGroupSpawnsInGameSceneWithoutScoringAndKillStopsTheRest()
 	{
-		string prefs = Path.GetTempFileName();
-		try
+		Session.Run("GameScene", new string[0], (host, output) =>
 		{
-			HostSession host = new HostSession(new StringWriter(), prefs);
-			host.Start("GameScene");
 			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel("W1L2"));
 			for (int i = 0; i < 600 && InteractionController.singleton.IsDisabled; i++)
 				host.Frames(1);
@@ -101,11 +98,6 @@ public class EditorTests
 			Assert.Equal(0, Shown(logs));
 			Assert.Equal(0, ((ScoreSystem)UnityEngine.Object.FindObjectOfType(typeof(ScoreSystem))).TotalScore);
 			Assert.Equal("GameScene", Application.loadedLevelName);
-		}
-		finally
-		{
-			Engine.Reset();
-			File.Delete(prefs);
-		}
+		}, fresh: Engine.Reset);
 	}
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class GameplayTests
 {
@@ -12,33 +13,17 @@ public class GameplayTests
 	// null the scene's own level, W1L1 (which the map would open with its tutorial).
 	static void Play(string level, string[] prefs, Action<HostSession, StringWriter> body)
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
-		try
+		Session.Run("GameScene", prefs, (host, output) =>
 		{
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start("GameScene");
 			if (level != null)
 				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 			body(host, output);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
+		});
 	}
 
 	static TossableItem[] Flying()
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(TossableItem)).Cast<TossableItem>().Where(l => !l.IsComplete && !l.IsFailure).ToArray();
-	}
-
-	static void WaitFor(HostSession host, Func<bool> done, string what)
-	{
-		for (int i = 0; i < 60 * 40 && !done(); i++)
-			host.Frames(1);
-		Assert.True(done(), "waited 40 s for " + what);
 	}
 
 	// Waits until n logs are turning at the top of their flight, as look would show them.

@@ -9,30 +9,7 @@ using Xunit;
 
 public class GoalsTests
 {
-	// A session on its own prefs file seeded with the given lines (type, key, value), started at scene.
-	static void Run(string scene, string[] prefs, Action<HostSession, StringWriter> body)
-	{
-		string file = Path.GetTempFileName();
-		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
-		try
-		{
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start(scene);
-			body(host, output);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-	}
-
-	static void WaitFor(HostSession host, Func<bool> done, string what)
-	{
-		for (int i = 0; i < 60 * 30 && !done(); i++)
-			host.Frames(1);
-		Assert.True(done(), "waited 30 s for " + what);
-	}
+	static void WaitFor(HostSession host, Func<bool> done, string what) { Session.WaitFor(host, done, what, 30); }
 
 	// Cuts the next n logs of the level, one at a time at the top of its flight, with a swipe down through it.
 	static void CutLogs(HostSession host, int n)
@@ -66,7 +43,7 @@ public class GoalsTests
 	public void GoalButtonShowsThreeDealtGoalsUntilEscape()
 	{
 		// Saved progress of 1 on goal 1 (chop 2 logs) shows as "1 TO GO." on its card.
-		Run("HomeBase", new[] { "string\tLastLevelCompleted\tW1L1", "int\tGoalCurrentValue1\t1" }, (host, output) =>
+		Session.Run("HomeBase", new[] { "string\tLastLevelCompleted\tW1L1", "int\tGoalCurrentValue1\t1" }, (host, output) =>
 		{
 			host.Run("wait 2");
 			host.Run("press map");
@@ -93,7 +70,7 @@ public class GoalsTests
 	[Fact]
 	public void AGoalMetInPlayShowsItsBannerAndPaysItsReward()
 	{
-		Run("GameScene", new string[0], (host, output) =>
+		Session.Run("GameScene", new string[0], (host, output) =>
 		{
 			CutTutorial(host);
 			GoalAchievedPopup popup = (GoalAchievedPopup)UnityEngine.Object.FindObjectOfType(typeof(GoalAchievedPopup));
@@ -107,7 +84,7 @@ public class GoalsTests
 	[Fact]
 	public void TheFanfareChecksMetGoalsDealsNewOnesAndTapsSkipItsWaits()
 	{
-		Run("GameScene", new string[0], (host, output) =>
+		Session.Run("GameScene", new string[0], (host, output) =>
 		{
 			// Goals 3 (a 2x combo, by the tutorial's swipe) and 1 (chop 2 logs) are met in play, goal 2 (no more than 2
 			// misses) at the level's end.
@@ -139,7 +116,7 @@ public class GoalsTests
 	{
 		string goals = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "GoalsXML"));
 		string[] prefs = Regex.Matches(goals, "<goal id=\"(\\d+)\"").Select(m => "int\tGoalComplete" + m.Groups[1].Value + "\t1").ToArray();
-		Run("HomeBase", prefs, (host, output) =>
+		Session.Run("HomeBase", prefs, (host, output) =>
 		{
 			host.Run("wait 1");
 			Assert.Contains("Research: GoalsCompleteAll", output.ToString());

@@ -36,11 +36,7 @@ sealed class HomeRun : IDisposable
 		return this;
 	}
 
-	public void Do(params string[] lines)
-	{
-		foreach (string line in lines)
-			Host.Run(line);
-	}
+	public void Do(params string[] lines) { Session.Do(Host, lines); }
 
 	/// <summary>Taps the active object's screen point through the main camera.</summary>
 	public void Tap(string name)

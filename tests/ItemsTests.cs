@@ -6,32 +6,22 @@ using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class ItemsTests
 {
 	// GameScene playing a level as if the map had chosen it, on its own prefs file (lines "type\tkey\tvalue").
 	static void Play(string level, string[] prefs, Action<HostSession, StringWriter> body)
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
-		try
+		Session.Run("GameScene", prefs, (host, output) =>
 		{
-			Fresh();
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start("GameScene");
 			// W1L1 chosen on the map starts with the tutorial demonstration; the scene's own level is W1L1 without it.
 			if (level != "W1L1")
 				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 			else
 				CutTutorial(host);
 			body(host, output);
-		}
-		finally
-		{
-			Fresh();
-			File.Delete(file);
-		}
+		}, fresh: Fresh);
 	}
 
 	static void Fresh()
@@ -50,13 +40,6 @@ public class ItemsTests
 	static T[] All<T>() where T : Component
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
-	}
-
-	static void WaitFor(HostSession host, Func<bool> done, string what)
-	{
-		for (int i = 0; i < 60 * 40 && !done(); i++)
-			host.Frames(1);
-		Assert.True(done(), "waited 40 s for " + what);
 	}
 
 	// Waits until n items in flight are turning at the top of their flight; they come left to right.

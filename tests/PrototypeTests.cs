@@ -9,19 +9,11 @@ public class PrototypeTests
 {
 	static void Run(string scene, Action<HostSession, StringWriter> body)
 	{
-		string file = Path.GetTempFileName();
-		try
+		Session.Run(scene, new string[0], (host, output) =>
 		{
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start(scene);
 			host.Run("frames 1");
 			body(host, output);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
+		});
 	}
 
 	static string At(GameObject go)

@@ -3,43 +3,24 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class ScoresTests
 {
 	// A session for the platform (as --platform picks it) on its own prefs file (lines "type\tkey\tvalue"), started at scene.
 	static void Run(string platform, string scene, string[] prefs, Action<HostSession, StringWriter> body, string level = null)
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllText(file, string.Join("\n", prefs) + "\n");
-		try
+		Session.Run(scene, prefs, (host, output) =>
 		{
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file, platform);
-			host.Start(scene);
 			if (level != null)	// chosen on the map
 				GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 			host.Run("wait 1");
 			body(host, output);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-	}
-
-	static void Do(HostSession host, params string[] lines)
-	{
-		foreach (string line in lines)
-			host.Run(line);
+		}, platform);
 	}
 
 	// Runs frames until the condition holds, at most 60 s.
-	static void Until(HostSession host, Func<bool> done)
-	{
-		for (int i = 0; i < 3600 && !done(); i++)
-			host.Frames(1);
-		Assert.True(done(), host.Output.ToString());
-	}
+	static void Until(HostSession host, Func<bool> done) { WaitFor(host, done, "the condition", 60); }
 
 	static bool Has(StringWriter output, params string[] lines) { return Array.TrueForAll(lines, l => output.ToString().Contains(l)); }
 

@@ -3,6 +3,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class StoreTests : IDisposable
 {
@@ -33,15 +34,9 @@ public class StoreTests : IDisposable
 		File.WriteAllText(prefs, "int\tLogReserve\t" + logs + "\n");
 		HostSession host = new HostSession(new StringWriter(), prefs);
 		host.Start("HomeBase");
-		Run(host, "wait 2", "press StoreButton", "wait 1");
+		Do(host, "wait 2", "press StoreButton", "wait 1");
 		Assert.True(StoreManager.Instance.IsOpen);
 		return host;
-	}
-
-	static void Run(HostSession host, params string[] lines)
-	{
-		foreach (string l in lines)
-			host.Run(l);
 	}
 
 	static bool Active(string path) { return GameObject.Find(path) != null; }
@@ -55,18 +50,18 @@ public class StoreTests : IDisposable
 		Transform table = GameObject.Find("Table").transform;
 		Assert.Equal(33, table.childCount);
 		Assert.Equal(6, tk2dButton.currentMenuIndex);
-		Run(host, "press 14 JACK", "wait 1");
+		Do(host, "press 14 JACK", "wait 1");
 		Assert.True(Active("14 JACK/OpenItems"));
 
-		Run(host, "key Escape", "wait 1");
+		Do(host, "key Escape", "wait 1");
 		Assert.False(StoreManager.Instance.IsOpen);
 		Assert.Equal(1, tk2dButton.currentMenuIndex);
 		Assert.Equal("HomeBase", Application.loadedLevelName);
 
-		Run(host, "press StoreButton", "wait 1");
+		Do(host, "press StoreButton", "wait 1");
 		Assert.Equal(33, table.childCount);
 		Assert.False(Active("14 JACK/OpenItems"));
-		Run(host, "press ExitButton", "wait 1");
+		Do(host, "press ExitButton", "wait 1");
 		Assert.False(StoreManager.Instance.IsOpen);
 	}
 
@@ -74,7 +69,7 @@ public class StoreTests : IDisposable
 	public void BuyingWithLogsTakesThePriceAndSavesTheActiveItem()
 	{
 		HostSession host = OpenStore(600);
-		Run(host, "press 14 JACK", "wait 1", "press BuyButton", "press 15 RANGER", "wait 1", "press BuyButton");
+		Do(host, "press 14 JACK", "wait 1", "press BuyButton", "press 15 RANGER", "wait 1", "press BuyButton");
 
 		Assert.Equal(100, PlayerPrefs.GetInt("LogReserve"));
 		Assert.Equal("100", Text("TotalLogs"));
@@ -90,19 +85,19 @@ public class StoreTests : IDisposable
 	public void TogglingKeepsOnePictureActiveAndTheCabinFollows()
 	{
 		HostSession host = OpenStore(1650);
-		Run(host, "press 14 JACK", "wait 1", "press BuyButton", "press 15 RANGER", "wait 1", "press BuyButton",
+		Do(host, "press 14 JACK", "wait 1", "press BuyButton", "press 15 RANGER", "wait 1", "press BuyButton",
 			"press 21 CLASSY HAT", "wait 1", "press BuyButton");
 		Assert.Equal(0, PlayerPrefs.GetInt("InventoryActivePainting1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryActivePainting2"));
 
-		Run(host, "press 14 JACK/Icon");
+		Do(host, "press 14 JACK/Icon");
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryActivePainting1"));
 		Assert.Equal(0, PlayerPrefs.GetInt("InventoryActivePainting2"));
-		Run(host, "press 14 JACK/Icon", "press 15 RANGER/Icon", "wait 1");
+		Do(host, "press 14 JACK/Icon", "press 15 RANGER/Icon", "wait 1");
 		Assert.Equal(0, PlayerPrefs.GetInt("InventoryActivePainting1"));
 		Assert.Equal("ON", Text("15 RANGER/Toggle/ToggleButton/ToggleText"));
 
-		Run(host, "press ExitButton", "wait 1");
+		Do(host, "press ExitButton", "wait 1");
 		tk2dSprite picture = GameObject.Find("Picture").GetComponent<tk2dSprite>();
 		Assert.True(picture.GetComponent<Renderer>().enabled);
 		Assert.Equal(picture.GetSpriteIdByName("picture_ranger"), picture.spriteId);
@@ -114,15 +109,15 @@ public class StoreTests : IDisposable
 	{
 		HostSession host = OpenStore(0);
 		Assert.True(Active("14 JACK/New"));
-		Run(host, "press 14 JACK", "wait 1");
+		Do(host, "press 14 JACK", "wait 1");
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryReadPainting1"));
 		Assert.False(Active("14 JACK/New"));
 		Assert.Equal("A PORTRAIT FOR THE CABIN WALL.", Text("14 JACK/Description"));
 
 		Transform help = GameObject.Find("02 SYRUPS_HELP").transform;
-		Run(host, "press 01 SYRUPS", "wait 1");
+		Do(host, "press 01 SYRUPS", "wait 1");
 		Assert.Equal(0f, help.localScale.y);
-		Run(host, "press 01 SYRUPS", "wait 1");
+		Do(host, "press 01 SYRUPS", "wait 1");
 		Assert.Equal(1f, help.localScale.y);
 	}
 
@@ -130,17 +125,17 @@ public class StoreTests : IDisposable
 	public void ALogBundleIsCancelledByTheBillingServiceUnlessItPays()
 	{
 		HostSession host = OpenStore(0);
-		Run(host, "press 29 PILE OF LOGS", "wait 1");
+		Do(host, "press 29 PILE OF LOGS", "wait 1");
 		Assert.Equal("$0.99", Text("29 PILE OF LOGS/Price"));
-		Run(host, "press BuyButton");
+		Do(host, "press BuyButton");
 		Assert.Equal("PURCHASE CANCELLED!", Text("ModalText"));
 		Assert.True(Active("29 PILE OF LOGS/OpenItems/BuyButton"));
 		Assert.Equal(0, PlayerPrefs.GetInt("LogReserve"));
 
-		Run(host, "press OkButton");
+		Do(host, "press OkButton");
 		Assert.False(Active("ModalText"));
 		BillingService.SetNextPurchaseResult(true);
-		Run(host, "press BuyButton");
+		Do(host, "press BuyButton");
 		Assert.Equal("YOU'RE AXE-CELLENT!", Text("ModalText"));
 		Assert.Equal(1000, PlayerPrefs.GetInt("LogReserve"));
 		Assert.Equal("1000", Text("TotalLogs"));

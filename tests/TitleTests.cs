@@ -3,32 +3,18 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class TitleTests
 {
 	// A session on its own prefs file seeded with int keys set to 1 (or "key=value"), started at scene.
 	static void Run(string scene, string[] prefs, Action<HostSession, StringWriter> body)
 	{
-		string file = Path.GetTempFileName();
-		File.WriteAllLines(file, Array.ConvertAll(prefs, p => "int\t" + (p.Contains("=") ? p.Replace("=", "\t") : p + "\t1")));
-		try
+		Session.Run(scene, Array.ConvertAll(prefs, p => "int\t" + (p.Contains("=") ? p.Replace("=", "\t") : p + "\t1")), (host, output) =>
 		{
-			StringWriter output = new StringWriter();
-			HostSession host = new HostSession(output, file);
-			host.Start(scene);
 			host.Run("wait 1");
 			body(host, output);
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-	}
-
-	static void Do(HostSession host, params string[] lines)
-	{
-		foreach (string line in lines)
-			host.Run(line);
+		});
 	}
 
 	static string Text(string name)

@@ -24,18 +24,9 @@ sealed class TutorialRun : IDisposable
 			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(level));
 	}
 
-	public void Do(params string[] lines)
-	{
-		foreach (string line in lines)
-			Host.Run(line);
-	}
+	public void Do(params string[] lines) { Session.Do(Host, lines); }
 
-	public void WaitFor(Func<bool> done, string what)
-	{
-		for (int i = 0; i < 60 * 60 && !done(); i++)
-			Host.Frames(1);
-		Assert.True(done(), "waited 60 s for " + what + "\n" + Output);
-	}
+	public void WaitFor(Func<bool> done, string what) { Session.WaitFor(Host, done, what, 60); }
 
 	public static GameObject Find(string name) { return GameObject.Find(name); }
 
