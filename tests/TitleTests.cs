@@ -30,7 +30,7 @@ public class TitleTests
 			Do(host, "press SettingsButton", "wait 0.5");
 			Assert.Equal("SETTINGS", Text("_Title"));
 			Assert.Equal("Version: 1.5.5", GameObject.Find("Version").GetComponent<TextMesh>().text);
-			AudioSource music = AudioManager.Singleton.GetAudioSourceByName("title_music");
+			AudioSource music = AudioManager.Singleton.GetAudioSourceByName("Jack Lumber Music");
 			Assert.True(music.isPlaying);
 
 			Do(host, "press MusicButton", "press SoundButton");
@@ -174,10 +174,15 @@ public class TitleTests
 		});
 		Run("TitleScreen", new[] { "StoryboardWatched1", "StoryboardWatched2", "StoryboardWatched3", "StoryboardWatched4" }, (host, output) =>
 		{
+			AudioSource music = AudioManager.Singleton.GetAudioSourceByName("Jack Lumber Music");
 			Do(host, "press PlayButton", "wait 0.5");
 			Assert.Equal(LoaderIntermediate.LoadSceneTypes.HomeBase, GlobalStorage.Instance.LoadSceneType);
 			Assert.Contains("HomeBase", output.ToString());
 			Assert.DoesNotContain("Loaded scene Storyboard", output.ToString());
+			// The cabin fades the title music out and plays its own.
+			WaitFor(host, () => Application.loadedLevelName == "HomeBase", "the cabin");
+			host.Run("wait 3");
+			Assert.False(music.isPlaying);
 		});
 	}
 

@@ -31,7 +31,7 @@ namespace Host
 			GameObject t = title.gameObject;
 
 			TitleSounds sounds = K.Add<TitleSounds>("TitleSounds", null, 0, 0);
-			sounds.titleMusic = K.Asset<AudioClip>("Audio/title_music");
+			sounds.titleMusic = K.Asset<AudioClip>("Audio/Jack Lumber Music");	// HomebaseMain fades it by this name
 			sounds.uiClick = K.Asset<AudioClip>("Audio/ui_click");
 			sounds.uiOpen = K.Asset<AudioClip>("Audio/ui_open");
 			sounds.uiClose = K.Asset<AudioClip>("Audio/ui_close");
