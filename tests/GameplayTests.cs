@@ -198,6 +198,8 @@ public class GameplayTests
 			Assert.False(weather.snowParticleEmitter.emit);
 			Assert.Equal("BackgroundRainforest", GameObject.Find("Background").GetComponent<Renderer>().material.mainTexture.name);
 			Assert.Equal("BackgroundRainforest_sky", GameObject.Find("SkyClouds").GetComponent<Renderer>().material.mainTexture.name);
+			Assert.Equal("w2_logTexture", AtTop(host, 1)[0].logRenderer.material.mainTexture.name);
+			Assert.Equal("stump_bg_plane_world2", GameObject.Find("Stump2").GetComponent<Renderer>().material.mainTexture.name);
 		});
 	}
 

@@ -14,6 +14,8 @@ namespace Host
 	static class ItemPrefabs
 	{
 		const float Length = 0.8f, Thickness = 0.22f, Band = 0.15f, BlastRadius = 1f;
+		// The one material every one-way log's arrow draws with.
+		public const string ArrowMaterial = "Materials/arrow";
 
 		// Index = itemID. 8 and 13 are the multicut forms the multicut beard turns 0, 1, 11 and 3 into; 22 the jug; 23 and 24 the boss's (BossPrefabs).
 		static readonly string[] Names = { "Log", "Crystal", "OneWay", "Pineapple", "FourWay", "Spinner", "TimeFreeze", "Barrel",
@@ -25,7 +27,7 @@ namespace Host
 			Engine.RegisterPrefab("GameScene/Crystal", () => Log<TossableItem>("Crystal", Types.Log).gameObject);
 			Engine.RegisterPrefab("GameScene/Pineapple", () => Log<TossableItem>("Pineapple", Types.Log).gameObject);
 			Engine.RegisterPrefab("GameScene/Titanium", () => Log<TossableItem>("Titanium", Types.Log).gameObject);
-			Engine.RegisterPrefab("GameScene/OneWay", () => Log<TossableItem>("OneWay", Types.Log | Types.OneWay, "WrongDir").gameObject);
+			Engine.RegisterPrefab("GameScene/OneWay", OneWay);
 			Engine.RegisterPrefab("GameScene/Evil", () => Log<EvilTossableItem>("Evil", Types.Log).gameObject);
 			Engine.RegisterPrefab("GameScene/Multicut", () => Multicut("Multicut"));
 			Engine.RegisterPrefab("GameScene/PineappleMulticut", () => Multicut("PineappleMulticut"));
@@ -153,6 +155,14 @@ namespace Host
 			item.set1MarkOverlay = Part("Set1Mark", t, 0, 0, -0.01f);
 			item.set2MarkOverlay = Part("Set2Mark", t, 0, 0, -0.01f);
 			item.set1MarkOverlay.enabled = item.set2MarkOverlay.enabled = false;
+			return item.gameObject;
+		}
+
+		// Its arrow shows the one way it cuts.
+		static GameObject OneWay()
+		{
+			TossableItem item = Log<TossableItem>("OneWay", Types.Log | Types.OneWay, "WrongDir");
+			Part("Arrow", item.transform, 0, 0, -0.01f).sharedMaterial = K.Asset<Material>(ArrowMaterial);
 			return item.gameObject;
 		}
 

@@ -12,6 +12,8 @@ namespace Host
 	static class LogPrefabs
 	{
 		const float Length = 0.8f, Thickness = 0.22f, Band = 0.15f;
+		// The one material every split-log piece draws with.
+		public const string SplitLogMaterial = "Materials/log_split";
 
 		public static void Register()
 		{
@@ -72,6 +74,7 @@ namespace Host
 				float side = i % 2 == 0 ? -1 : 1;
 				Renderer r = K.Plane("Piece" + (i + 1), go.transform, side * Length / 4, 0);
 				r.gameObject.layer = LayerMask.NameToLayer("3DBelowLine");
+				r.sharedMaterial = K.Asset<Material>(SplitLogMaterial);
 				r.gameObject.AddComponent<Rigidbody>();
 				SplitLogForce force = r.gameObject.AddComponent<SplitLogForce>();
 				force.force = new Vector3(side * 600, 400, 0);

@@ -240,6 +240,13 @@ namespace Host
 			level.backgroundRenderer = bg.background1;
 			level.backgroundOpaqueRenderer = bg.solidBackground;
 			init.backgroundGraphics = bg;
+			// The world's looks: samples that share the materials the log, split-log, spinner blur and arrow prefabs draw with.
+			WorldSpecificGraphicsManager looks = K.Add<WorldSpecificGraphicsManager>("WorldSpecificGraphicsManager", w, 0, 0);
+			looks.backgroundGraphics = bg;
+			looks.logSample = Sample("LogSample", looks.transform, "Blank/Log");
+			looks.logSplitSample = Sample("LogSplitSample", looks.transform, LogPrefabs.SplitLogMaterial);
+			looks.spinnerLogSample = Sample("SpinnerLogSample", looks.transform, "Blank/Blur1", "Blank/Blur2");
+			looks.arrowSample = Sample("ArrowSample", looks.transform, ItemPrefabs.ArrowMaterial);
 
 			BackgroundSkies skies = K.Plane("Sky", w, 0, 2, 20).gameObject.AddComponent<BackgroundSkies>();
 			skies.skyClouds = K.Plane("SkyClouds", skies.transform, 0, 0, -1);
@@ -263,7 +270,7 @@ namespace Host
 				stumps[i] = K.Plane("Stump" + (i + 1), forest.transform, -1.5f + 1.5f * i, 0.3f, -1);
 				stumps[i].sharedMaterial = stump;
 			}
-			forest.stumpSharedRenderer = stumps[0];
+			forest.stumpSharedRenderer = looks.stumpSample = stumps[0];
 			forest.allStumps = level.stumps = stumps;
 			init.stumps = System.Array.ConvertAll(stumps, r => r.gameObject);
 			init.forestExplosionTransition = forest;
@@ -278,6 +285,15 @@ namespace Host
 			weather.leafParticleEmitter2 = K.Add<ParticleEmitter>("Leaves2", weather.transform, 1, 2);
 			weather.rainParticleEmitter.emit = weather.snowParticleEmitter.emit = weather.leafParticleEmitter1.emit = weather.leafParticleEmitter2.emit = false;
 			level.weatherManager = ic.weatherManager = weather;
+		}
+
+		// A renderer that draws nothing itself, on the given shared materials.
+		static Renderer Sample(string name, Transform parent, params string[] materials)
+		{
+			Renderer r = K.Add<MeshRenderer>(name, parent, 0, 0);
+			r.sharedMaterials = System.Array.ConvertAll(materials, K.Asset<Material>);
+			r.enabled = false;
+			return r;
 		}
 
 		// LevelSummary with its fanfare, on the UI layer at x 6 until Show slides it to the origin.
