@@ -57,8 +57,9 @@ namespace Host
 		{
 			Engine.Reset();
 			// Pressing Play reloads the scripts, so a run starts without the last run's statics: the session
-			// state, and GoalManager's flag that tearing the last run down has set.
+			// state, GoalManager's flag that tearing the last run down has set, and the menu page in force.
 			GlobalStorage.ClearSingleton();
+			tk2dButton.currentMenuIndex = 0;
 			typeof(GoalManager).GetField("isDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			Engine.Log = Output;
 			Engine.PrefsFile = PrefsFile;

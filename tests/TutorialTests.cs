@@ -6,7 +6,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A run on its own prefs file (lines "type\tkey\tvalue"), the level chosen as the zoomed world map leaves it.</summary>
+/// <summary>A run on its own prefs file (lines "type\tkey\tvalue"), the level chosen as the map would choose it.</summary>
 sealed class TutorialRun : IDisposable
 {
 	readonly string prefs = Path.GetTempFileName();
@@ -17,7 +17,6 @@ sealed class TutorialRun : IDisposable
 	{
 		File.WriteAllText(prefs, saved);
 		Engine.PrefsFile = prefs;
-		tk2dButton.currentMenuIndex = 3;
 		Host = new HostSession(Output, prefs);
 		Host.Start(scene);
 		if (level != null)	// chosen on the map, before the scene's first frame
@@ -74,15 +73,30 @@ public class TutorialTests
 	[Fact]
 	public void CompletedFirstLevelAsksWhetherToReplayTheTutorial()
 	{
+		// Asked as the level starts and again on its summary's retry; replayed, the sheet closes on the summary's page.
 		foreach (bool replay in new[] { true, false })
 		{
 			using TutorialRun run = new TutorialRun("GameScene", "W1L1", "int\tLevelRecordW1L1\t14\n");
 			run.WaitFor(() => TutorialRun.Find("ReplayTutorialPopup") != null, "the question");
+			run.Do("press skip");
+			run.WaitFor(() => TutorialRun.Find("LevelSummary").transform.position == Vector3.zero && tk2dButton.currentMenuIndex == 1, "the summary");
+			run.Do("press retry");
+			run.WaitFor(() => TutorialRun.Find("ReplayTutorialPopup") != null, "the question again");
 			run.Do("press " + (replay ? "replay" : "skip"), "wait 2");
 			Assert.Null(TutorialRun.Find("ReplayTutorialPopup"));
-			Assert.Equal(3, tk2dButton.currentMenuIndex);
+			Assert.Equal(1, tk2dButton.currentMenuIndex);	// the page in force before the question
 			Assert.Equal(replay ? "Tutorial1" : "W1L1", TutorialRun.Level().levelXMLName);
 			Assert.Equal(replay, TutorialRun.Find("Banner(Clone)") != null);
+			if (!replay)
+				continue;
+			run.WaitFor(() => TutorialRun.Find("TutorialThinPanel(Clone)") != null, "the first message");
+			run.Do("wait 1.5", "tap 512 384");
+			run.WaitFor(() => TutorialRun.Find("MainText") != null && TutorialRun.Text("MainText") == "DRAW ONE PATH\nTHROUGH THE LOGS!", "the second message");
+			run.Do("wait 1.5", "tap 512 384");
+			run.WaitFor(() => TutorialRun.Find("TutorialSheet(Clone)") != null, "the sheet");
+			run.Do("wait 1", "press TutorialSheet(Clone)", "wait 3");
+			Assert.Null(TutorialRun.Find("TutorialSheet(Clone)"));
+			run.WaitFor(() => GameObject.Find("LogsContainer").transform.childCount == 3 && TutorialRun.Level().levelXMLName == "W1L1", "the player's tutorial group");
 		}
 	}
 

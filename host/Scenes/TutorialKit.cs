@@ -8,8 +8,8 @@ namespace Host
 	/// GameScene's tutorial: the prefabs LogTosser and RecordRoute instantiate (GameScene/TutorialSheet, TutorialFinger,
 	/// TutorialThinPanel), the scene data of Tutorial1's demonstration (the three logs of group "tutorial1" snapped
 	/// upright side by side, and the recorded swipe that cuts them from left to right), and the ReplayTutorialPopup.
-	/// The level's first tutorial is reached from the zoomed world map, whose menu page (3) stays current in GameScene:
-	/// the sheet's button answers there; the thin panel closes on any press after its lock time.
+	/// GameScene sets no menu page, so the sheet's button answers on the page in force when the scene is built (the
+	/// zoomed map's 3, the summary's 1 on a retry); the thin panel closes on any press after its lock time.
 	/// </summary>
 	static class TutorialKit
 	{
@@ -28,6 +28,8 @@ namespace Host
 		public static void Build(LogTosser tosser, RecordRoute recorder, LevelManager level, Camera uiCamera)
 		{
 			tosser.tutorialReminderPrefab = (GameObject)Resources.Load("GameScene/TutorialSheet");
+			// GameScene sets no menu page: the sheet answers on the one in force as the level is reached.
+			tosser.tutorialReminderPrefab.GetComponent<tk2dButton>().validMenuIndex = tk2dButton.currentMenuIndex;
 			tosser.firstTutorialStartDelay = 0.15f;	// the logs are snapped near the top of their flight
 			tosser.tutorialLogPos = new List<Vector3>();
 			tosser.tutorialLogRotations = new List<Vector3>();
