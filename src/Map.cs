@@ -14,7 +14,7 @@ public class Map : MonoBehaviour {
 	public LevelDetailsMap levelDetailsMap;
 	public GameObject mapRoot;			// the map view, active while the map is open
 	public GameObject overview;			// the world overview, active while no world is zoomed
-	public GameObject[] worldViews;		// one per world, active while that world is zoomed
+	public GameObject[] worldViews;		// one per world, active while that world is zoomed; its level buttons in level order
 	public GameObject mapInCabin;		// the map on the cabin wall
 	public tk2dButton[] worldButtons;	// ZoomWorld1..n on the overview; a locked world's button answers no menu
 
@@ -89,6 +89,11 @@ public class Map : MonoBehaviour {
 	/// </summary>
 	public void ZoomWorld(int worldNum) {
 		ShowView(true, worldNum);
+		// A level past the next playable one answers no menu, as a locked world's button.
+		tk2dButton[] levelButtons = worldViews[worldNum - 1].GetComponentsInChildren<tk2dButton>();
+		for (int i = 0; i < levelButtons.Length; i++) {
+			levelButtons[i].validMenuIndex = new WorldLevel(worldNum, i + 1) > WorldsDetailsManager.GetNextLevel(GlobalStorage.Instance.HighestLevelCompleted) ? LOCKED_MENU_INDEX : ZOOMED_MENU_INDEX;
+		}
 		HomebaseMain.Instance.ShowBackButton(ZOOMED_MENU_INDEX);
 		SelectLevel(new WorldLevel(worldNum, 1));
 	}

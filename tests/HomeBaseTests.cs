@@ -113,6 +113,15 @@ public class HomeBaseTests
 		run.Do("press closemap", "wait 0.5");
 		Assert.False(Map.Instance.IsOpen);
 		Assert.Equal(1, tk2dButton.currentMenuIndex);
+
+		// A level past the next playable one takes no press: the details and the play button stay, and it plays W1L4.
+		run.Do("press map", "press ZoomWorld1", "press SelectWorld1Level4", "wait 0.5");
+		Vector3 play = GameObject.Find("PlayCurrentLevel").transform.position;
+		run.Do("press SelectWorld1Level6", "press SelectWorld1Level6", "wait 0.5");
+		Assert.Equal("SPIN CYCLE", HomeRun.Text("LevelName"));
+		Assert.Equal(play, GameObject.Find("PlayCurrentLevel").transform.position);
+		run.Do("press PlayCurrentLevel", "wait 0.3");
+		Assert.Equal("W1L4", GlobalStorage.Instance.nextLevelXMLName);
 	}
 
 	[Fact]
@@ -128,7 +137,7 @@ public class HomeBaseTests
 
 		run.Do("wait 2");
 		Assert.Equal(LoaderIntermediate.LoadSceneTypes.Game, GlobalStorage.Instance.LoadSceneType);
-		Assert.True(Application.loadedLevelName == "GameScene" || run.Output.ToString().Contains("Level 'GameScene' couldn't be loaded"), run.Output.ToString());
+		Assert.Equal("GameScene", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -98,7 +98,7 @@ namespace Host
 
 			main.winScreenPrefab = (GameObject)Resources.Load("HomeBase/WinScreen");
 
-			StoreManager store = StoreKit.Build(c);
+			StoreManager store = StoreKit.Build(c, true);
 			store.cabinet = main.cabinet;
 			main.goalSystemDisplay = GoalsKit.Build(c);
 			gui.mapGUIManager.goalSystemDisplay = main.goalSystemDisplay;

@@ -11,7 +11,7 @@ namespace Host
 	/// </summary>
 	public static class StoreKit
 	{
-		public static StoreManager Build(Transform parent)
+		public static StoreManager Build(Transform parent, bool storeButton = false)
 		{
 			Engine.RegisterPrefab("Store/StoreItem", ItemPrefab);
 			Engine.RegisterPrefab("Store/StoreItemDivider", DividerPrefab);
@@ -63,8 +63,8 @@ namespace Host
 			store.parentGenericButton = K.Obj("GenericButtons", m, 0, -40);
 			store.iKnowButton = Control("OkButton", store.parentGenericButton.transform, 0, 0, "OnModalConfirm");
 
-			// Nothing in the cabin's scripts opens the store: its button is a control that sends Open.
-			if (Application.loadedLevelName == "HomeBase")
+			// Nothing in the cabin's scripts opens the store: the cabin's button is a control that sends Open.
+			if (storeButton)
 				Control("StoreButton", parent, 1.05f, 0.35f, "Open");
 			return store;
 		}
