@@ -114,13 +114,14 @@ namespace Host
 				case "press": Press(string.Join(" ", a, 1, a.Length - 1)); break;
 				case "tap": Tap(new Vector2(Number(a, 1), Number(a, 2))); break;
 				case "swipe":
-					Swipe(new Vector2(Number(a, 1), Number(a, 2)), new Vector2(Number(a, 3), Number(a, 4)), a.Length > 5 ? Number(a, 5) : 0.2f);
+				case "flick":
+					Swipe(new Vector2(Number(a, 1), Number(a, 2)), new Vector2(Number(a, 3), Number(a, 4)), a.Length > 5 ? Number(a, 5) : 0.2f, a[0] == "flick");
 					break;
 				case "key": Key(a); break;
 				case "look": Look(); break;
 				case "prefs": Prefs(); break;
 				case "quit": Stopped = true; break;
-				default: Output.WriteLine("unknown command " + a[0] + " (wait, frames, press, tap, swipe, key, look, prefs, quit)"); break;
+				default: Output.WriteLine("unknown command " + a[0] + " (wait, frames, press, tap, swipe, flick, key, look, prefs, quit)"); break;
 			}
 			Output.Flush();
 		}
@@ -146,12 +147,13 @@ namespace Host
 			}
 		}
 
-		// A click on the button (tk2d) or control (NGUI) of the active object named name, then one frame.
+		// A click on the button (tk2d) or control (NGUI) of the active object named name drawn on screen, then one frame.
 		void Press(string name)
 		{
+			List<Camera> cameras = new List<Camera>(Camera.allCameras);
 			foreach (tk2dButton b in Object.FindObjectsOfType(typeof(tk2dButton)))
 			{
-				if (b.gameObject.name == name && b.gameObject.activeInHierarchy && b.enabled)
+				if (b.gameObject.name == name && b.gameObject.activeInHierarchy && b.enabled && OnScreen(b.gameObject, cameras))
 				{
 					b.Click();
 					Frames(1);
@@ -159,9 +161,9 @@ namespace Host
 				}
 			}
 			GameObject go = GameObject.Find(name);
-			if (go == null)
+			if (go == null || !OnScreen(go, cameras))
 			{
-				Output.WriteLine("no active object " + name);
+				Output.WriteLine("no control " + name + " on screen");
 				return;
 			}
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -177,13 +179,14 @@ namespace Host
 			Frames(1);
 		}
 
-		// Mouse held down from p1 to p2 over the given time, one step a frame, then released at p2.
-		void Swipe(Vector2 p1, Vector2 p2, float seconds)
+		// Mouse held down from p1 to p2 over the given time, one step a frame, then released at p2: a frame later at rest,
+		// or on a flick with the last step, while still moving.
+		void Swipe(Vector2 p1, Vector2 p2, float seconds, bool flick)
 		{
 			int n = Math.Max(1, (int)Math.Round(seconds * FramesPerSecond));
 			Pointer(p1, true, TouchPhase.Began);
 			Frames(1);
-			for (int i = 1; i <= n; i++)
+			for (int i = 1; i <= (flick ? n - 1 : n); i++)
 			{
 				float f = (float)i / n;
 				Vector2 p = new Vector2(p1.x + (p2.x - p1.x) * f, p1.y + (p2.y - p1.y) * f);
@@ -220,10 +223,7 @@ namespace Host
 		void Look()
 		{
 			Output.WriteLine("look: " + Application.loadedLevelName + " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " s");
-			List<Camera> cameras = new List<Camera>();
-			foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
-				if (c.enabled)
-					cameras.Add(c);
+			List<Camera> cameras = new List<Camera>(Camera.allCameras);
 			foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
 				if (t.parent == null)
 					Tree(t, 0, cameras);
@@ -271,16 +271,24 @@ namespace Host
 			if (text != null)
 				s += " \"" + text.Replace("\n", "\\n") + "\"";
 			Renderer r = go.GetComponent<Renderer>();
-			if (r != null && r.enabled)
-			{
-				Camera cam = cameras.Find(c => (c.cullingMask & (1 << go.layer)) != 0);
-				if (cam != null)
-				{
-					Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-					s += string.Format(CultureInfo.InvariantCulture, " @({0:0},{1:0})", p.x, p.y);
-				}
-			}
+			Vector3? p = r != null && r.enabled ? ScreenPoint(go, cameras) : null;
+			if (p != null)
+				s += string.Format(CultureInfo.InvariantCulture, " @({0:0},{1:0})", p.Value.x, p.Value.y);
 			return s;
+		}
+
+		// The object's position in screen pixels through the first camera that draws its layer; null when none does.
+		static Vector3? ScreenPoint(GameObject go, List<Camera> cameras)
+		{
+			Camera cam = cameras.Find(c => (c.cullingMask & (1 << go.layer)) != 0);
+			return cam != null ? cam.WorldToScreenPoint(go.transform.position) : (Vector3?)null;
+		}
+
+		// Whether the object lies within the screen; one without a renderer (an NGUI control here) has no place to check.
+		static bool OnScreen(GameObject go, List<Camera> cameras)
+		{
+			Vector3? p = ScreenPoint(go, cameras);
+			return go.GetComponent<Renderer>() == null || p != null && new Rect(0, 0, Screen.width, Screen.height).Contains(p.Value);
 		}
 
 		// The saved PlayerPrefs, one "key = value" a line, from the file the stand-in writes through on every change.

@@ -124,6 +124,8 @@ public class GameplayTests
 			WaitFor(host, () => SummaryShown() && tk2dButton.currentMenuIndex == 1, "the second summary");
 			host.Run("press next");
 			WaitFor(host, () => Flying().Length > 0, "the next level");
+			Do(host, "press next", "wait 1"); // the summary waits off screen
+			Assert.Contains("no control next on screen", output.ToString());
 			Assert.Equal("W1L3", ((LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager))).levelXMLName);
 		});
 		// The store button shows once 1-4 is completed.

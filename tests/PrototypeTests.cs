@@ -39,13 +39,9 @@ public class PrototypeTests
 			Assert.Equal(-2f, squirrel.transform.position.x);
 			Assert.Equal(2, output.ToString().Split("Loaded scene AnimalSkeeball").Length - 1);
 
-			// Let go while still moving up, it is thrown (the host's swipe always ends at rest, so the engine's input is set here).
+			// Let go while still moving up, it is thrown.
 			Vector3 p = Camera.main.WorldToScreenPoint(squirrel.transform.position);
-			for (int i = 0; i < 3; i++)
-			{
-				Engine.SetMouse(p + new Vector3(0, 40 * i, 0), i < 2);
-				host.Frames(1);
-			}
+			host.Run("flick " + (int)p.x + " " + (int)p.y + " " + (int)p.x + " " + (int)(p.y + 80) + " 0.03");
 			host.Run("wait 0.1");
 			Assert.True(squirrel.rigidbody.velocity.z > 10 && squirrel.rigidbody.velocity.y > 0);
 		});

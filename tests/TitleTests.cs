@@ -53,7 +53,7 @@ public class TitleTests
 	{
 		Run("TitleScreen", new[] { "versionOneNumTimesLaunched=3", "StoryboardWatched1", "numTimesUntilShowRating=5" }, (host, output) =>
 		{
-			Do(host, "press SettingsButton", "press ResetButton", "wait 0.5");
+			Do(host, "press SettingsButton", "wait 0.5", "press ResetButton", "wait 0.5");
 			Assert.Equal("RESET DATA?", Text("_Title"));
 			Do(host, "press ResetNoButton", "wait 0.5");
 			Assert.Equal(1, tk2dButton.currentMenuIndex);
@@ -132,7 +132,7 @@ public class TitleTests
 			Do(host, "press GiftButton", "wait 0.5", "press GiftNoButton", "wait 0.5");
 			Assert.False(TitleScreenDialog.Instance.IsOpen);
 
-			Do(host, "press SocialButton", "press FacebookButton", "wait 0.9");
+			Do(host, "press SocialButton", "wait 0.5", "press FacebookButton", "wait 0.9");
 			Assert.DoesNotContain("facebook.com", output.ToString());
 			Do(host, "wait 0.2", "press TwitterButton", "wait 1.1");
 			Assert.Contains("OpenURL http://facebook.com/", output.ToString());
