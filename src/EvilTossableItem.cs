@@ -26,9 +26,10 @@ public class EvilTossableItem : TossableItem {
 				
 				splitPieces[s].SetActive(false);
 				splitPieces[s].GetComponent<FinalBossPieces>().bossController = bossController;
-				// This runs whenever splitPiecePrefab is set, so it needs a BossController in the
-				// scene.
-				splitPieces[s].transform.parent = bossController.transform;
+				// Kept under the BossController when the scene has one.
+				if(bossController) {
+					splitPieces[s].transform.parent = bossController.transform;
+				}
 			}
 		}
 	}

@@ -163,6 +163,8 @@ public class MapleSyrupJug : MonoBehaviour
 			
 			
 		}
+		// The logs are in the logs container now; the prefab's copy and its loaders go.
+		Destroy(instantiatedLogs);
 
 		// The group count has to be set to the spawned number before the group is registered, or
 		// group completion would count the wrong total.

@@ -50,6 +50,7 @@ public class SimpleFailure : MonoBehaviour {
 		Renderer[] rends = gameObject.GetComponentsInChildren<Renderer>();
 		
 		bool missingColor = false;
+		bool fading = false;
 		
 		foreach(Renderer r in rends) {
 			missingColor = false;
@@ -65,8 +66,9 @@ public class SimpleFailure : MonoBehaviour {
 			
 			
 			// A renderer with any material lacking _Color is not faded, because FadeTo needs that
-			// property.
+			// property; with none faded the log is destroyed at once.
 			if(!missingColor) {
+				fading = true;
 				iTween.FadeTo(r.gameObject, iTween.Hash(
 					"time", 0.3f,
 					"alpha", 0,
@@ -76,6 +78,9 @@ public class SimpleFailure : MonoBehaviour {
 					"oncompletetarget", this.gameObject
 					));
 			}
+		}
+		if(!fading) {
+			DestroyLog();
 		}
 	}
 	

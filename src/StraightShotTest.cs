@@ -15,7 +15,7 @@ void OnGUI()
 	
 	GUI.Label(new Rect(10,20,100,20),boxOne.up.ToString());
 	
-	GUI.Label(new Rect(10,35,100,20),boxOne.up.ToString());
+	GUI.Label(new Rect(10,35,100,20),boxTwo.up.ToString());
 		
 	GUI.Label (new Rect(10,50,100,20), GetRotationDelta(boxOne,boxTwo).ToString());
 	

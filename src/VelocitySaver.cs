@@ -52,7 +52,7 @@ public class VelocitySaver : MonoBehaviour
 	
 	public void OnCollisionStay(Collision collision)
 	{
-		if(collision.rigidbody == null)
+		if(collision.rigidbody == null || rigidbody == null)
 			return;
 		
 		// While frozen, this cuts a moving body's velocity and spin to a tenth each physics step
