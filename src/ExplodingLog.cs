@@ -23,9 +23,9 @@ public class ExplodingLog : MonoBehaviour {
 	}
 
 	public void Explode () {
-		if(beenExploded){
+		if(!beenExploded){
 			this.renderer.enabled = false;
-			beenExploded = false;
+			beenExploded = true;
 		}
 	}
 

@@ -98,9 +98,9 @@ public class GrabNThrow : MonoBehaviour {
 			
 			current.transform.position = new Vector3(mpos.x, mpos.y, current.transform.position.z);
 			
-			// This is the previous position minus the current one, so moving the mouse upward
-			// makes y negative.
-			lastVelocity =  lastPosition - current.transform.position;
+			// This is the current position minus the previous one, so moving the mouse upward
+			// makes y positive.
+			lastVelocity =  current.transform.position - lastPosition;
 			
 			if (Input.GetMouseButtonUp(0))
 			{
@@ -110,7 +110,7 @@ public class GrabNThrow : MonoBehaviour {
 				state = States.SEARCHING;
 				
 				// base throw off of last move speed (on mouseup)
-				if(-1f*lastVelocity.y >= minToThrow){
+				if(lastVelocity.y >= minToThrow){
 					Vector3 tothrow = new Vector3(lastVelocity.x * magnifiers.x, lastVelocity.y * magnifiers.y, forwardForce);
 					current.rigidbody.AddForce(tothrow);
 				}

@@ -21,15 +21,15 @@ public class RotateMe : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(doRigidbody)
-			return;
-		
 		// Once speed has been non-zero, useGlobalSpeed stays true for the life of the component,
-		// even if speed is later set back to zero.
+		// even if speed is later set back to zero; FixedUpdate reads it too.
 		if(speed != 0)
 		{
 			useGlobalSpeed = true;
 		}
+		
+		if(doRigidbody)
+			return;
 		
 		Vector3 rotVec = Vector3.zero;
 		

@@ -304,11 +304,10 @@ public class TossableItem : MonoBehaviour
             specialFireGO.SetActive( special == Specials.Fire );
             if ( special == Specials.Fire )
             {
-                // Index 1 is overwritten with the ember material, so the log's second original
-                // material is dropped and any later ones are kept.
+                // The ember material goes in the added last slot, after the log's own materials.
                 Material[] mats = new Material[ logRenderer.materials.Length + 1 ];
                 logRenderer.materials.CopyTo( mats, 0 );
-                mats[1] = fireEmberMat;
+                mats[mats.Length - 1] = fireEmberMat;
                 mats[0].shader = InteractionController.singleton.nonMobileDiffuseShader;
                 mats[0].color = new Color( 204f / 255f, 152f / 255f, 152f / 255f, 1f );
                 logRenderer.materials = mats;
@@ -842,9 +841,8 @@ public class TossableItem : MonoBehaviour
         SendMessage("Failure", this, SendMessageOptions.DontRequireReceiver);
         if ( destroyOnFail )
         {
-            // A failed item is pushed away along z with an impulse of 1000 while its z position is
-            // frozen.
-            rigidbody.constraints   = RigidbodyConstraints.FreezePositionZ;
+            // A failed item is freed along z and pushed away there with an impulse of 1000.
+            rigidbody.constraints   = RigidbodyConstraints.None;
             rigidbody.mass          = 1f;
             rigidbody.AddForce( new Vector3( 0, 0, 1000 ), ForceMode.Impulse);
         }

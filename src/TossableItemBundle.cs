@@ -38,9 +38,11 @@ public class TossableItemBundle : MonoBehaviour {
         
         //Destroy all items that are just dynamic loader scripts, leaving just their dynamically generated gameobject children
         foreach (Transform childTrans in transform) {
-            // Each child here is a loader; the pieces it created were reparented to this transform
-            // in Init, so only the loaders are removed.
-            Destroy(childTrans.gameObject);
+            // The pieces the loaders created were reparented to this transform in Init, so only
+            // the loaders are removed.
+            if (childTrans.GetComponent<DynamicTossableItemLoader>() != null) {
+                Destroy(childTrans.gameObject);
+            }
         }
 
         if (Platforms.platform == Platform.iPhone || Platforms.platform == Platform.iPhoneRetina || Platforms.platform == Platform.iPhone5
@@ -140,18 +142,20 @@ public class TossableItemBundle : MonoBehaviour {
             VelocitySaver velocitySaver = g.AddComponent<VelocitySaver>();
             velocitySaver.StoreVelocity();
             // Kinematic pieces ignore physics while iTween moves them; RestoreVelocity is called
-            // on each piece when its tween finishes.
+            // on each pushed piece when its tween finishes, and at once on the others.
             velocitySaver.SetKinematic(true);
         }
         for (int i = 0; i < logs.Count; i++) {
             // Only the first three sorted pieces are pushed: right piece to the right, next to the
-            // left, third downward. Any further pieces only rotate.
+            // left, third downward. Any further pieces move on at once and only rotate.
             if (i == 0) {
                 iTween.MoveBy(logs[i], iTween.Hash("amount", new Vector3(1, 0, 0) * explodeAmount, "isLocal", true, "ignoretimescale", true, "time", 0.4f, "oncomplete", "RestoreVelocity", "oncompletetarget", logs[i]));
             } else if (i == 1) {
                 iTween.MoveBy(logs[i], iTween.Hash("amount", new Vector3(-1, 0, 0) * explodeAmount, "isLocal", true, "ignoretimescale", true, "time", 0.4f, "oncomplete", "RestoreVelocity", "oncompletetarget", logs[i]));
             } else if (i == 2) {
                 iTween.MoveBy(logs[i], iTween.Hash("amount", new Vector3(0, -1, 0) * explodeAmount, "isLocal", true, "ignoretimescale", true, "time", 0.4f, "oncomplete", "RestoreVelocity", "oncompletetarget", logs[i]));
+            } else {
+                logs[i].GetComponent<VelocitySaver>().RestoreVelocity();
             }
             if (rotAmount != 0) {
                 // Picks a random sign, then a random scale in [0,1], so the spin lies anywhere

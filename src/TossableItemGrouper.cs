@@ -19,7 +19,8 @@ public class TossableItemGrouper : MonoBehaviour {
     }
 
     void Start() {
-        //destroy here so you can edit this script in edit mode
+        //destroy here so you can edit this script in edit mode; the pieces are let go first so they stay
+        transform.DetachChildren();
         Destroy(gameObject);
     }
     
@@ -66,7 +67,7 @@ public class TossableItemGrouper : MonoBehaviour {
             TossableItem tossItem = childTrans.GetComponentInChildren<TossableItem>();
             if (tossItem != null) {
                 // Pieces are kept as direct children so they survive after the loaders are removed
-                // below.
+                // below, and are let go in Start.
                 tossItem.transform.parent = transform;
             }
         }

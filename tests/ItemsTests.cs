@@ -173,6 +173,9 @@ public class ItemsTests
 			TossableItem log = AtTop(host, 1)[0];
 			Swipe(host, log.transform.position - Vector3.up * 0.55f, log.transform.position + Vector3.up * 0.55f);
 			Assert.True(log.IsFailure);
+			// Failed, it is pushed away from the screen.
+			host.Run("frames 2");
+			Assert.True(log.transform.position.z > 6);
 		});
 		Play("W1L5", Owned("SyrupPecan"), (host, output) =>
 		{
@@ -286,6 +289,12 @@ public class ItemsTests
 			Assert.Empty(All<FixedJoint>());
 			Assert.True(logs.All(l => l.IsComplete));
 			Tally(host, 67);
+			// A bundle placed as it is, built on waking, keeps its logs and itself once started.
+			TossableItemBundle placed = (TossableItemBundle)Resources.Load("GameScene/Bundle", typeof(TossableItemBundle));
+			placed.initOnAwake = true;
+			GameObject bundle = (GameObject)UnityEngine.Object.Instantiate(placed.gameObject);
+			host.Run("frames 2");
+			Assert.True(bundle != null && bundle.GetComponentsInChildren<TossableItem>().Length == 3);
 		});
 	}
 

@@ -39,11 +39,11 @@ public class PrototypeTests
 			Assert.Equal(-2f, squirrel.transform.position.x);
 			Assert.Equal(2, output.ToString().Split("Loaded scene AnimalSkeeball").Length - 1);
 
-			// Let go while still moving up, it is thrown.
+			// Let go while still moving up and right, it is thrown that way.
 			Vector3 p = Camera.main.WorldToScreenPoint(squirrel.transform.position);
-			host.Run("flick " + (int)p.x + " " + (int)p.y + " " + (int)p.x + " " + (int)(p.y + 80) + " 0.03");
+			host.Run("flick " + (int)p.x + " " + (int)p.y + " " + (int)(p.x + 40) + " " + (int)(p.y + 80) + " 0.03");
 			host.Run("wait 0.1");
-			Assert.True(squirrel.rigidbody.velocity.z > 10 && squirrel.rigidbody.velocity.y > 0);
+			Assert.True(squirrel.rigidbody.velocity.z > 10 && squirrel.rigidbody.velocity.y > 0 && squirrel.rigidbody.velocity.x > 0);
 		});
 	}
 
@@ -186,6 +186,8 @@ public class PrototypeTests
 			exploding.Hit();
 			Assert.True(exploding.beenHit && !exploding.renderer.enabled);
 			Assert.True(exploding.transform.Find("PreExplosion").GetComponent<ParticleEmitter>().emit);
+			exploding.Explode();
+			Assert.True(exploding.beenExploded);
 		});
 	}
 

@@ -25,9 +25,9 @@ namespace Host
 			grab.gameCamera = camera;
 			grab.shadowProjector = K.Obj("ShadowProjector", null, 0, -3);
 			grab.target = K.Plane("Target", null, 0, 0, 20).gameObject;
-			// Drag on the squirrel's own plane; the last frame's motion (start minus end, so the magnifiers are negative) aims the throw.
+			// Drag on the squirrel's own plane; the last frame's motion aims the throw.
 			grab.camdist = 10;
-			grab.magnifiers = new Vector3(-300, -300, 0);
+			grab.magnifiers = new Vector3(300, 300, 0);
 			grab.forwardForce = 600;
 
 			Body(K.Plane("Squirrel", null, -2, 1), true).gameObject.AddComponent<SphereCollider>();

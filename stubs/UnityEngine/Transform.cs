@@ -59,6 +59,9 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string name) { return Find(name); }
 
+		/// <summary>Unparents every child, keeping its world position, rotation and scale.</summary>
+		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
+
 		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = localPos + localRot * Vector3.Scale(localScl, p);
