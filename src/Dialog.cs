@@ -120,9 +120,9 @@ public class Dialog : MonoBehaviour {
 				bar.localScale = newScale;
 
 				if(character != string.Empty) {
-					yield return StartCoroutine(SlideOut());
 					SetPortrait(character);
 					SetText(text);
+					yield return StartCoroutine(SlideOut());
 					yield return StartCoroutine(Utilities.FadeTK2DTextMeshWithDeltaTime(tm, 400f, false));
 					// Raised with no null check, so a character slide needs at least one
 					// subscriber.

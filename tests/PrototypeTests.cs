@@ -161,6 +161,12 @@ public class PrototypeTests
 			Assert.Same(dialog.faceMaterials[0], dialog.face.sharedMaterial);
 			Assert.Equal(1f, dialog.bar.localScale.x);
 			Assert.Contains("Character:Jack, CanTap:True", line.ToString());
+			// Another speaker: the portrait swaps while the bar is closed, before it grows back.
+			dialog.BeginSlide("Buck", "WELCOME BACK!");
+			host.Run("frames 8");
+			Assert.InRange(dialog.bar.localScale.x, 0.01f, 0.99f);
+			Assert.Same(dialog.faceMaterials[1], dialog.face.sharedMaterial);
+			Assert.Equal("WELCOME BACK!", dialog.tm.text);
 			host.Run("tap 500 400");
 			Assert.Equal("LogoScene", Application.loadedLevelName);
 		});
