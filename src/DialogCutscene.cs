@@ -7,6 +7,9 @@ using System.Collections;
 public class DialogCutscene : MonoBehaviour {
 	public GameObject[] storyboards;
 
+	// Each storyboard's own title, read before a lock first replaces it with "LOCKED".
+	private string[] titles;
+
 	private void SetupStoryboards() {
 		for(int i = 0 ; i < storyboards.Length ; i ++) {
 			SetupStoryboard(i);
@@ -19,10 +22,16 @@ public class DialogCutscene : MonoBehaviour {
 		tk2dTextMesh title = storyboard.transform.FindChild("Title").gameObject.GetComponent<tk2dTextMesh>();
 		tk2dSprite sprite = storyboard.GetComponent<tk2dSprite>();
 		GameObject lockIcon = storyboard.transform.FindChild("LockIcon").gameObject;
+		if(titles == null) titles = new string[storyboards.Length];
+		if(titles[storyboardIndex] == null) titles[storyboardIndex] = title.text;
 
 		// Watched storyboards are stored 1-based, while the array index is 0-based.
 		if(GlobalStorage.Instance.WasStoryboardWatched(storyboardIndex + 1)) {
 			lockIcon.renderer.enabled = false;
+			button.enabled = true;
+			sprite.color = Color.white;
+			title.text = titles[storyboardIndex];
+			title.Commit();
 		} else {
 			button.enabled = false;
 			sprite.color = Color.black;
@@ -37,7 +46,8 @@ public class DialogCutscene : MonoBehaviour {
 			// Keeps animating while the game is paused with a zero time scale.
 			args.Add("ignoretimescale", true);
 			args.Add("easetype", iTween.EaseType.easeInOutQuad);
-			iTween.RotateBy(lockIcon, args);
+			// A lock already swinging from an earlier Show keeps its one tween.
+			if(lockIcon.GetComponent<iTween>() == null) iTween.RotateBy(lockIcon, args);
 		}
 	}
 

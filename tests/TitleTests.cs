@@ -89,6 +89,7 @@ public class TitleTests
 	{
 		Run("TitleScreen", new string[0], (host, output) =>
 		{
+			Do(host, "press CutscenesButton", "wait 0.5", "press CutscenesCloseButton", "wait 0.5");
 			Do(host, "press CreditsButton", "wait 0.5");
 			for (int i = 0; i < 20; i++)
 				host.Run("tap 512 640");
@@ -97,6 +98,11 @@ public class TitleTests
 			Assert.Equal(0, PlayerPrefs.GetInt("numTimesCheatPressed"));
 			Assert.Equal(1, PlayerPrefs.GetInt("StoryboardWatched5"));
 			Assert.Equal(1000, PlayerPrefs.GetInt("LevelRecordW3L9"));
+			// The cutscenes locked on the first opening show their titles and play on the next.
+			Do(host, "press CreditsCloseButton", "wait 0.5", "press CutscenesButton", "wait 0.5");
+			Assert.Equal("CUTSCENE 5", GameObject.Find("CutscenesPage").transform.Find("Cutscene5/Title").GetComponent<tk2dTextMesh>().text);
+			Do(host, "press Cutscene5", "wait 1");
+			Assert.Contains("Loaded scene Storyboard5", output.ToString());
 		});
 	}
 
