@@ -5,6 +5,7 @@ using System.Linq;
 /// Builds the mesh for one named image found in the atlases of an AtlasRenderer.
 /// </summary>
 [RequireComponent(typeof(MeshRenderer))]
+[RequireComponent(typeof(MeshFilter))]
 public class StaticImage : MonoBehaviour
 {
     public AtlasRenderer atlasRenderer;

@@ -75,7 +75,8 @@ public class Storyboard3 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if(slideNum == 1){
+		// The glow pulses once its 0.5 s fade-in (a ColorTo tween on it) is over.
+		if(slideNum == 1 && beaverGlow.GetComponent<iTween>() == null){
 			Color col = beaverGlow.renderer.material.GetColor("_Color");
 			// Alpha runs from 0.5 to 1.5 at three cycles a second; values above 1 act as fully
 			// opaque.

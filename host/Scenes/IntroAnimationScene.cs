@@ -60,7 +60,6 @@ namespace Host
 			atlases.atlases = System.Array.ConvertAll(maps, map => new AtlasInfo { map = map.ToArray() });
 
 			StaticImage background = K.Add<MeshRenderer>("Background", m.transform, 0, 0, 2).gameObject.AddComponent<StaticImage>();
-			background.gameObject.AddComponent<MeshFilter>();
 			background.atlasRenderer = atlases;
 			background.imageName = "background";
 
