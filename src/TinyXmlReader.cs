@@ -54,7 +54,7 @@ public class TinyXmlReader
         // first.
         int endIdx2 = NextIndexOf(' ', idx);
         isAttributes = false;
-        if (endIdx2 < endIdx)
+        if (endIdx2 != -1 && endIdx2 < endIdx)
             isAttributes = true;
 
         if (endIdx2 == -1 || endIdx < endIdx2)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class TossXMLGenerator : MonoBehaviour {
@@ -72,8 +73,8 @@ public class TossXMLGenerator : MonoBehaviour {
 	
 	private static string GenerateAttributeStub(string attrName, float attrVal)
 	{	
-		// Uses the current culture's number format.
-		string attrValString = ""+attrVal;
+		// Uses the invariant number format, so the decimal separator is always a dot.
+		string attrValString = attrVal.ToString(CultureInfo.InvariantCulture);
 		
 		// get rid of the extraneous zero
 		if (attrValString.StartsWith("0."))

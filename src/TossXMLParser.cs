@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class TossXMLParser
@@ -36,7 +37,7 @@ public class TossXMLParser
 				{
 					if(reader.attributes[i] == "time")
 					{
-						pauseDelay += float.Parse (reader.attributeValues[i]);
+						pauseDelay += float.Parse (reader.attributeValues[i], CultureInfo.InvariantCulture);
 					}
 				}
 			}
@@ -54,7 +55,7 @@ public class TossXMLParser
 					}
 					else if(reader.attributes[i] == "delayTime")
 					{
-						groupDelay = float.Parse (reader.attributeValues[i]);
+						groupDelay = float.Parse (reader.attributeValues[i], CultureInfo.InvariantCulture);
 					}
 				}
 				
@@ -219,21 +220,21 @@ public class TossXMLParser
 			if (attrName == "itemID") {
 				itemID = int.Parse (attrValue);
 			} else if (attrName == "launchPos") {
-				launchPos = float.Parse (attrValue);
+				launchPos = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "startingItemAngle") {
-				startingItemAngle = float.Parse (attrValue);
+				startingItemAngle = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "launchAngle") {
-				launchAngle = float.Parse (attrValue);
+				launchAngle = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "launchForce") {
-				launchForce = float.Parse (attrValue);
+				launchForce = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "launchTorque") {
-				launchTorque = float.Parse (attrValue);
+				launchTorque = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "timeDelay") {
-				timeDelay = float.Parse (attrValue);
+				timeDelay = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "multiCutCount") {
 				multiCutCount = int.Parse (attrValue);
 			} else if (attrName == "percentGravity") {
-				percentGravity = float.Parse (attrValue);
+				percentGravity = float.Parse (attrValue, CultureInfo.InvariantCulture);
 			} else if (attrName == "animationIndex") {
 				animationIndex = int.Parse (attrValue);
 			} else if (attrName == "specialIndex") {

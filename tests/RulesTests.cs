@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,28 @@ public class RulesTests
 		Assert.Equal(new[] { 3.5f, 1f, 0f, 3f }, waves.ConvertAll(g => g.delayTime));
 		waves[0].tossObjList.Clear();
 		Assert.Equal(2, groups[0].tossObjList.Count);
+		Assert.Empty(TossXMLParser.ParseLevelXML("<level/>\n", groups));
+	}
+
+	[Fact]
+	public void TossFilesKeepDotDecimalsUnderACommaCulture()
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			List<GroupTossObject> groups = TossXMLParser.ParseGroupTossXML(Groups);
+			Assert.Equal((0.5f, 0.5f), (groups[0].tossObjList[0].TimeDelay, groups[1].tossObjList[0].PercentGravity));
+			List<GroupTossObject> waves = TossXMLParser.ParseLevelXML("<level>\n<pause time=\"0.5\"/>\n<group id=\"W1L1G2\" delayTime=\"1.5\"/>\n</level>\n", groups);
+			Assert.Equal(2f, waves[0].delayTime);
+			string xml = TossXMLGenerator.GenerateAllGroupTossXML(groups);
+			Assert.Contains("timeDelay=\".5\"", xml);
+			Assert.Contains("percentGravity=\".5\"", xml);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = old;
+		}
 	}
 
 	[Fact]
