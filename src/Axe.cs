@@ -137,14 +137,18 @@ public class Axe : MonoBehaviour {
     {
 		// Adds a point at the moment of impact, counting the time still pending plus this frame.
 		AddTipPoint(hitPoint, this.timePassedSinceLastAxeTipPointRecorded + Time.deltaTime);
+		timePassedSinceLastAxeTipPointRecorded = 0;
     }	
 	/// <summary>
 	/// Gets the axe movement 2d vector, this is 2d and in screen space thus must not use when damaging objects, is used for judging perfect aim
 	/// </summary>
 	/// <returns>
-	/// Normalized 2D vector in screen space.
+	/// Normalized 2D vector in screen space; zero while fewer than two points are recorded.
 	/// </returns>
 	public Vector3 GetAxeMovementAngle2DVector() {
+		
+		if (axeTipPoints.Count < 2)
+			return Vector3.zero;
 		
 		List<Vector3> axeTipInScreenSpacePoints = new List<Vector3>();
 		List<Vector3> axeTipInScreenSpacePointsDirections = new List<Vector3>();
@@ -182,7 +186,7 @@ public class Axe : MonoBehaviour {
 	/// </returns>
 	public float GetAxeMovementAngle2D() {
 		
-		return Vector3.Angle(GetAxeMovementAngle2DVector(), this.camera3D.transform.right);
+		return Vector3.Angle(GetAxeMovementAngle2DVector(), Vector3.right);
 	}
 	
 	public float GetDistanceTraveled() {

@@ -204,6 +204,7 @@ public class PrototypeTests
 		{
 			Axe axe = GameObject.Find("Axe").GetComponent<Axe>();
 			axe.SetInit();
+			Assert.Equal(0f, axe.GetAxeMovementAngle2D());
 			for (int i = 0; i < 6; i++)
 			{
 				axe.transform.position += new Vector3(0.5f, 0, 0);
