@@ -42,10 +42,10 @@ public class HudClock : MonoBehaviour
 		Vector3 smallRot = clockHandSmall.transform.localRotation.eulerAngles;
 		Vector3 largeRot = clockHandLarge.transform.localRotation.eulerAngles;
 		
-		// Per frame, the small hand aims 10 degrees counter-clockwise and the large one 40 degrees
-		// clockwise, each eased over 0.5 s, so both keep spinning.
+		// Per frame, the small hand aims 10 degrees and the large one 40 degrees clockwise, each
+		// eased over 0.5 s, so both keep spinning.
 		smallRot.z += -10f;
-		largeRot.z += 40f;
+		largeRot.z += -40f;
 
 		iTween.RotateUpdate(clockHandSmall, iTween.Hash("islocal", true, "rotation", smallRot, "time", 0.5f));
 		iTween.RotateUpdate(clockHandLarge, iTween.Hash("islocal", true, "rotation", largeRot, "time", 0.5f));

@@ -180,8 +180,8 @@ public class InteractionController : MonoBehaviour
 		
 	public void ShakeCam(float amount)
 	{
-		cam3dCont.ShakeCamera( 0.07f );
-		cam3d2Cont.ShakeCamera( 0.07f );
+		cam3dCont.ShakeCamera( amount );
+		cam3d2Cont.ShakeCamera( amount );
 	}
 	
 	public IEnumerator WaitAndLiftFinger()

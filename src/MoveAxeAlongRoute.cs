@@ -143,6 +143,7 @@ public class MoveAxeAlongRoute : MonoBehaviour {
                     // If the budget can't reach the point, the axe moves the matching fraction of
                     // the way and the loop ends; it continues from there next frame.
                     if(distance < timeScaleDistance){
+                        UpdateAxe(1.0f);
                         timeScaleDistance -= distance;
                     } else {
                         UpdateAxe(timeScaleDistance / distance);

@@ -72,6 +72,7 @@ public class WorldSpecificGraphicsManager : MonoBehaviour {
 		
 		Texture2D logTexture  = (Texture2D)Resources.Load("LogTextures/w1_logTexture", typeof(Texture2D)); 
 		logSample.sharedMaterial.mainTexture = logTexture;
-		logSample.sharedMaterial.mainTexture = null;
+		if(!backgroundGraphics.isSolidBackground)
+			stumpSample.sharedMaterial.mainTexture = null;
 	}
 }
