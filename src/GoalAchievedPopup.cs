@@ -39,6 +39,9 @@ public class GoalAchievedPopup : MonoBehaviour
 		// recreating it just to unsubscribe.
 		if (GoalManager.DoesInstanceAlreadyExist() && !GoalManager.Instance.IsGoalCompleteNull())
 			GoalManager.Instance.GoalComplete -= OnGoalComplete;
+		
+		// Disabling stops MovePopup, so the next goal after an enable shows its banner at once.
+		isActive = false;
 	}
 	
 	void OnGoalComplete(GoalObject goalObj)
@@ -86,9 +89,9 @@ public class GoalAchievedPopup : MonoBehaviour
 			"ignoretimescale", true,
 			"easetype", iTween.EaseType.easeInQuad
 		));
+		yield return StartCoroutine(Utilities.WaitForRealtime(0.3f));
 		
-		// This clears before the slide-out finishes. The next queued goal then starts its slide-in
-		// at once, and both tweens overlap.
+		// Cleared once the slide-out has finished, so the next queued goal slides in alone.
 		isActive = false;
 		if (goalQueue.Count > 0)
 		{

@@ -251,6 +251,8 @@ public class GoalManager : MonoBehaviour
 		// goalNum is 1-based. It must name a non-null slot, or the lookup throws.
 		GoalObject goalObj = activeGoalObjList[goalNum - 1];
 		
+		if (goalObj.IsComplete)	{	return false;	}
+		
 		if (goalObj.TotalType != GoalObject.TotalTypes.Game)
 		{
 			goalObj.CurrentValue += amount;
@@ -335,7 +337,6 @@ public class GoalManager : MonoBehaviour
 	{
 		GoalObject goalObj;
 		bool anyRemoved = false;
-		int displayIndex = 0;
 		
 		for (int i = 0; i < MAX_NUM_OF_ACTIVE_GOALS; i ++)
 		{
@@ -344,9 +345,8 @@ public class GoalManager : MonoBehaviour
 			{
 				if (goalObj.IsComplete)
 				{
-					// displayIndex counts only non-null slots, so the save slot may differ from
-					// the array index i.
-					SaveData.ClearActiveGoal(displayIndex + 1, goalObj);
+					// Slot i is saved as active goal i + 1, as AddMissingGoals writes it.
+					SaveData.ClearActiveGoal(i + 1, goalObj);
 					
 					activeGoalObjList[i] = null;
 					// Stepping i back revisits the now-null slot. The null check then advances i,
@@ -356,7 +356,6 @@ public class GoalManager : MonoBehaviour
 					
 					ResearchManager.Instance.GoalsComplete(goalObj.ID);
 				}
-				displayIndex ++;
 			}
 		}
 		

@@ -17,9 +17,9 @@ public class HomebaseGUIManager : MonoBehaviour{
 		if(Input.GetKeyUp(KeyCode.Escape) ) {
 			// Escape closes the topmost panel first; an open store or goal display swallows it,
 			// and only with nothing open does it leave the cabin.
-			if( StoreManager.Instance.IsOpen)
+			if( StoreManager.Instance != null && StoreManager.Instance.IsOpen)
 				return;
-			else if(MailManager.Instance.IsOpen)
+			else if(MailManager.Instance != null && MailManager.Instance.IsOpen)
 				MailManager.Instance.Close();
 			else if( GoalSystemDisplay.Instance.IsShowing )
 				return;

@@ -286,7 +286,7 @@ public class HomebaseMain : MonoBehaviour {
 		UpdateCabin();
 		
 		// After returning to the map if the player has unread mail, deliver it.
-		if(MailManager.Instance.HasNewMail){
+		if(MailManager.Instance != null && MailManager.Instance.HasNewMail){
 			MailManager.Instance.AnimateReceiveMail();
 		}
 		
@@ -334,16 +334,16 @@ public class HomebaseMain : MonoBehaviour {
 	
 	public void ButtonHit(string message) {
 		if (message == "BackToHome") {
-			if(StoreManager.Instance.IsOpen)
+			if(StoreManager.Instance != null && StoreManager.Instance.IsOpen)
 				StoreManager.Instance.Close();
 			else if( Map.Instance.IsOpen )
 				Map.Instance.UnZoomMap();
-			else if( MailManager.Instance.IsOpen )
+			else if( MailManager.Instance != null && MailManager.Instance.IsOpen )
 				MailManager.Instance.Close();
 		}
 		else if( message == "FireplaceClicked" ) {
 			// The fireplace ignores clicks while any panel covers the cabin.
-			if(StoreManager.Instance.IsOpen || Map.Instance.IsOpen || MailManager.Instance.IsOpen )
+			if((StoreManager.Instance != null && StoreManager.Instance.IsOpen) || Map.Instance.IsOpen || (MailManager.Instance != null && MailManager.Instance.IsOpen) )
 				return;
 			
 			StartCoroutine (FireplaceSpark());

@@ -31,17 +31,17 @@ public class InventoryManager : MonoBehaviour {
 	private static InventoryManager instance;
 	public static InventoryManager Instance{
 		get{
-			// Uses a scene instance if one exists; otherwise it creates a persistent one and loads
-			// it. A scene instance found here never runs Load().
+			// Uses a scene instance if one exists; otherwise it creates a persistent one. Either
+			// one is loaded here.
 			if(instance == null){
                 instance = (InventoryManager) FindObjectOfType(typeof(InventoryManager));
 				if(instance == null){
 					GameObject container = new GameObject("_InventoryManager");
 					instance = container.AddComponent<InventoryManager>();
-					instance.Load();
 					
 					DontDestroyOnLoad(container);
 				}
+				instance.Load();
 			}
 			
 			return instance;

@@ -55,7 +55,8 @@ public class JackLineSetter : MonoBehaviour {
 				newLine.Message = reader.GetContents().Trim();
 				
 				string levelString = newLine.MinLevel.ToString();
-				if(newLine.Priority){
+				// A "pc" line, left out below, claims no level slot.
+				if(newLine.Priority && platform != "pc"){
 					// Only the first mandatory line for each minimum level is kept. Later ones are
 					// skipped even when the first was dropped for covering a range.
 					if(mandatoryLinesSet.Contains(levelString)){

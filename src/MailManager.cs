@@ -261,8 +261,8 @@ public class MailManager : MonoBehaviour
         AudioManager.Singleton.Play(HomeBaseSounds.Singleton.mapOpen);
 
         currentLetterIndex = letterIndex;
-        // Saved before the page is shown. Paging back saves the lower index too, so CheckIfNewMail
-        // can report new mail again.
+        // Saved before the page is shown. SetLastLetterRead keeps the highest index, so paging back
+        // does not make read letters new again.
         SaveData.SetLastLetterRead( currentLetterIndex );
 
         // When already open, the letter slides out and back in with the new page.

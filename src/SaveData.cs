@@ -468,14 +468,13 @@ public class SaveData
 
   public static Hat GetAnimalHat(Animal animal)
 	{
-		// Read by overrideImageName but written by name in SetAnimalHat; these point at the same
-		// key only when the two fields match.
+		// Kept under overrideImageName, so an animal's copies (summary, tossed) share its hat.
 		return AnimalHat.GetHatFromString(PlayerPrefs.GetString(ANIMAL_HAT_KEY + animal.overrideImageName, "None"));
 	}
 
 	public static void SetAnimalHat(Animal animal, Hat hat)
 	{
-		PlayerPrefs.SetString(ANIMAL_HAT_KEY + animal.name,
+		PlayerPrefs.SetString(ANIMAL_HAT_KEY + animal.overrideImageName,
 		                      hat.ToString());
 	}
 

@@ -67,6 +67,8 @@ public class StoreItem : MonoBehaviour
     {
         // The extra open-state controls start hidden each time the row is enabled.
         parentOpenItems.SetActive(false);
+        // Disabling stopped TweenNewLabel, so UpdateVisibility may start it again.
+        isTweeningNew = false;
     }
 
     void LateUpdate()
@@ -181,8 +183,8 @@ public class StoreItem : MonoBehaviour
         }
 
         // Pulses the price colour for a consumable bought with logs that is not yet owned and can
-        // be afforded; logs must be strictly more than the price.
-        if(itemData.Quantity == 0 && itemData.Unlocked && !itemData.storePriceIsCash && InventoryManager.Instance.Logs > itemData.storePrice && itemData.storeCanConsume)
+        // be afforded; logs must be at least the price.
+        if(itemData.Quantity == 0 && itemData.Unlocked && !itemData.storePriceIsCash && InventoryManager.Instance.Logs >= itemData.storePrice && itemData.storeCanConsume)
         {
             // The name includes the store identifier so UpdateVisibility can stop this item's
             // tween alone.
@@ -394,7 +396,7 @@ public class StoreItem : MonoBehaviour
         while(true)
         {
             iTween.PunchScale(itemNew.gameObject, Vector3.one * 5.0f, 1.0f);
-            // Punches every 2 s until the object is disabled; isTweeningNew is never reset here.
+            // Punches every 2 s until the object is disabled; OnEnable resets isTweeningNew.
             yield return new WaitForSeconds(2.0f);
         }
     }
@@ -427,7 +429,7 @@ public class StoreItem : MonoBehaviour
             if (itemData.Unlocked && (itemData.storeCanConsume || itemData.Quantity <= 0))
             {
                 buyObject.SetActive(true);
-                btnBuy.SetActive(true); 
+                btnBuy.SetActive(buyObject == btnBuy); 
             }
             else
             {
@@ -437,7 +439,7 @@ public class StoreItem : MonoBehaviour
             // Multiplying by timeScale shortens the scale-in when time is slowed, since this tween
             // uses scaled time.
             iTween.ScaleTo(buyObject, iTween.Hash("name", "buyScale", "scale", buyScale, "delay", 0.1f, "time", 0.35f * Time.timeScale));
-            iTween.ScaleTo(itemIcon.gameObject, GetIconOpenScale(), 0.75f / Time.timeScale);
+            iTween.ScaleTo(itemIcon.gameObject, GetIconOpenScale(), 0.75f * Time.timeScale);
         }
         else
         {
@@ -447,7 +449,7 @@ public class StoreItem : MonoBehaviour
             iTween.StopByName(btnBuy, "buyScale");
             spinnerLog.SetActive(false);
             iTween.StopByName(spinnerLog, "buyScale");
-            iTween.ScaleTo(itemIcon.gameObject, GetIconClosedScale(), 0.75f / Time.timeScale);
+            iTween.ScaleTo(itemIcon.gameObject, GetIconClosedScale(), 0.75f * Time.timeScale);
         }
 
         Hashtable backgroundValues = new Hashtable();

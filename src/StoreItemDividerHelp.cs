@@ -47,12 +47,12 @@ public class StoreItemDividerHelp : MonoBehaviour
 		}
 	}
 
-	public void OnOpen()
+	public bool OnOpen()
 	{
 		//make sure we aren't already tweening or open, dont want to get into a weird state if the user clicks rapidly
 		if (isTweening || state == States.OPEN)
 		{
-			return;
+			return false;
 		}
 		
 		isTweening = true;
@@ -62,14 +62,15 @@ public class StoreItemDividerHelp : MonoBehaviour
 		// State flips after AnimateStart because AnimateStart picks its direction from the old
 		// state.
 		state = States.OPEN;
+		return true;
 	}
 	
-	public void OnClose()
+	public bool OnClose()
 	{
 		//make sure we aren't already tweening or closed, dont want to get into a weird state if the user clicks rapidly
 		if (isTweening || state == States.CLOSED)
 		{
-			return;
+			return false;
 		}
 		
 		isTweening = true;
@@ -77,6 +78,7 @@ public class StoreItemDividerHelp : MonoBehaviour
 		AnimateStart();
 		
 		state = States.CLOSED;
+		return true;
 	}
 	
 	private void AnimateStart()

@@ -26,18 +26,17 @@ public class StoreItemHelpExpandAndCollapse : MonoBehaviour
 		}
 	}
 	
+	// The state follows the help panel only when it takes the request; it refuses one mid-tween.
 	public void Open()
 	{
-		state = States.OPEN;
-		
-		gameObject.GetComponent<StoreItemDividerHelp>().OnOpen();
+		if (gameObject.GetComponent<StoreItemDividerHelp>().OnOpen())
+			state = States.OPEN;
 	}
 	
 	public void Close()
 	{
-		state = States.CLOSED;
-
-		gameObject.GetComponent<StoreItemDividerHelp>().OnClose();
+		if (gameObject.GetComponent<StoreItemDividerHelp>().OnClose())
+			state = States.CLOSED;
 	}
 	
 	public void Toggle()

@@ -78,6 +78,12 @@ public class GoalsTests
 			Assert.Equal("GET A 2X COMBO", popup.goalName.text);
 			Assert.Equal(1, PlayerPrefs.GetInt("GoalComplete3"));
 			Assert.Equal(75, PlayerPrefs.GetInt("LogReserve"));
+
+			// The banner's object turned off and on while it shows: the next goal met still shows its banner.
+			popup.gameObject.SetActive(false);
+			popup.gameObject.SetActive(true);
+			CutLogs(host, 2);
+			WaitFor(host, () => popup.goalName.text == "CHOP 2 LOGS IN ONE LEVEL", "the next goal's banner");
 		});
 	}
 

@@ -104,6 +104,8 @@ public class HomeBaseTests
 		Assert.Equal("BEST: 12", HomeRun.Text("HighScore"));
 		Assert.Equal("15 FOR", HomeRun.Text("ScoreToNextAward"));
 		Assert.NotNull(GameObject.Find("AnimalPlaceholder/Hello/Sash"));
+		string animal = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel(1, 2)).AnimalName;
+		Assert.Equal("", PlayerPrefs.GetString("AnimalHat" + animal + "Summary(Clone)"));	// its hat is kept under its animal's name
 		run.Do("press SelectWorld1Level4", "wait 0.5");
 		Assert.Equal("12 FOR", HomeRun.Text("ScoreToNextAward"));
 		Assert.Null(GameObject.Find("HighScore"));

@@ -122,6 +122,18 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
+	public void AnInventoryManagerPlacedInTheCabinLoadsTheStoreAndSavedItems()
+	{
+		File.WriteAllText(prefs, "int\tLogReserve\t600\n");
+		HostSession host = new HostSession(new StringWriter(), prefs);
+		host.Start("HomeBase");
+		new GameObject("InventoryManager").AddComponent<InventoryManager>();
+		Do(host, "wait 2", "press StoreButton", "wait 1", "press 14 JACK", "wait 1", "press BuyButton");
+		Assert.Equal(100, PlayerPrefs.GetInt("LogReserve"));
+		Assert.Equal(1, PlayerPrefs.GetInt("InventoryQuantityPainting1"));
+	}
+
+	[Fact]
 	public void ALogBundleIsCancelledByTheBillingServiceUnlessItPays()
 	{
 		HostSession host = OpenStore(0);

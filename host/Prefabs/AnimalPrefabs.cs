@@ -41,7 +41,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A cabin animal: hats saved under its name are read under overrideImageName, so the two are equal; a body on
+		/// A cabin animal: its hat is saved under overrideImageName, its name as for every animal here; a body on
 		/// the TossableItemCollider layer that HomeBaseAnimalAnnoyer's taps push. With no floor to stand on, it floats
 		/// (no gravity) and drag brings a pushed animal back to rest.
 		/// </summary>
