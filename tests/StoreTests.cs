@@ -122,12 +122,12 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void AnInventoryManagerPlacedInTheCabinLoadsTheStoreAndSavedItems()
+	public void AnInventoryManagerPlacedInTheCabinIsLoadedSoItsStoreSells()
 	{
 		File.WriteAllText(prefs, "int\tLogReserve\t600\n");
 		HostSession host = new HostSession(new StringWriter(), prefs);
 		host.Start("HomeBase");
-		new GameObject("InventoryManager").AddComponent<InventoryManager>();
+		new GameObject("InventoryManager").AddComponent<InventoryManager>();	// placed in the scene before anything asks for one
 		Do(host, "wait 2", "press StoreButton", "wait 1", "press 14 JACK", "wait 1", "press BuyButton");
 		Assert.Equal(100, PlayerPrefs.GetInt("LogReserve"));
 		Assert.Equal(1, PlayerPrefs.GetInt("InventoryQuantityPainting1"));
