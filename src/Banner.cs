@@ -45,8 +45,10 @@ public class Banner : MonoBehaviour {
 		
 		bannerText.text = newText.ToUpper();		
 		bannerText.Commit();
-		// Plays the default clip, which may differ from the one chosen by DetermineAnimationName.
-		animation.Play();
+		// Only a normal banner plays the default clip; a fast one keeps the clip chosen above.
+		if (!fastBanner) {
+			animation.Play();
+		}
 	}
 	
 	public void AnimationComplete()

@@ -131,9 +131,10 @@ public class LevelManager : MonoBehaviour {
 	
 		StartCoroutine(WaitAndStartTossing(waitTimeToFirstToss));
 		
-		// ActiveLevelDetailsObject is dereferenced here without the null check used above, so a
-		// level must have details by this point.
-		ResearchManager.Instance.GameLevelStart(GlobalStorage.Instance.ActiveLevelDetailsObject.WorldLevel);
+		// A level without details (a tutorial started directly) reports no start.
+		if(GlobalStorage.Instance.ActiveLevelDetailsObject != null){
+			ResearchManager.Instance.GameLevelStart(GlobalStorage.Instance.ActiveLevelDetailsObject.WorldLevel);
+		}
 	}
 	
 	IEnumerator WaitAndShowReplayTutorial(float waitTime){

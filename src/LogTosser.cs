@@ -140,6 +140,7 @@ public class LogTosser : MonoBehaviour {
 
 		// Reset variables to make sure the game starts fresh
 		levelGroupIndex = 0;
+		tossFailTotal = 0;
 
 		// The group definitions are parsed once and then reused for every level.
 		if (groupTossObjList == null) {
@@ -167,8 +168,8 @@ public class LogTosser : MonoBehaviour {
 		}
 
 		scoreSystem.Init();
-		// The displayed fail allowance starts at TossFailLeft. tossFailTotal is not reset here, so
-		// a count carried over from an earlier level shows here.
+		// The displayed fail allowance starts at TossFailLeft, the full allowance since
+		// tossFailTotal was reset above.
 		scoreSystem.SetTossFailTotal(TossFailLeft);
 	}
 
@@ -258,17 +259,17 @@ public class LogTosser : MonoBehaviour {
 
 		FrozenTimer.singleton.InitLevel(areBeardAvailableToWork);
 
-		// The item is consumed even where beards are disabled, and the power-up effect is then
-		// dropped.
-		bool hasBeardSpeed = InventoryManager.Instance.ConsumeItem(BEARD_SPEED_UP_SLOW_TIME) && areBeardAvailableToWork;
+		// The item is consumed only where beards are available, so it is kept for a level where it
+		// works.
+		bool hasBeardSpeed = areBeardAvailableToWork && InventoryManager.Instance.ConsumeItem(BEARD_SPEED_UP_SLOW_TIME);
 		TimeManager.ChangeSlowTimeMultiplier(hasBeardSpeed ? SLOW_TIME_SPEED_UP_MULTIPLIER : 1f);
 		SpinnerLog.spinnerBeardMultiplier = hasBeardSpeed ? 0.2f : 1f;
 		InteractionController.singleton.recorder.SetupMultiplierStartingPoint(GetStartingMultiplier());
 
-		// Both beards are consumed at each level start, and on each Retry, since Retry calls this
-		// method too.
-		isNoFailBeardEnabled = InventoryManager.Instance.ConsumeItem(BEARD_NO_FAIL) && areBeardAvailableToWork;
-		isMulticutBeardEnabled = InventoryManager.Instance.ConsumeItem(BEARD_MULTICUT) && areBeardAvailableToWork;
+		// Both beards are consumed at each level start where beards are available, and on each
+		// Retry, since Retry calls this method too.
+		isNoFailBeardEnabled = areBeardAvailableToWork && InventoryManager.Instance.ConsumeItem(BEARD_NO_FAIL);
+		isMulticutBeardEnabled = areBeardAvailableToWork && InventoryManager.Instance.ConsumeItem(BEARD_MULTICUT);
 
 		BombLog.syrupUsed = false;
 
@@ -838,15 +839,16 @@ public class LogTosser : MonoBehaviour {
 			}
 
 			if (multiCutCount > 0) {
+				int requiredNumOfCuts = multiCutCount;
 				if(isMulticutBeardEnabled) {
 					// Beard multicut > XML Amount
-					multiCutCount *= 2;
+					requiredNumOfCuts *= 2;
 					// Doubling the required cuts and halving splitScore keeps the total score the
 					// same. For example, 2 cuts at 50 each become 4 cuts at 25 each, so the total
 					// stays 100.
 					tempTossableItem2.splitScore /= 2; // This should always give us 100% total on cut
 				}
-				tempTossableItem2.RequiredNumOfCuts = multiCutCount;
+				tempTossableItem2.RequiredNumOfCuts = requiredNumOfCuts;
 			}
 			if (bookIndex != 0) {
 				if (item.GetComponent<BombLog>() != null) {

@@ -98,6 +98,7 @@ public class ScoreSystem : MonoBehaviour {
             totalScoreMesh.text = "0";
             totalScoreMesh.Commit();
             totalScore = 0;
+            tempScore = 0;
         }
         ClearCurrentSwipeScore();
         prevTotalScore = 0;
@@ -139,12 +140,12 @@ public class ScoreSystem : MonoBehaviour {
             swipeScoreMesh.transform.localPosition = pos;
         }
 
-        // Counts the shown total up toward the real one each frame. Random.Range with ints leaves
-        // out its top value, so a gap of 1 adds 0 and the count never reaches the total; a gap of
-        // 3 adds 1 or 2.
-        if(totalScore > tempScore)
+        // Counts the shown total up toward the real one each frame, or drops it to a lower total at
+        // once. Random.Range with ints leaves out its top value (a gap of 3 adds 1 or 2), and a gap
+        // of 1 adds 1.
+        if(totalScore != tempScore)
         {
-            tempScore += Random.Range(1, Mathf.Min(5, totalScore - tempScore));
+            tempScore = totalScore < tempScore ? totalScore : tempScore + Random.Range(1, Mathf.Min(5, totalScore - tempScore));
             totalScoreMesh.text = "" + tempScore;
             totalScoreMesh.Commit();
         }

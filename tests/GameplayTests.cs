@@ -186,6 +186,9 @@ public class GameplayTests
 			Assert.True(Summary().infinitreeLogo.activeSelf);
 			Assert.False(Summary().nextMedalContainer.activeSelf);
 			Assert.Null(GameObject.Find("Animal"));
+			// Begun again in the same scene, as the level editor's start does, the level has its three tries again.
+			((MainGameInitManager)UnityEngine.Object.FindObjectOfType(typeof(MainGameInitManager))).BeginLevel();
+			Assert.Equal("3", Score().failTotalText.text);
 		});
 	}
 

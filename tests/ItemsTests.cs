@@ -106,15 +106,24 @@ public class ItemsTests
 	[Fact]
 	public void ABarrelExplodesOnItsCutAndCompletesTheItemsWithinItsBlast()
 	{
-		// W2L1G1: the barrel rises between two upright logs. Cut alone, it takes both: 2 and 2 x 2, and 5 for the group.
+		// W2L1G1: the barrel rises between two upright logs. The logs cut above it (2, 2 x 2, 25) leave it uncut, so the
+		// group is thrown again and the score cleared. Cut alone, it takes both: 2 and 2 x 2, and 5 for the group.
 		Play("W2L1", new string[0], (host, output) =>
 		{
-			WaitFor(host, () => All<BombLog>().Any(b => Mathf.Abs(b.transform.position.y - 0.4f) < 0.01f), "the barrel at its height");
-			BombLog barrel = All<BombLog>()[0];
+			Func<BombLog[]> atHeight = () => All<BombLog>().Where(b => Mathf.Abs(b.transform.position.y - 0.4f) < 0.01f).ToArray();
+			WaitFor(host, () => atHeight().Length > 0, "the barrel at its height");
+			BombLog first = atHeight()[0];
+			TossableItem[] pair = All<TossableItem>().Where(t => t.isLog).OrderBy(t => t.transform.position.x).ToArray();
+			float y = pair[0].transform.position.y + 0.25f;
+			Swipe(host, new Vector3(pair[0].transform.position.x - 0.6f, y, 5), new Vector3(pair[1].transform.position.x + 0.6f, y, 5));
+			WaitFor(host, () => Total() == 31, "the logs' tally");
+			WaitFor(host, () => atHeight().Length > 0 && atHeight()[0] != first, "the group thrown again");
+			BombLog barrel = atHeight()[0];
 			TossableItem[] logs = All<TossableItem>().Where(t => t.isLog).ToArray();
 			CutDown(host, barrel);
 			Assert.True(logs.All(l => l.IsComplete));
 			Tally(host, 11);
+			Assert.Equal("11", All<ScoreSystem>()[0].totalScoreMesh.text);
 			Assert.True(barrel == null || !barrel.gameObject.activeSelf);
 			Assert.True(logs.All(l => l == null || !l.gameObject.activeSelf));
 			Assert.False(GameObject.Find("WhiteOut").GetComponent<Renderer>().enabled);
@@ -161,6 +170,20 @@ public class ItemsTests
 			Swipe(host, edge, At(log.transform.position + Vector3.up * 0.6f));
 			Assert.True(log.IsComplete);
 			Tally(host, 9);
+		});
+	}
+
+	[Fact]
+	public void EachChildOfABundleWithACutCountNeedsTheBeardsDoubledCount()
+	{
+		// The level editor tosses a bundle of three logs with a cut count of 2: with the multicut beard each needs 4.
+		Play("W1L2", Owned("BeardMultiCut"), (host, output) =>
+		{
+			WaitFor(host, () => !InteractionController.singleton.IsDisabled, "the level's start");
+			LogTosser tosser = All<LogTosser>()[0];
+			TossObject toss = new TossObject(12, 180f, 0f, 90f, 3.83f, 0f, 0f) { MultiCutCount = 2 };
+			tosser.ManualSpawn(toss, tosser.logsContainer, false, false);
+			Assert.Equal(new[] { 4, 4, 4 }, All<TossableItem>().Where(t => t.tossObj == toss).Select(t => t.RequiredNumOfCuts));
 		});
 	}
 
@@ -388,5 +411,12 @@ public class ItemsTests
 			Assert.Equal("0", summary.logScoreText.text);
 			Assert.Contains("Research: GameLevelScore W3L5, 0", output.ToString());
 		});
+		// W1L1 chosen on the map starts with the demonstration, where beards do not work: they are kept for the level.
+		Session.Run("GameScene", Owned("BeardSpeedUp", "BeardGameOver", "BeardMultiCut"), (host, output) =>
+		{
+			GlobalStorage.Instance.ActiveLevelDetailsObject = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel("W1L1"));
+			WaitFor(host, () => Banner("WATCH HOW TO CHOP!"), "the demonstration");
+			Assert.Equal(new[] { 1, 1, 1 }, new[] { "BeardSpeedUp", "BeardGameOver", "BeardMultiCut" }.Select(b => PlayerPrefs.GetInt("InventoryQuantity" + b)));
+		}, fresh: Fresh);
 	}
 }

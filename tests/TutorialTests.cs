@@ -71,6 +71,15 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void TheDemonstrationStartsWithoutALevelChosen()
+	{
+		using TutorialRun run = new TutorialRun("GameScene", null);
+		GlobalStorage.Instance.nextLevelXMLName = "Tutorial1";
+		run.WaitFor(() => TutorialRun.Find("TutorialThinPanel(Clone)") != null, "the first message");
+		Assert.DoesNotContain("Exception", run.Output.ToString());
+	}
+
+	[Fact]
 	public void CompletedFirstLevelAsksWhetherToReplayTheTutorial()
 	{
 		// Asked as the level starts and again on its summary's retry; replayed, the sheet closes on the summary's page.
