@@ -179,6 +179,8 @@ public class LogTosser : MonoBehaviour {
 		this.StopAllCoroutines();
 		ClearAllLogsInLogContainer();
 		levelGroupIndex = 0;
+		tossFailTotal = 0;
+		scoreSystem.SetTossFailTotal(TossFailLeft);
 		scoringSystem.ClearScore();
 		InitLogTossing();
 	}

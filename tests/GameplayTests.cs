@@ -186,7 +186,10 @@ public class GameplayTests
 			Assert.True(Summary().infinitreeLogo.activeSelf);
 			Assert.False(Summary().nextMedalContainer.activeSelf);
 			Assert.Null(GameObject.Find("Animal"));
-			// Begun again in the same scene, as the level editor's start does, the level has its three tries again.
+			// Restarted, or begun again in the same scene as the level editor's start does, it has its three tries again.
+			((LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager))).RestartLevel();
+			Assert.Equal("3", Score().failTotalText.text);
+			WaitFor(host, () => Score().failTotalText.text == "0", "the three tries used again");
 			((MainGameInitManager)UnityEngine.Object.FindObjectOfType(typeof(MainGameInitManager))).BeginLevel();
 			Assert.Equal("3", Score().failTotalText.text);
 		});
