@@ -481,6 +481,7 @@ public class LevelSummary : MonoBehaviour
 
     void GoToCabin()
     {
+        isShowing = false;
         goalSystemDisplay.HideButton();
         // These raise events without a null check, so each one needs a subscriber before a button
         // is pressed.
@@ -489,6 +490,7 @@ public class LevelSummary : MonoBehaviour
 
     void GoToMap()
     {
+        isShowing = false;
         goalSystemDisplay.HideButton();
         LevelSummaryComplete();
     }
@@ -508,6 +510,7 @@ public class LevelSummary : MonoBehaviour
 
     public IEnumerator HideExternal()
     {
+        isShowing = false;
         goalSystemDisplay.HideButton();
         // Slides the panel 6 units right over 0.35 seconds; the 0.4 second wait below gives the
         // tween time to finish.
@@ -522,6 +525,7 @@ public class LevelSummary : MonoBehaviour
 
     private IEnumerator NextLevel()
     {
+        isShowing = false;
         goalSystemDisplay.HideButton();
         LevelSummaryCompleteNext();
         loadingPlane.enabled = true;

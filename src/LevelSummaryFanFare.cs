@@ -121,10 +121,10 @@ public class LevelSummaryFanfare : MonoBehaviour {
 		
 		yield return new WaitForSeconds(0.6f);
 		
-		// Each tier block runs only when oldStatus is at or below that tier, so already-held tiers
-		// are skipped; the bronze block does not check newStatus, since the coroutine runs only
-		// when newStatus is above oldStatus.
-		if (oldStatus<=LevelDetailsObject.AwardStatuses.Bronze) {
+		// Each tier block runs only when oldStatus is below that tier, so already-held tiers are
+		// skipped; the bronze block does not check newStatus, since the coroutine runs only when
+		// newStatus is above oldStatus.
+		if (oldStatus<LevelDetailsObject.AwardStatuses.Bronze) {
 			iTween.ColorTo(backgroundPlane, iTween.Hash("color", bronzeColor, "time", 0.25f, "ignoretimescale", true));
 			iTween.MoveFrom(tagBronze, iTween.Hash("position", new Vector3(-1, 1, -1), "isLocal", true, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
 			tagBronze.renderer.enabled = true;
@@ -140,7 +140,7 @@ public class LevelSummaryFanfare : MonoBehaviour {
 			yield return new WaitForSeconds(0.6f);
 		}
 		
-		if (oldStatus<=LevelDetailsObject.AwardStatuses.Silver && newStatus>=LevelDetailsObject.AwardStatuses.Silver) {
+		if (oldStatus<LevelDetailsObject.AwardStatuses.Silver && newStatus>=LevelDetailsObject.AwardStatuses.Silver) {
 			iTween.ColorTo(backgroundPlane, iTween.Hash("color", silverColor, "time", 0.25f, "ignoretimescale", true));
 			// The inactive tag grows to the size of the next tier's tag before that tag drops in.
 			iTween.ScaleTo(tagInactive, iTween.Hash("scale", tagSilver.transform.localScale, "time", 0.25f, "ignoretimescale", true, "easetype", iTween.EaseType.easeOutBack));
@@ -164,7 +164,7 @@ public class LevelSummaryFanfare : MonoBehaviour {
 			yield return new WaitForSeconds(0.6f);
 		}
 		
-		if (oldStatus<=LevelDetailsObject.AwardStatuses.Gold && newStatus>=LevelDetailsObject.AwardStatuses.Gold) {
+		if (oldStatus<LevelDetailsObject.AwardStatuses.Gold && newStatus>=LevelDetailsObject.AwardStatuses.Gold) {
 			iTween.ColorTo(backgroundPlane, iTween.Hash("color", goldColor, "time", 0.25f, "ignoretimescale", true));
 			iTween.ScaleTo(tagInactive, iTween.Hash("scale", tagGold.transform.localScale, "time", 0.25f, "ignoretimescale", true, "easetype", iTween.EaseType.easeOutBack));
 
@@ -185,7 +185,7 @@ public class LevelSummaryFanfare : MonoBehaviour {
 			yield return new WaitForSeconds(0.6f);
 		}
 
-		if (oldStatus<=LevelDetailsObject.AwardStatuses.Plaidinum && newStatus>=LevelDetailsObject.AwardStatuses.Plaidinum) {
+		if (oldStatus<LevelDetailsObject.AwardStatuses.Plaidinum && newStatus>=LevelDetailsObject.AwardStatuses.Plaidinum) {
 			iTween.ColorTo(backgroundPlane, iTween.Hash("color", plaidColor, "time", 0.25f, "ignoretimescale", true));
 			iTween.ScaleTo(tagInactive, iTween.Hash("scale", tagPlaidinum.transform.localScale, "time", 0.25f, "ignoretimescale", true, "easetype", iTween.EaseType.easeOutBack));
 

@@ -225,12 +225,11 @@ public class MASScoreManager : ScoreManager
 			foreach ( string lvl in levels ) {
 				int score = (int)unreportedScores[ lvl ];
 				Social.ReportScore( score, lvl, delegate( bool success ) {
+					// Only a sent score leaves the queue; a failed one is sent again on the next pass.
 					if ( success ) {
 						NetworkSucceeded();
+						unreportedScores.Remove( lvl );
 					}
-					// The entry leaves the queue whether or not the send succeeded, so a failed
-					// score is not retried.
-					unreportedScores.Remove( lvl );
 				});
 				yield return StartCoroutine( Utilities.WaitForRealtime( 0.1f ) );
 			}
@@ -261,14 +260,17 @@ public class MASScoreManager : ScoreManager
 			foreach ( Achievement achievement in list ) {
 				if ( unreportedAchievements.ContainsKey( achievement ) ) {
 					float percentComplete = unreportedAchievements[ achievement ];
+					// Only progress that was sent leaves the queue; a failed report is sent again on the
+					// next pass.
 					Social.ReportProgress( achievement.ToString(), (double)percentComplete, delegate( bool success ) {
+						if ( success ) {
+							unreportedAchievements.Remove( achievement );
+						}
 					});
 					// The 0.1 second pause is skipped after the last achievement only.
 					if ( achievement != list[list.Count-1] ) {
 						yield return StartCoroutine( Utilities.WaitForRealtime( 0.1f ) );
 					}
-					// Removed after the report call is issued, without waiting for its result.
-					unreportedAchievements.Remove( achievement );
 				}
 			}
 		}

@@ -15,7 +15,6 @@ public class ScoreloopManager : ScoreManager
 
 	Texture BlackTexture;
 	static Reign.Achievement[] achievements;
-	System.Action<List<ScoreboardEntry>, bool> onComplete;
 
 	public static ScoreloopManager Singleton2{ get; private set; }
 
@@ -113,8 +112,8 @@ public class ScoreloopManager : ScoreManager
 	void firstAchievementLoad( Reign.Achievement[] achievements, bool succeeded )
 	{
 		// Holds the cached list that the pop-up texture lookup and the already-achieved check
-		// read; both throw a null reference if it has not loaded yet.
-		ScoreloopManager.achievements = achievements;
+		// read; a failed request leaves it empty, so nothing counts as already achieved.
+		ScoreloopManager.achievements = achievements ?? new Reign.Achievement[0];
 	}
 
 	// Scores ======================================================
@@ -134,16 +133,18 @@ public class ScoreloopManager : ScoreManager
 		if ( !Reign.ScoreManager.IsAuthenticated ) {
 			return;
 		}
-		// Only the latest callback is kept, so a second request before the first answers replaces
-		// the first caller.
-		this.onComplete = onComplete;
-		// Fetches the first three entries, starting at offset 0.
-		Reign.ScoreManager.RequestScores( level.ToLeaderboardId(), 0, 3, GetLeaderboardCallback );
+		// Fetches the first three entries, starting at offset 0, for this caller alone.
+		Reign.ScoreManager.RequestScores( level.ToLeaderboardId(), 0, 3, delegate( Reign.LeaderboardScore[] scores, bool succeeded ) {
+			GetLeaderboardCallback( scores, succeeded, onComplete );
+		});
 	}
-	void GetLeaderboardCallback( Reign.LeaderboardScore[] scores, bool succeeded )
+	void GetLeaderboardCallback( Reign.LeaderboardScore[] scores, bool succeeded, System.Action<List<ScoreboardEntry>, bool> onComplete )
 	{
-		// On failure the callback is never called, so the caller gets no reply at all.
+		// On failure the caller is told of the error with no entries.
 		if ( !succeeded ) {
+			if ( onComplete != null ) {
+				onComplete( null, true );
+			}
 			return;
 		}
 		var list = new List<ScoreboardEntry>();
@@ -180,8 +181,6 @@ public class ScoreloopManager : ScoreManager
 		showAchievementTextureQue.Add( texture );
 	}
 
-	static Achievement reportAchievement;
-	
 	private static List<Texture> showAchievementTextureQue = new List<Texture>();
 	private static bool showAchievement;
 	private static float showAchievementFade;
@@ -247,15 +246,21 @@ public class ScoreloopManager : ScoreManager
 			}
 		}
 
-		// The static field keeps one pending achievement, so two reports in flight both show the
-		// later one's icon.
-		reportAchievement = achievement;
-		Reign.ScoreManager.ReportAchievement( name, ReportAchievementCallback );
+		// Each report keeps its own achievement, so two reports in flight show their own icons.
+		Reign.ScoreManager.ReportAchievement( name, delegate( bool succeeded ) {
+			ReportAchievementCallback( achievement, succeeded );
+		});
 	}
-	void ReportAchievementCallback( bool succeeded )
+	void ReportAchievementCallback( Achievement reportAchievement, bool succeeded )
 	{
 		if ( succeeded ) {
 			displayAchievement( reportAchievement );
+			// Marked in the cache, so a second report this session is not sent again.
+			foreach ( Reign.Achievement cached in achievements ) {
+				if ( cached.ID == reportAchievement.ToString() ) {
+					cached.IsAchieved = true;
+				}
+			}
 		}
 	}
 

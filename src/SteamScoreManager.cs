@@ -209,7 +209,7 @@ public class SteamScoreManager : ScoreManager
 
     /// <summary>
     /// Finds a board handle if it is not cached yet. Once cached, it uploads all queued reports for
-    /// that board and starts one download for its pending requests.
+    /// that board and starts a download for each of its pending requests.
     /// </summary>
     private void SteamFindLeaderboard(string leaderboardId)
     {
@@ -257,8 +257,8 @@ public class SteamScoreManager : ScoreManager
                 }
             }
 
-            // One download serves every waiting request for this board, so the loop stops at the
-            // first match.
+            // One download starts for each waiting request for this board, and each download
+            // answers one of them.
             for (int i = scoreRequests.Count - 1; i >= 0; i--)
             {
                 SteamScoreManager.SteamScoreRequest cHandle = scoreRequests[i];
@@ -267,7 +267,6 @@ public class SteamScoreManager : ScoreManager
                     // Asks for entries around the user, from -1 to 1: the user's own row and the
                     // rows right above and below.
                     steamStats.DownloadLeaderboardEntries(boards[leaderboardId], ManagedSteam.SteamTypes.LeaderboardDataRequest.GlobalAroundUser, -1, 1);
-                    break;
                 }
             }
         }
@@ -345,8 +344,8 @@ public class SteamScoreManager : ScoreManager
 
     private void OnLeaderboardFindResult(ManagedSteam.CallbackStructures.LeaderboardFindResult value, bool ioFailure)
     {
-        // On an IO failure nothing changes and currentRequest stays set, so later finds do not
-        // start.
+        // On an IO failure only currentRequest is cleared; the request stays at the head of the
+        // queue, so the next lookup starts it again.
         if(!ioFailure)
         {
             // Assumes this result belongs to the request at the head of the queue, since only one
@@ -364,6 +363,8 @@ public class SteamScoreManager : ScoreManager
             if (leaderboardRequests.Count > 0)
                 SteamFindLeaderboard(leaderboardRequests[0].leaderboardId);
         }
+        else
+            currentRequest = null;
     }
 
     /// <summary>
@@ -393,8 +394,8 @@ public class SteamScoreManager : ScoreManager
                 }
             }
 
-            // Only one request is answered per download, matching the single download started in
-            // SteamFindLeaderboard.
+            // Only one request is answered per download, matching the download per request started
+            // in SteamFindLeaderboard.
             for (int i = scoreRequests.Count - 1; i >= 0; i--)
             {
                 SteamScoreManager.SteamScoreRequest cHandle = scoreRequests[i];

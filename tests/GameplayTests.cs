@@ -118,7 +118,7 @@ public class GameplayTests
 		Play("W1L2", new[] { "int\tLevelRecordW1L2\t9" }, (host, output) =>
 		{
 			WaitFor(host, () => SummaryShown() && tk2dButton.currentMenuIndex == 1, "the summary");
-			host.Run("press retry");
+			Do(host, "press retry", "key Escape");	// the summary is left: the key no longer takes it to the cabin
 			WaitFor(host, () => Flying().Length > 0, "the retried level");
 			Assert.Equal("W1L2", ((LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager))).levelXMLName);
 			WaitFor(host, () => SummaryShown() && tk2dButton.currentMenuIndex == 1, "the second summary");

@@ -51,8 +51,10 @@ public class ScoresTests
 	[Fact]
 	public void SummaryRowsShowTheLevelsLeaderboardOrOffline()
 	{
+		// The first board find (W1L1's, as the summary reports its best) fails; the summary's own lookup starts it again.
 		Run("Standalone", "GameScene", new[] { "int\tLevelRecordW1L1\t20" }, (host, output) =>
 		{
+			((ManagedSteam.Steam)Steamworks.SteamInterface).FailingFinds = 1;
 			LeaderboardItem row = Summary().leaderboardItems[0];
 			Until(host, () => row.gameObject.activeSelf);
 			Assert.Equal("1.", row.rank.text);
@@ -74,9 +76,13 @@ public class ScoresTests
 	[Fact]
 	public void ScoreloopSignsInTakesScoresAndAchievementsAndPagesTheBoard()
 	{
-		Run("BB10", "TitleScreen", LevelTwoDone, (host, output) =>
+		// The achievements asked for at sign-in answer failed; the credits' achievement is still reported.
+		Run("BB10", "LogoScene", LevelTwoDone, (host, output) =>
 		{
-			Assert.Contains("Scoreloop: " + Environment.UserName + " signed in", output.ToString());
+			Reign.ScoreManager.AchievementRequestsFail = true;
+			Until(host, () => Has(output, "Scoreloop: " + Environment.UserName + " signed in"));
+			host.Run("wait 1");
+			Reign.ScoreManager.AchievementRequestsFail = false;
 			Assert.True(GameObject.Find("ScoreloopButton").GetComponent<Renderer>().enabled);
 
 			Do(host, "press CreditsButton", "wait 1", "swipe 100 700 100 700 9", "tap 100 700", "wait 0.5");
@@ -122,6 +128,23 @@ public class ScoresTests
 			Until(host, () => !Summary().leaderboardRetrieving.gameObject.activeSelf);
 			Do(host, "press leaderboards");
 			Assert.Contains("Game Center: leaderboard UI opens: JL1_W1L2 (Week): 1. " + user + " 20", output.ToString());
+		});
+	}
+
+	[Fact]
+	public void GameCenterSendsAFailedScoreOrProgressAgainOnTheNextPass()
+	{
+		// Game Center answers failed to the credits' achievement and to W1L2's summary; W1L3's summary sends them again.
+		Run("iPhone", "TitleScreen", LevelTwoDone, (host, output) =>
+		{
+			Social.reportsFail = true;
+			Do(host, "press CreditsButton", "wait 1", "swipe 100 700 100 700 9", "tap 100 700", "wait 0.5");
+			Do(host, ToLevelTwo);
+			Until(host, () => Summary() != null && Summary().transform.position == Vector3.zero && tk2dButton.currentMenuIndex == 1);
+			host.Run("wait 1");
+			Social.reportsFail = false;
+			Do(host, "press next");
+			Until(host, () => Has(output, "Game Center: JL1_W1L2 score 20 (best 20)", "Game Center: achievement Credits 100%"));
 		});
 	}
 }

@@ -66,6 +66,9 @@ namespace ManagedSteam
 
 		public static ISteam Initialize() { return new Steam(); }
 
+		/// <summary>How many of the next board finds answer with an IO failure (a test's lost connection).</summary>
+		public int FailingFinds;
+
 		public IStats Stats { get { return this; } }
 		public IFriends Friends { get { return this; } }
 		public IUser User { get { return this; } }
@@ -98,7 +101,10 @@ namespace ManagedSteam
 				boards.Add(new Dictionary<ulong, int>());
 			}
 			var result = new CallbackStructures.LeaderboardFindResult { Leaderboard = new SteamTypes.LeaderboardHandle { handle = (ulong)boardNames.IndexOf(name) + 1 } };
-			Later(() => LeaderboardFindResult?.Invoke(result, false));
+			bool ioFailure = FailingFinds > 0;
+			if (ioFailure)
+				FailingFinds--;
+			Later(() => LeaderboardFindResult?.Invoke(result, ioFailure));
 		}
 
 		Dictionary<ulong, int> Board(SteamTypes.LeaderboardHandle board)

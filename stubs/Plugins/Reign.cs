@@ -53,6 +53,8 @@ namespace Reign
 		static readonly HashSet<string> achieved = new HashSet<string>();
 
 		public static bool IsAuthenticated { get; private set; }
+		/// <summary>While set, achievement requests answer failed (a test's service outage).</summary>
+		public static bool AchievementRequestsFail;
 		public static string UserID { get; private set; }
 
 		public static void Init(ScoreDesc scoreDesc) { desc = scoreDesc; }
@@ -74,7 +76,7 @@ namespace Reign
 			ReignServices.Later(() =>
 			{
 				Achievement[] list = null;
-				if (IsAuthenticated)
+				if (IsAuthenticated && !AchievementRequestsFail)
 					list = Array.ConvertAll(desc.BB10_Scoreoid_AchievementDescs ?? new AchievementDesc[0], d => new Achievement
 						{ ID = d.ID, Name = d.ID, Desc = d.BB10_Scoreloop_DescOverride, IsAchieved = achieved.Contains(d.ID) });
 				callback?.Invoke(list, list != null);
@@ -129,7 +131,7 @@ namespace Reign
 		internal static void SignOut()
 		{
 			desc = null;
-			IsAuthenticated = false;
+			IsAuthenticated = AchievementRequestsFail = false;
 			UserID = null;
 			best.Clear();
 			achieved.Clear();

@@ -7,6 +7,8 @@ namespace UnityEngine
 	public static class Social
 	{
 		public static ILocalUser localUser { get; } = new LocalUser();
+		// While set, reported scores and progress answer failed (a test's service outage).
+		public static bool reportsFail;
 
 		// The platform's own screen is not drawn; it prints what it would show.
 		public static void ShowAchievementsUI()
@@ -28,13 +30,13 @@ namespace UnityEngine
 		{
 			SocialService.Later(() =>
 			{
-				if (SocialService.signedIn)
+				if (SocialService.signedIn && !reportsFail)
 				{
 					if (!SocialService.best.TryGetValue(board, out long old) || score > old)
 						SocialService.best[board] = score;
 					Debug.Log("Game Center: " + board + " score " + score + " (best " + SocialService.best[board] + ")");
 				}
-				callback(SocialService.signedIn);
+				callback(SocialService.signedIn && !reportsFail);
 			});
 		}
 
@@ -43,7 +45,7 @@ namespace UnityEngine
 		{
 			SocialService.Later(() =>
 			{
-				if (SocialService.signedIn)
+				if (SocialService.signedIn && !reportsFail)
 				{
 					SocialService.progress.TryGetValue(achievementID, out double old);
 					if (progress > old)
@@ -52,7 +54,7 @@ namespace UnityEngine
 					if (SocialService.completionBanner && old < 100 && progress >= 100)
 						Debug.Log("Game Center banner: achievement " + achievementID + " completed");
 				}
-				callback(SocialService.signedIn);
+				callback(SocialService.signedIn && !reportsFail);
 			});
 		}
 	}

@@ -135,7 +135,7 @@ namespace UnityEngine.SocialPlatforms
 		void OnDestroy()
 		{
 			pending.Clear();
-			signedIn = completionBanner = false;
+			signedIn = completionBanner = Social.reportsFail = false;
 			best.Clear();
 			progress.Clear();
 		}
