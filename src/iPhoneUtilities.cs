@@ -93,13 +93,13 @@ public class iPhoneUtilities : MonoBehaviour
 	/// </summary>
 	public void DidDismissWithButtonIndex(string message)
 	{
-		int val = int.Parse(message);
+		int buttonIndex = int.Parse(message);
 		
 		switch(alertType)
 		{
 		case "rate":
 			
-			switch(val)
+			switch(buttonIndex)
 			{
 			//  "Take me there" button
 			case 1:
@@ -127,7 +127,7 @@ public class iPhoneUtilities : MonoBehaviour
 			
 			default:
 				
-				Debug.Log("Unknown index: "+val+" for alert type: "+alertType);
+				Debug.Log("Unknown index: "+buttonIndex+" for alert type: "+alertType);
 				
 				break;
 			}
@@ -136,7 +136,7 @@ public class iPhoneUtilities : MonoBehaviour
 			
 		case "gcDisabled":
 		
-			if(val == 1)
+			if(buttonIndex == 1)
 			{
 				ext_LaunchGameCenter();
 			}
