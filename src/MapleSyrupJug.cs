@@ -48,13 +48,13 @@ public class MapleSyrupJug : MonoBehaviour
 			this.transform.position
 		);
 
-		FlashFade[] temp =  GetComponentsInChildren<FlashFade>();
-		foreach(FlashFade ff in temp){
+		FlashFade[] flashFades =  GetComponentsInChildren<FlashFade>();
+		foreach(FlashFade ff in flashFades){
 			ff.Stop();
 		}
 		
 		// Takes the first FlashFade's first material, so at least one FlashFade child is needed.
-		Material mat = temp[0].renderer.materials[0];
+		Material mat = flashFades[0].renderer.materials[0];
 		
 		//set material to glow green
 		mat.shader = InteractionController.singleton.vertexLitShader;
@@ -119,7 +119,7 @@ public class MapleSyrupJug : MonoBehaviour
 
 		List<TossObject> currTossObjList = new List<TossObject> ();
 		
-		LogTosser lt = GetComponent<MapleSyrupTossableItem>().logTosserBackup;
+		LogTosser logTosser = GetComponent<MapleSyrupTossableItem>().logTosserBackup;
 		
 		foreach(Transform t in instantiatedLogs.transform) {
 			// Spawned logs are moved 1000 units aside while they are set up, then moved back
@@ -128,14 +128,8 @@ public class MapleSyrupJug : MonoBehaviour
 			
 			if((t.gameObject.GetComponent (typeof(DynamicTossableItemLoader)) as DynamicTossableItemLoader) != null) {
 				
-				GameObject newLog = t.gameObject.GetComponent (typeof(DynamicTossableItemLoader)) 
-					as DynamicTossableItemLoader == null ? transform.gameObject : 
-					t.gameObject.GetComponent (typeof(DynamicTossableItemLoader))
-					as DynamicTossableItemLoader == null ? transform.gameObject : 
-						t.gameObject.GetComponent (typeof(DynamicTossableItemLoader))
-						as DynamicTossableItemLoader == null ? transform.gameObject :
-						(t.gameObject.GetComponent (typeof(DynamicTossableItemLoader))
-							as DynamicTossableItemLoader).DynamicallyCreate ();
+				GameObject newLog = (t.gameObject.GetComponent (typeof(DynamicTossableItemLoader))
+					as DynamicTossableItemLoader).DynamicallyCreate ();
 				
 				newLog.transform.parent = logsContainer;
 				
@@ -154,7 +148,7 @@ public class MapleSyrupJug : MonoBehaviour
 					-1f, 
 					0);
 				
-				tossItem.logTosser = lt;
+				tossItem.logTosser = logTosser;
 				tossItem.tossObj = tossObj;
 				tossObj.TossableItemType = tossItem.itemType;
 				
@@ -168,9 +162,9 @@ public class MapleSyrupJug : MonoBehaviour
 
 		// The group count has to be set to the spawned number before the group is registered, or
 		// group completion would count the wrong total.
-		lt.OverrideSetNumOfTossableItemsInGroup (currTossObjList.Count);
+		logTosser.OverrideSetNumOfTossableItemsInGroup (currTossObjList.Count);
 
-		lt.MapleSyrupTossSetGroup (currentLogCollectionPrefabIndex);
+		logTosser.MapleSyrupTossSetGroup (currentLogCollectionPrefabIndex);
 
 		yield return null;
 		
