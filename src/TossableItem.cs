@@ -489,7 +489,7 @@ public class TossableItem : MonoBehaviour
 
         // Wrong-direction starts only check for pecan syrup; it is consumed later in MarkGoal when
         // the exit is reached.
-        if ( canSetGoal && start.name == COLLIDER_START_NAME_PREFIX + "WrongDir" && !InventoryManager.Instance.CheckItem( InventoryType.SyrupPecan ) )
+        if ( canSetGoal && start.name == COLLIDER_START_NAME_PREFIX + "WrongDir" && !InventoryManager.Instance.CheckItem( SYRUP_WRONG_WAY_ONE_WAY ) )
         {
             canSetGoal = false;
         }
@@ -929,14 +929,14 @@ public class TossableItem : MonoBehaviour
     /// </summary>
     public Specials GetUseableSpecial()
     {
-        Specials temp = Specials.None;
+        Specials useableSpecial = Specials.None;
 
         if ( enabledSpecial == Specials.Fire )
         {
-            temp = enabledSpecial;
+            useableSpecial = enabledSpecial;
         }
 
-        return temp;
+        return useableSpecial;
     }
 
     protected void SendCutStatusStats( TossObject.CutStatuses cutStatus )
