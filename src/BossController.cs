@@ -48,7 +48,7 @@ public class BossController : MonoBehaviour
 		
 		// normalColor, ominousColor and lightningColor are all set dark, so BackgroundSkies keeps
 		// the scene dark; lightning here is done by direct tweens instead.
-		bgskies = fet.backgroundSkies as BackgroundSkies;
+		bgskies = fet.backgroundSkies;
 		
 		bgskies.normalColor = ominousColor;
 		bgskies.ominousColor = ominousColor;

@@ -107,7 +107,7 @@ public class TossableItemBundle : MonoBehaviour {
                 myTossableItem.gameObject.AddComponent<GroupItem>();
                 //----------------------------------------------------------
 
-                FixedJoint joint = myTossableItem.gameObject.AddComponent<FixedJoint>() as FixedJoint;
+                FixedJoint joint = myTossableItem.gameObject.AddComponent<FixedJoint>();
                 // The joint's body comes from the piece the target loader created, so the target
                 // must also be a loader child processed above.
                 joint.connectedBody = loader.itemToHingeTo.GetComponentInChildren<TossableItem>().rigidbody; 

@@ -49,7 +49,7 @@ public class TossableItemGrouper : MonoBehaviour {
 
             StartForce startForce = childTrans.GetComponent<StartForce>();
             if (startForce != null) {
-                StartForce sf = myTossableItem.gameObject.AddComponent<StartForce>() as StartForce;
+                StartForce sf = myTossableItem.gameObject.AddComponent<StartForce>();
                 // Copies only the force value onto a fresh StartForce, because the loader child
                 // that carries the original is destroyed.
                 sf.force = startForce.force;
@@ -57,7 +57,7 @@ public class TossableItemGrouper : MonoBehaviour {
 
             if (loader.itemToHingeTo != null) {
                 TossableItem itemHingeTo = loader.itemToHingeTo.GetComponentInChildren<TossableItem>();
-                FixedJoint joint = myTossableItem.gameObject.AddComponent<FixedJoint>() as FixedJoint;
+                FixedJoint joint = myTossableItem.gameObject.AddComponent<FixedJoint>();
                 joint.connectedBody = itemHingeTo.rigidbody; 
             }
         }
