@@ -44,7 +44,7 @@ public class MapleSyrupTossableItem : TossableItem
                 wasMassReduced = true;
             }
 
-            if ( (this.gameObject.transform.position.y) < -4f )
+            if ( this.gameObject.transform.position.y < -4f )
             {
                 RemoveFromSceneAndDestroy();
             }

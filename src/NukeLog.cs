@@ -9,7 +9,7 @@ public class NukeLog : MonoBehaviour
 	    // Destroyed once out of bounds: y below -4, y above 3, or z past 8.
 	    if ( checkForDelete )
 	    {
-            if ( ( this.gameObject.transform.position.y ) < -4f )
+            if ( this.gameObject.transform.position.y < -4f )
             {
                 Destroy( this.gameObject );
             }

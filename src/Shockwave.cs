@@ -34,8 +34,8 @@ public class Shockwave : MonoBehaviour {
 				transform.localScale += Vector3.one * (Time.deltaTime / Time.timeScale) * speed;
 
 				// rotate off axis
-				int a = Random.Range(0,2) == 1 ? -1 : 1;
-				transform.Rotate(new Vector3( 0, 0, speed * 4 * a));
+				int spinDirection = Random.Range(0,2) == 1 ? -1 : 1;
+				transform.Rotate(new Vector3( 0, 0, speed * 4 * spinDirection));
 
 				// fade out
 				rendererColor.a = startingAlpha * (1f - ((transform.localScale.x - lowestScale.x) / (maxScaleX - lowestScale.x)));
