@@ -67,13 +67,13 @@ public class Utilities : MonoBehaviour
 		Destroy(go);
 	}
 	
-	public static void ModifyDrag(Rigidbody r, float val)
+	public static void ModifyDrag(Rigidbody r, float drag)
 	{
-		r.drag = val;
+		r.drag = drag;
 		
 		// Angular drag is ten times the linear drag, for example drag 0.3 gives 3. Zero drag gives
 		// 0.05 instead.
-		float angularDrag = val == 0? .05f : (val * 10);
+		float angularDrag = drag == 0? .05f : (drag * 10);
 		
 		r.angularDrag = angularDrag;
 	}
