@@ -50,7 +50,7 @@ public class LogMulticut : MonoBehaviour {
 		}
 	}
 	
-	public void Cut(TossableItem item) {	// called by LogSuppressorController
+	public void Cut(TossableItem item) {	// called by TossableItem's SendMessage
 		if (tossItem.NumOfCutsRemaining>=0) {	// should be always true because TossableItem called
 			// NumOfCuts equal to 1 means this is the first cut, so the start colliders grow only
 			// once.

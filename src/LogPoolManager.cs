@@ -101,17 +101,16 @@ public class LogPoolManager : MonoBehaviour {
 
 	public bool ResplitActive() {
 		SplitLogController[] activeSplitLogs = activeSplitContainer.GetComponentsInChildren<SplitLogController>();
-		int secondForceDirIndex = 0; // to '+' the dir for 1st half and '-' the dir for the 2nd half
+		int framesToWaitBeforeSecondForce = 0; // the 1st half starts at once, the 2nd half 2 frames later
 		
 		int counter = 0;
 		int midpointIndex = activeSplitLogs.Length / 2;
 		foreach(SplitLogController logController in activeSplitLogs) {
-			logController.ApplySecondForce(secondForceDirIndex);
+			logController.ApplySecondForce(framesToWaitBeforeSecondForce);
 			++counter;
-			// With 5 logs the midpoint is 2, so the first 2 get index 0 and the last 3 get index
-			// 2.
+			// With 5 logs the midpoint is 2, so the first 2 wait 0 frames and the last 3 wait 2.
 			if(counter >= midpointIndex) {
-				secondForceDirIndex = 2; // set up the dir for the second half, '-1'
+				framesToWaitBeforeSecondForce = 2; // set up the wait for the second half
 			}
 		}
 		
