@@ -188,13 +188,13 @@ public class TitleScreen : MonoBehaviour
         parameters["amount"] = Vector3.forward * -0.025f;
         iTween.RotateBy(buckSignButton, parameters);
 
-        Hashtable parameters2 = new Hashtable();
-        parameters2.Add("amount", Vector3.up * 0.15f);
-        parameters2.Add("looptype", iTween.LoopType.pingPong);
-        parameters2.Add("time", 0.5f);
-        parameters2.Add("ignoretimescale", true);
-        parameters2.Add("easetype", iTween.EaseType.easeInOutSine);
-        iTween.MoveBy(logoParent, parameters2);
+        Hashtable logoParameters = new Hashtable();
+        logoParameters.Add("amount", Vector3.up * 0.15f);
+        logoParameters.Add("looptype", iTween.LoopType.pingPong);
+        logoParameters.Add("time", 0.5f);
+        logoParameters.Add("ignoretimescale", true);
+        logoParameters.Add("easetype", iTween.EaseType.easeInOutSine);
+        iTween.MoveBy(logoParent, logoParameters);
     }
 
     //Handle button commands
@@ -579,10 +579,10 @@ public class TitleScreen : MonoBehaviour
             Screen.SetResolution(this.currentResolution.width, this.currentResolution.height, fullscreenEnabled, 60);
 
             //Force camera re-init since some items based off resolution (i.e. STATS PANEL)
-            GameObject globals = GameObject.Find("VectorCam");
-            if (globals != null)
+            GameObject vectorCam = GameObject.Find("VectorCam");
+            if (vectorCam != null)
             {
-                Destroy(globals);
+                Destroy(vectorCam);
             }
             Utilities.LoadCustomSceneType(LoaderIntermediate.LoadSceneTypes.TitleScreen);
         }
