@@ -26,7 +26,7 @@ public class LogTosser : MonoBehaviour {
 	public Transform logsContainer;
 	public ScoreSystem scoringSystem;
 	/// <summary>
-	/// A list of all the TossObjects grouped in parent initSpawnPositionSetting objects
+	/// A list of all the TossObjects grouped in parent GroupTossObject objects
 	/// </summary>
 	private List<GroupTossObject> groupTossObjList;
 	private int levelGroupIndex;
@@ -72,7 +72,7 @@ public class LogTosser : MonoBehaviour {
 	/// Must be less than the Z of the Log prefab, but far enough away so that objects are not too large.
 	/// </summary>
 	public float LaunchDepth {
-		get { return 5f;}
+		get { return LAUNCH_DEPTH;}
 	}
 
 	public int TossFailLeft {
@@ -672,7 +672,7 @@ public class LogTosser : MonoBehaviour {
 
 		// Placed at the centre at launch depth. Clearing tossObj while keeping the logTosser
 		// references lets the cut routine run without being counted as a group item.
-		mapleSyrupJugTransform.position = new Vector3(0, 0, 5);
+		mapleSyrupJugTransform.position = new Vector3(0, 0, LAUNCH_DEPTH);
 		mapleTossItem.tossObj = null;
 		mapleTossItem.logTosser = this;
 		mapleTossItem.logTosserBackup = this;
@@ -716,7 +716,7 @@ public class LogTosser : MonoBehaviour {
 	private GameObject PreSpawnNewItem(TossObject tossObj, Transform spawnParent, bool isSmallScreen) {
 		int index = tossObj.ItemIndex; // [0, 7]
 		float launchPosition = tossObj.LaunchPosition; // [0, 360]
-		float launchAngle = tossObj.StartingItemAngle; // [0, 360]
+		float startingItemAngle = tossObj.StartingItemAngle; // [0, 360]
 
 		// "Beard Found" modification
 		if(isMulticutBeardEnabled) {
@@ -734,7 +734,7 @@ public class LogTosser : MonoBehaviour {
 			tempTossableObj = (GameObject)Resources.Load("Animals/" + tempTossableObj.name);
 		}
 
-		GameObject tempTossableItem = Instantiate(tempTossableObj, GetLogSpawnPositionFromLaunchPosition(launchPosition), Quaternion.Euler(0, 0, launchAngle)) as GameObject;
+		GameObject tempTossableItem = Instantiate(tempTossableObj, GetLogSpawnPositionFromLaunchPosition(launchPosition), Quaternion.Euler(0, 0, startingItemAngle)) as GameObject;
 		if (tempTossableItem.GetComponent<TossableItemBundle>() != null) {
 			if (isSmallScreen) {
 				tempTossableItem.transform.localScale = tempTossableItem.transform.localScale * SMALL_SCREEN_TOSS_ITEM_SCALE;
@@ -756,7 +756,7 @@ public class LogTosser : MonoBehaviour {
 		float launchAngle = tossObj.LaunchAngle % 360; // [0, 360];
 		float startingItemAngle = tossObj.StartingItemAngle; // [0, 360]
 		TossObject[] tossObjChildren = tossObj.children;
-		int bookIndex = tossObj.AnimationIndex;
+		int animationIndex = tossObj.AnimationIndex;
 		float percentGravity = tossObj.PercentGravity;
 		int specialIndex = tossObj.SpecialIndex; // 0 is null
 		float launchTorque = tossObj.LaunchTorque;
@@ -820,24 +820,24 @@ public class LogTosser : MonoBehaviour {
 		// Setup scripts to toss physically/visually
 		int childIndex = 0;
 		foreach (GameObject item in objToToss) {
-			TossableItem tempTossableItem2 = item.GetComponent<TossableItem>();
+			TossableItem tossableItem = item.GetComponent<TossableItem>();
 
 			// Far-distance items are decorative only. They get no logTosser and no TossObject, and
 			// they are destroyed after 1 s.
 			if (!useFarDistance) {
-				tempTossableItem2.logTosser = this;
+				tossableItem.logTosser = this;
 				if (tossObjChildren == null || tossObjChildren.Length <= 0) {
-					tempTossableItem2.tossObj = tossObj;
-					tossObj.TossableItemType = tempTossableItem2.itemType;
+					tossableItem.tossObj = tossObj;
+					tossObj.TossableItemType = tossableItem.itemType;
 				} else {
 					// Children are matched to bundle TossObjects by order. This relies on the
 					// spawned bundle having its TossableItem children in the same order, and at
 					// least as many, as the loaders counted in WaitAndSpawnNextGroup.
-					tempTossableItem2.tossObj = tossObjChildren[childIndex];
-					tempTossableItem2.tossObj.TossableItemType = tempTossableItem2.itemType;
+					tossableItem.tossObj = tossObjChildren[childIndex];
+					tossableItem.tossObj.TossableItemType = tossableItem.itemType;
 				}
 			} else {
-				tossObj.TossableItemType = tempTossableItem2.itemType;
+				tossObj.TossableItemType = tossableItem.itemType;
 			}
 
 			if (multiCutCount > 0) {
@@ -848,16 +848,16 @@ public class LogTosser : MonoBehaviour {
 					// Doubling the required cuts and halving splitScore keeps the total score the
 					// same. For example, 2 cuts at 50 each become 4 cuts at 25 each, so the total
 					// stays 100.
-					tempTossableItem2.splitScore /= 2; // This should always give us 100% total on cut
+					tossableItem.splitScore /= 2; // This should always give us 100% total on cut
 				}
-				tempTossableItem2.RequiredNumOfCuts = requiredNumOfCuts;
+				tossableItem.RequiredNumOfCuts = requiredNumOfCuts;
 			}
-			if (bookIndex != 0) {
+			if (animationIndex != 0) {
 				if (item.GetComponent<BombLog>() != null) {
-					item.GetComponent<BombLog>().animationIndex = bookIndex;
+					item.GetComponent<BombLog>().animationIndex = animationIndex;
 				}
 				if (item.GetComponent<MapleSyrupJug>() != null) {
-					item.GetComponent<MapleSyrupJug>().animationIndex = bookIndex;
+					item.GetComponent<MapleSyrupJug>().animationIndex = animationIndex;
 				}
 			}
 			// A GravityModifier is added only when the gravity percentage differs from 1.
@@ -866,10 +866,10 @@ public class LogTosser : MonoBehaviour {
 				tempGravityMod.percentGravity = percentGravity;
 			}
 			if (specialIndex != 0) {
-				tempTossableItem2.Special = (TossableItem.Specials)specialIndex;
+				tossableItem.Special = (TossableItem.Specials)specialIndex;
 			}
 
-			tempTossableItem2.SetupSpecials();
+			tossableItem.SetupSpecials();
 
 			// Setup physics for toss
 			Vector3 launchPositionVec = GetPositionOnCircle(launchPosition);
@@ -887,7 +887,7 @@ public class LogTosser : MonoBehaviour {
 				iTween.ScaleTo(item, Vector3.one * 0.2f, 5f);
 				Destroy(item, 1f);
 			} else {
-				tempTossableItem2.tossAngle = launchAngle;
+				tossableItem.tossAngle = launchAngle;
 			}
 			Vector3 logPositionNorm = (-launchPositionVec).normalized;
 
@@ -899,7 +899,7 @@ public class LogTosser : MonoBehaviour {
 			// Offsets the aim point along the tangent by tan(launchAngle - 90) times the radius.
 			// At launchAngle 90 the offset is 0, so the item heads straight at the centre. Near 0
 			// and 180 the tangent grows without bound.
-			xCoordOfKickTangent = (Mathf.Tan(angleToCheck * Mathf.Deg2Rad) * launchCircleRadius);
+			xCoordOfKickTangent = Mathf.Tan(angleToCheck * Mathf.Deg2Rad) * launchCircleRadius;
 			logCheckPos = launchToMid * xCoordOfKickTangent;
 
 			direction = (logCheckPos - launchPositionVec).normalized;
@@ -933,7 +933,7 @@ public class LogTosser : MonoBehaviour {
 			// Only items with a negative animation index, or maple syrup jugs, get launch force
 			// here. Every other item is parked at (100,100,100) and left for its own animation to
 			// move.
-			if (bookIndex < 0 || item.gameObject.GetComponent<MapleSyrupJug>() != null) { // This one logs moves to center
+			if (animationIndex < 0 || item.gameObject.GetComponent<MapleSyrupJug>() != null) { // This one logs moves to center
 				item.rigidbody.maxAngularVelocity = 25f;
 				// For a bundle, only the child nearest the bundle origin gets the impulse, sized
 				// by the bundle's total mass. Pushing every child would multiply the launch.
