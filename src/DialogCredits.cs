@@ -128,11 +128,11 @@ public class DialogCredits : MonoBehaviour {
 		Vector3 pos = Vector3.zero;
 		pos.y = lastPosition;
 
-		GameObject header = Instantiate(prefabSection) as GameObject;
-		header.transform.parent = creditsParent.transform;
-		header.transform.localPosition = pos;
+		GameObject section = Instantiate(prefabSection) as GameObject;
+		section.transform.parent = creditsParent.transform;
+		section.transform.localPosition = pos;
 
-		tk2dTextMesh meshText = header.GetComponent<tk2dTextMesh>();
+		tk2dTextMesh meshText = section.GetComponent<tk2dTextMesh>();
 		text.Trim();
 		meshText.text = text;
 		meshText.MakePixelPerfect();
