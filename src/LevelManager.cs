@@ -180,7 +180,7 @@ public class LevelManager : MonoBehaviour {
 	void LoadBossBattle(){
 		// Boss controller comes from a Resources prefab named "BossController" and shares the log
 		// tosser's log container.
-		GameObject bc = ((GameObject)Instantiate(Resources.Load("BossController")));
+		GameObject bc = (GameObject)Instantiate(Resources.Load("BossController"));
 		bossController = bc.GetComponent<BossController>();
 		bossController.logsContainer = logTosser.logsContainer;
 		bossController.Init();

@@ -83,7 +83,7 @@ public class TossXMLGenerator : MonoBehaviour {
 			attrValString = attrValString.Substring(1, attrValString.Length -1);
 		}
 		
-		return GenerateAttributeStub(attrName, ""+attrValString);
+		return GenerateAttributeStub(attrName, attrValString);
 	}
 	
 	private static string GenerateAttributeStub(string attrName, string attrVal)

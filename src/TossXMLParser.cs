@@ -13,11 +13,11 @@ public class TossXMLParser
 	/// Builds the level's wave list by cloning each referenced group, so per-level delay changes
 	/// never touch the shared group templates in groups.
 	/// </summary>
-	public static List<GroupTossObject> ParseLevelXML(string levelName, List<GroupTossObject> groups)
+	public static List<GroupTossObject> ParseLevelXML(string levelXml, List<GroupTossObject> groups)
 	{
 		List<GroupTossObject> retObjList = new List<GroupTossObject>();
 
-		TinyXmlReader reader = new TinyXmlReader(levelName);
+		TinyXmlReader reader = new TinyXmlReader(levelXml);
 		string groupID;
 		GroupTossObject groupObj;
 		GroupTossObject clonedGroupObj;
