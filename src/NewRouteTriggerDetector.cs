@@ -69,7 +69,7 @@ public class NewRouteTriggerDetector : MonoBehaviour {
         // position.
         sortablePrevPos = prevPos;
         isEndRecordingThisFrame = false;
-        System.Collections.Generic.List<TossableItem> tossableItemsHit = new List<TossableItem>();
+        List<TossableItem> tossableItemsHit = new List<TossableItem>();
         int hitLayer = 0;
 
         foreach(TossableItem ti in inProgressTossItems){

@@ -257,7 +257,7 @@ public class RecordRoute : MonoBehaviour{
 		PlayBackImpactObject playBackImpactObj = new PlayBackImpactObject(gameObj, tossableItemType, impactType, impactPos, impactCollider);
 
 		// if at least 1 special Impact was made, end the recording at the end of this frame
-		if ((playBackImpactObj.ImpactObj.GetComponent<TossableItem>().itemType & 1024) != 0) {
+		if ((playBackImpactObj.ImpactObj.GetComponent<TossableItem>().itemType & (int)TossableItem.TossableItemTypes.MapleSyrupJug) != 0) {
 			endRecordingThisFrame = true;
 			wasSpecialActivated = true;
 		}
@@ -417,8 +417,8 @@ public class RecordRoute : MonoBehaviour{
 
 	// information sorted from last to first
 	private void CheckSpecialCuts() {
-		int casterIndex = 0;
-		int separatedIndex = 0;
+		int completedCutCount = 0;
+		int pairedStartCount = 0;
 
 		// we only need to save 2 frames
 		// save all the log impact frame in reverse order, stop when 2 logs are found
@@ -433,11 +433,11 @@ public class RecordRoute : MonoBehaviour{
 			}
 			for(int i = item.Value.Count - 1; i >= 0; --i) {
 				PlayBackImpactObject replayObject = item.Value[i];
-				if (casterIndex < kvArray.GetLength(0)
+				if (completedCutCount < kvArray.GetLength(0)
 					&& (replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.SuccessComplete
 						|| replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.StepComplete)) {
-					kvArray[kvArray.GetLength(0) - 1 - casterIndex, 0] = new KeyValuePair<int, PlayBackImpactObject>(item.Key, replayObject);
-					++casterIndex;
+					kvArray[kvArray.GetLength(0) - 1 - completedCutCount, 0] = new KeyValuePair<int, PlayBackImpactObject>(item.Key, replayObject);
+					++completedCutCount;
 				}
 				// and if second time this object appears, add it
 				else if (replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.SuccessStart
@@ -445,27 +445,27 @@ public class RecordRoute : MonoBehaviour{
 					|| replayObject.ImpactType == PlayBackImpactObject.ImpactTypes.ForceBreak){
 					// Only rows already filled by a completed cut are searched. A start impact
 					// whose object has no completion yet is skipped.
-					for (int i2 = kvArray.GetLength(0) - 1; i2 > kvArray.GetLength(0) - 1 - casterIndex; --i2) {
+					for (int i2 = kvArray.GetLength(0) - 1; i2 > kvArray.GetLength(0) - 1 - completedCutCount; --i2) {
 						if (kvArray[i2, 0].Value.ImpactObj == replayObject.ImpactObj) {
 							kvArray[i2, 1] = new KeyValuePair<int, PlayBackImpactObject> (item.Key, replayObject);
-							++separatedIndex;
+							++pairedStartCount;
 							break;
 						}
 					}
 
-					if (separatedIndex >= kvArray.GetLength(0)) {
+					if (pairedStartCount >= kvArray.GetLength(0)) {
 						break;
 					}
 				}
 			}
-			if (separatedIndex >= kvArray.GetLength(0)) {
+			if (pairedStartCount >= kvArray.GetLength(0)) {
 				break;
 			}
 		}
 
 		// Needs both logs paired with their start impacts, and they must be two different objects.
 		// Cutting one log twice gives no straight bonus.
-		if (separatedIndex >= kvArray.GetLength(0) && kvArray[0, 0].Value.ImpactObj != kvArray[1, 0].Value.ImpactObj){
+		if (pairedStartCount >= kvArray.GetLength(0) && kvArray[0, 0].Value.ImpactObj != kvArray[1, 0].Value.ImpactObj){
 			//check for straight line cut, check if you cut both in one continuous line
 			CheckForStraightCut(kvArray);
 		}
@@ -510,7 +510,7 @@ public class RecordRoute : MonoBehaviour{
 
 		if (boolToReturn) {
 			// Bit 8 of the item type marks the spinner goal case.
-			if ((currentLogCut.TossableItemType & 8) != 0 || (lastLogCut.TossableItemType & 8) != 0) {
+			if ((currentLogCut.TossableItemType & (int)TossableItem.TossableItemTypes.Spinner) != 0 || (lastLogCut.TossableItemType & (int)TossableItem.TossableItemTypes.Spinner) != 0) {
 				// goal, straight shot using a spinner
 				GoalManager.Instance.GoalTypeAmountAdditive(GoalObject.GoalTypes.StraightShotUsingASpinner, 1);
 			}
