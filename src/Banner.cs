@@ -11,20 +11,20 @@ public class Banner : MonoBehaviour {
 		DetermineAnimationName(0);
 	}
 	
-	void DetermineAnimationName(int num)
+	void DetermineAnimationName(int firstIndex)
 	{
 		string animName = string.Empty;
-		int tempInt = num;
+		int index = firstIndex;
 		
 		foreach(AnimationState state in animation) {
-			// tempInt starts at num, so num 1 selects the animation one place earlier in the list
-			// than num 0 would.
-			if (tempInt == animationIndex) {
+			// index starts at firstIndex, so firstIndex 1 selects the animation one place earlier
+			// in the list than firstIndex 0 would.
+			if (index == animationIndex) {
 				animName = state.name;
 				break;
 			}
 
-			tempInt ++;
+			index ++;
 		}
 		
 		if(animName != string.Empty) {

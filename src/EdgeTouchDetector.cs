@@ -19,16 +19,16 @@ public class EdgeTouchDetector : MonoBehaviour {
 
 	private bool debug = false;
 
-	private bool isiOS = false;
+	private bool isMobile = false;
 
 	void Start() {
-		isiOS = Utilities.IsMobile;
+		isMobile = Utilities.IsMobile;
 	}
 
 	void Update() {
 
 		// Inactive on non-mobile platforms.
-		if (!isiOS) {
+		if (!isMobile) {
 			return;
 		}
 

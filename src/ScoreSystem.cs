@@ -209,7 +209,7 @@ public class ScoreSystem : MonoBehaviour {
     public int AddPerfectPercentTimeRemaining(float timePercent)
     {
         // The item is used up on every call, whether or not any points follow.
-        bool toasterBath = InventoryManager.Instance.ConsumeItem(InventoryType.BeardLessTime);
+        bool isHourglassBeardUsed = InventoryManager.Instance.ConsumeItem(InventoryType.BeardLessTime);
 
         int pointVal = 0;
 
@@ -226,7 +226,7 @@ public class ScoreSystem : MonoBehaviour {
         timeScoreVal = multiplier * currSwipeScore;
         timeScoreVal = Mathf.Max(minScoreVal, timeScoreVal);
 
-        if (toasterBath)
+        if (isHourglassBeardUsed)
             timeScoreVal *= 2;
 
         pointVal = Mathf.RoundToInt(timeScoreVal);
@@ -243,11 +243,11 @@ public class ScoreSystem : MonoBehaviour {
     /// </summary>
     public void ZeroScore()
     {
-        int toss = totalScore;
+        int previousTotal = totalScore;
 
         ClearScore();
 
-        prevTotalScore = toss;
+        prevTotalScore = previousTotal;
         swipeScoreMesh.text = "" + currSwipeScore;
         swipeScoreMesh.Commit();
     }

@@ -15,7 +15,7 @@ public class TutorialTapAnim : MonoBehaviour {
     
     private void Start() {
         // Real time is used so the hint still animates when the game is paused.
-        startTime = Time.realtimeSinceStartup; ;
+        startTime = Time.realtimeSinceStartup;
     }
     
     private void Update() {
