@@ -16,7 +16,7 @@ public class CreditsCheat : MonoBehaviour
 				
 			if(  Physics.Raycast(ray, out hit))
 			{
-				if( (hit.collider as Collider).gameObject.name == "_Title" )
+				if( hit.collider.gameObject.name == "_Title" )
 				{
 					// The count is saved in PlayerPrefs, so it adds up across sessions; the 21st
 					// tap unlocks everything and resets it to 0.

@@ -37,8 +37,8 @@ public class DialogSettings : MonoBehaviour {
 		mainParentPC.SetActive(!Utilities.IsMobile);
 		resetParent.SetActive(false);
 		
-		musicButton.GetComponent<tk2dSprite>().color = AudioManager.Singleton.MusicEnabled ? (onColor) : (offColor);
-		sfxButton.GetComponent<tk2dSprite>().color = AudioManager.Singleton.SoundEnabled ? (onColor) : (offColor);
+		musicButton.GetComponent<tk2dSprite>().color = AudioManager.Singleton.MusicEnabled ? onColor : offColor;
+		sfxButton.GetComponent<tk2dSprite>().color = AudioManager.Singleton.SoundEnabled ? onColor : offColor;
 		
 		ResetButtons();
 

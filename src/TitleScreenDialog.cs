@@ -171,7 +171,7 @@ public class TitleScreenDialog : MonoBehaviour
         for (int i = 0; i < gameObject.transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            if ((child.name.Contains("Page") && child.gameObject.activeInHierarchy))
+            if (child.name.Contains("Page") && child.gameObject.activeInHierarchy)
             {
                 child.gameObject.SetActive(false);
             }
