@@ -18,11 +18,11 @@ public class FlashFade : MonoBehaviour {
 				if(mat.HasProperty("_Color")) {
 					// Dividing by the time scale keeps the pulse rate steady when the game is
 					// slowed; at zero scale the pulse freezes.
-					float timeScale = Time.timeScale == 0f ? 0f : 1f / Time.timeScale;
+					float inverseTimeScale = Time.timeScale == 0f ? 0f : 1f / Time.timeScale;
 					
 					// Cosine mapped from -1..1 to 0..1; at speed 5 a full cycle takes 0.4 s of
 					// unscaled time.
-					float newAlpha = (Mathf.Cos(Time.time * speed * timeScale * Mathf.PI) + 1) / 2f;
+					float newAlpha = (Mathf.Cos(Time.time * speed * inverseTimeScale * Mathf.PI) + 1) / 2f;
 					newAlpha *= maxAlpha;
 					mat.color = new Color(mat.color.r, mat.color.g, mat.color.b, newAlpha);
 				}
