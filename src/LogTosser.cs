@@ -513,33 +513,33 @@ public class LogTosser : MonoBehaviour {
 
 	private IEnumerator GroupComplete(bool wait) {
 		// 1 = retry, 2 = continue no reset, 3 = continue reset
-		int tempType = 0;
+		int groupEndAction = 0;
 		string groupName = levelGroups[levelGroupIndex].id;
 
 		// Always retry tutorial
 		if (!isLevelPrevCompleted && !isAutoTutorial && groupName == "tutorial1" && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() != 0) { // Tutorial 1
-			tempType = 1;
+			groupEndAction = 1;
 		} else if (!isLevelPrevCompleted && groupName == "W2L1G1" && GamePlayStats.NumberOfUnsuccessfulSpecificItemCutsThisGroup(TossableItem.TossableItemTypes.ExplodingBarrel) != 0) {
-			tempType = 3;
+			groupEndAction = 3;
 		} else if (!isLevelPrevCompleted && groupName == "iceTutorial" && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() != 0) {
-			tempType = 4;
+			groupEndAction = 4;
 		} else if (!isLevelPrevCompleted && groupName == "W1L4G2" && GamePlayStats.currTossObjList.Count == 1 && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() != 0) { //	Syrup tutorial on magnify classic
-			tempType = 5;
+			groupEndAction = 5;
 		} else if (groupName.StartsWith("W4L1G") && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() != 0) {
 			GroupEndStats();
 			// The branches are checked in order. The syrup retry only runs when no earlier
 			// tutorial rule matched, and it consumes the item at that point in the check.
-			tempType = 5;
+			groupEndAction = 5;
 		} else if (groupName != "tutorial1" && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() > 0 && areSyrupsAvailableToWork && InventoryManager.Instance.ConsumeItem(SYRUP_RETRY_NO_PERFECT_CUT_GROUP)) {
 			// Handle syrup retry last
 			VisualMessageManager.Instance.SpawnConsumeSyrupMessage(SYRUP_RETRY_NO_PERFECT_CUT_GROUP, 0.45f);
 			GroupEndStats();
 			rollbackScoreOnToss = true;
-			tempType = 5;
+			groupEndAction = 5;
 			// A short pause after the syrup message before the group continues.
 			yield return new WaitForSeconds(0.3f);
 		} else if (isNoFailBeardEnabled && groupName != "tutorial1" && GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() > 0) {
-			tempType = 7;	// End and reset score
+			groupEndAction = 7;	// End and reset score
 		} else if (isInfiniteLevel) {
 			if (GamePlayStats.NumberOfUnsuccessfulCutsThisGroup() > 0) {
 				tossFailTotal++;
@@ -549,13 +549,13 @@ public class LogTosser : MonoBehaviour {
 			// The infinite level ends once three failed groups have added up. Non-failing groups
 			// continue at a random group index.
 			if(tossFailTotal >= INFINITE_TOSS_FAIL_MAX) {
-				tempType = 0;
+				groupEndAction = 0;
 			} else {
-				tempType = 2;
+				groupEndAction = 2;
 			}
 			GroupEndStats();
 		} else if (levelGroupIndex + 1 < levelGroups.Count) {
-			tempType = 2;
+			groupEndAction = 2;
 			GroupEndStats();
         } else {
             GroupEndStats();
@@ -581,7 +581,7 @@ public class LogTosser : MonoBehaviour {
 		}
 
 		// Note: 1 means Retry and 2 means Keep playing.
-		if (tempType == 1) {
+		if (groupEndAction == 1) {
 			if (GlobalStorage.Instance.ActiveLevelDetailsObject != null) {
 				ResearchManager.Instance.GameTutorialRetry(GlobalStorage.Instance.ActiveLevelDetailsObject.WorldLevel);
 			}
@@ -599,28 +599,28 @@ public class LogTosser : MonoBehaviour {
 			} else {
 				Retry();
 			}
-		} else if(tempType == 2) {
+		} else if(groupEndAction == 2) {
 			if(isInfiniteLevel) {
 				levelGroupIndex = UnityEngine.Random.Range(0, levelGroups.Count);
 			} else {
 				levelGroupIndex++;
 			}
 			QueueNextGroup();
-		} else if(tempType == 3) {
+		} else if(groupEndAction == 3) {
 			yield return new WaitForSeconds(0.2f);
 
 			ClearAllLogsInLogContainer();
 			scoringSystem.ClearScore();
 
 			QueueNextGroup();
-		} else if(tempType == 4) {
+		} else if(groupEndAction == 4) {
 			yield return new WaitForSeconds(0.2f);
 
 			ClearAllLogsInLogContainer();
 			scoringSystem.ClearScore();
 
 			QueueNextGroup();
-		} else if(tempType == 5) { // Same Group
+		} else if(groupEndAction == 5) { // Same Group
 			yield return new WaitForSeconds(0.2f);
 
 			if(isMapleSyrupToss) {
@@ -632,9 +632,9 @@ public class LogTosser : MonoBehaviour {
 
 				QueueNextGroup();
 			}
-		} else if(tempType == 6) { // Only ever called from a animals group
+		} else if(groupEndAction == 6) { // Only ever called from a animals group
 			Retry();
-		} else if(tempType == 7) {
+		} else if(groupEndAction == 7) {
 			scoringSystem.ZeroScore();
 			scoringSystem.ClearCurrentSwipeScore();
 			scoringSystem.ClearScore();
