@@ -61,21 +61,21 @@ public class GoalObject
 		// Fields are, in order: id, name, type, total type, goal value, tossable item type, custom
 		// var, level unlock, specific levels, reward. The tenth field is optional so shorter
 		// strings still load with a zero reward.
-		string[] array = pipeString.Split('|');
-		this.ID = int.Parse(array[0]);
-		this.Name = array[1];
-		this.Type = (GoalTypes)int.Parse(array[2]);
-		this.TotalType = (TotalTypes)int.Parse(array[3]);
-		this.GoalValue = int.Parse(array[4]);
-		this.TossableItemType = int.Parse(array[5]);
-		this.CustomVar = array[6];
-		this.LevelUnlock = new WorldLevel(array[7]);
+		string[] fields = pipeString.Split('|');
+		this.ID = int.Parse(fields[0]);
+		this.Name = fields[1];
+		this.Type = (GoalTypes)int.Parse(fields[2]);
+		this.TotalType = (TotalTypes)int.Parse(fields[3]);
+		this.GoalValue = int.Parse(fields[4]);
+		this.TossableItemType = int.Parse(fields[5]);
+		this.CustomVar = fields[6];
+		this.LevelUnlock = new WorldLevel(fields[7]);
 		// An empty ninth field leaves SpecificLevelList null, which IsValidLevel treats as valid
 		// on every level.
-		if(array[8] != string.Empty)
-			this.SpecificLevelList = WorldLevel.ParseWLListStr(array[8]);
-		if(array.Length > 9)
-			this.Reward = int.Parse(array[9]);
+		if(fields[8] != string.Empty)
+			this.SpecificLevelList = WorldLevel.ParseWLListStr(fields[8]);
+		if(fields.Length > 9)
+			this.Reward = int.Parse(fields[9]);
 		else
 			this.Reward = 0;
 

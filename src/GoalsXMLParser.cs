@@ -41,7 +41,7 @@ public class GoalsXMLParser
         {
 			if (reader.tagName == "goal" && reader.isOpeningTag)
             {
-				string tempA, tempB;
+				string attribute, value;
 
 				// Defaults for attributes the tag leaves out: id -1, goal value 1, game-wide
 				// total, no type.
@@ -58,50 +58,50 @@ public class GoalsXMLParser
 				WorldLevel[] specificLevelList = null;
 				int reward = 0;
 				
-				GoalObject tempGoal ;
+				GoalObject goal ;
 
 				bool completedCheck = true;
 
 				for(int i = 0; i < reader.attributes.Length; ++i)
 				{
-					tempA = reader.attributes[i];
-					tempB = reader.attributeValues[i];
+					attribute = reader.attributes[i];
+					value = reader.attributeValues[i];
 					// Attribute names are matched exactly, including "levelSpecfic"; unknown
 					// attributes are ignored. Unparsable numbers throw and stop the whole parse.
-					switch(tempA)
+					switch(attribute)
 					{
 					case "id":
-						id = int.Parse(tempB);
+						id = int.Parse(value);
 						break;
 					case "name":
-						name = tempB;
+						name = value;
 						break;
 					case "type":
-						type = (GoalObject.GoalTypes)int.Parse(tempB);
+						type = (GoalObject.GoalTypes)int.Parse(value);
 						break;
 					case "totalType":
 						// The number is cast directly; the text-to-value table is not consulted
 						// here.
-						totalType = (GoalObject.TotalTypes)int.Parse(tempB);
+						totalType = (GoalObject.TotalTypes)int.Parse(value);
 						break;
 					case "value":
-						goalValue = int.Parse(tempB);
+						goalValue = int.Parse(value);
 						break;
 					case "tossableItemType":
-						tossableItemType = int.Parse(tempB);
+						tossableItemType = int.Parse(value);
 						break;
 					case "customVar":
-						customVar = tempB;
+						customVar = value;
 						break;
 					case "levelUnlock":
-						levelUnlock = new WorldLevel(tempB.Trim());
+						levelUnlock = new WorldLevel(value.Trim());
 						break;
 					case "levelSpecfic":
-						if (tempB != string.Empty)
-							specificLevelList = WorldLevel.ParseWLListStr(tempB.Trim());
+						if (value != string.Empty)
+							specificLevelList = WorldLevel.ParseWLListStr(value.Trim());
 						break;
 					case "reward":
-						reward = int.Parse(tempB);
+						reward = int.Parse(value);
 						break;
 					default:
 						break;
@@ -111,25 +111,25 @@ public class GoalsXMLParser
 				// "3". A literal "\n" becomes a line break.
 				name = name.Replace("[value]", string.Empty + Mathf.Abs(goalValue));
 				name = name.Replace("\\n", "\n");
-				tempGoal = new GoalObject(id, name, type, totalType, goalValue, tossableItemType, customVar, levelUnlock, specificLevelList, reward);
+				goal = new GoalObject(id, name, type, totalType, goalValue, tossableItemType, customVar, levelUnlock, specificLevelList, reward);
 
-				if(SaveData.GetGoalComplete(tempGoal.ID))
+				if(SaveData.GetGoalComplete(goal.ID))
 				{
-					tempGoal.SetToComplete();
+					goal.SetToComplete();
 				}
 				// Must follow construction, because the setter clamps against GoalValue.
-				tempGoal.CurrentValue = SaveData.GetGoalCurrentValue(tempGoal);			//NOTE: Need to have const value set to properly calculate
+				goal.CurrentValue = SaveData.GetGoalCurrentValue(goal);			//NOTE: Need to have const value set to properly calculate
 
 				// A goal is kept only if it is not complete (when asked) and its id is not in
 				// discardList.
-				if(notCompletedOnly && tempGoal.IsComplete)
+				if(notCompletedOnly && goal.IsComplete)
 					completedCheck = false;
                 
 				if(completedCheck && discardList != null)
                 {
-					foreach(GoalObject go in discardList)
+					foreach(GoalObject discarded in discardList)
 					{
-						if(go.ID == tempGoal.ID)
+						if(discarded.ID == goal.ID)
                         {
 							completedCheck = false;
 							break;
@@ -138,7 +138,7 @@ public class GoalsXMLParser
                 }
 				
 				if(completedCheck)
-					goalList.Add(tempGoal);
+					goalList.Add(goal);
             }
         }
 
