@@ -118,12 +118,12 @@ public class GamePlayStats
 		
 		int tossableType;
 		GoalObject goalObj;
-		int floatTotal;
+		int count;
 		
 		for (int i = 0; i < GoalManager.Instance.activeGoalObjList.Length; i++)
 		{
 			goalObj = GoalManager.Instance.activeGoalObjList[i];
-			floatTotal = 0;
+			count = 0;
 			
 			if (goalObj == null || goalObj.IsComplete)	{	continue;	}
 			// Goals restricted to other levels take no progress from this level.
@@ -145,16 +145,16 @@ public class GamePlayStats
 								// An empty CustomVar counts every matching item. Otherwise it must
 								// parse as an int item index, and a non-numeric value throws
 								// FormatException.
-								if (goalObj.CustomVar == string.Empty)	{	floatTotal ++;	}
-								else if (tossObj.ItemIndex == int.Parse(goalObj.CustomVar))	{	floatTotal ++;	}
+								if (goalObj.CustomVar == string.Empty)	{	count ++;	}
+								else if (tossObj.ItemIndex == int.Parse(goalObj.CustomVar))	{	count ++;	}
 							}
 						}
 					}
 					
-					if (floatTotal > 0)
+					if (count > 0)
 					{
 						// Goal slots are passed 1-based: slot i is goal number i+1.
-						GoalManager.Instance.GoalSpecificAmountAdditive(i+1, floatTotal);
+						GoalManager.Instance.GoalSpecificAmountAdditive(i+1, count);
 					}
 				}
 			}
@@ -170,11 +170,11 @@ public class GamePlayStats
 						// or not. Zero means everything was missed.
 						if ((tossableType & tossObj.TossableItemType) != 0 && tossObj.CutStatus != TossObject.CutStatuses.None)
 						{
-							floatTotal ++;
+							count ++;
 						}
 					}
 					
-					if (floatTotal == 0)
+					if (count == 0)
 					{
 						// Only Game-total MissAll goals are credited. GoalTypeAchieved passes 1,
 						// so the goal needs a GoalValue of 1 or less.
@@ -191,11 +191,11 @@ public class GamePlayStats
 					// specific syrup
 					if (inventoryUse.ContainsKey(goalObj.TossableItemType))
 					{
-						floatTotal = inventoryUse[goalObj.TossableItemType];
+						count = inventoryUse[goalObj.TossableItemType];
 						
-						if (floatTotal > 0)
+						if (count > 0)
 						{
-							GoalManager.Instance.GoalSpecificAmountAdditive(i+1, floatTotal);
+							GoalManager.Instance.GoalSpecificAmountAdditive(i+1, count);
 						}
 					}
 				}
@@ -206,13 +206,13 @@ public class GamePlayStats
 					{
 						if (InventoryManager.GetInventoryGroupTypeByInventoryType((InventoryType)kvp.Key) == InventoryGroupType.Syrups)
 						{
-							floatTotal += kvp.Value;
+							count += kvp.Value;
 						}
 					}
 					
-					if (floatTotal > 0)
+					if (count > 0)
 					{
-						GoalManager.Instance.GoalSpecificAmountAdditive(i+1, floatTotal);
+						GoalManager.Instance.GoalSpecificAmountAdditive(i+1, count);
 					}
 				}
 			}
@@ -314,7 +314,7 @@ public class GamePlayStats
 	/// </summary>
 	public static int NumberOfUnsuccessfulCutsThisGroup()
 	{
-		int floatTotal = 0;
+		int count = 0;
 
 		if (currTossObjList != null)
 		{
@@ -324,22 +324,22 @@ public class GamePlayStats
 				{
 					if ((tossObj.TossableItemType & (int)TossableItem.TossableItemTypes.Animal) != 0)
 					{
-						if (tossObj.CutStatus == TossObject.CutStatuses.Failure)	{	floatTotal ++;	}
+						if (tossObj.CutStatus == TossObject.CutStatuses.Failure)	{	count ++;	}
 					}
 					else if ((tossObj.TossableItemType & (int)TossableItem.TossableItemTypes.Mushroom) == 0)
 					{
-						floatTotal ++;
+						count ++;
 					}
 				}
 			}
 		}
 
-		return floatTotal;
+		return count;
 	}
 
 	public static int NumberOfUnsuccessfulSpecificItemCutsThisGroup(TossableItem.TossableItemTypes tossItemType)
 	{
-		int floatTotal = 0;
+		int count = 0;
 		
 		// Unlike NumberOfUnsuccessfulCutsThisGroup, this has no null check: currTossObjList must
 		// be set by GroupStart first.
@@ -349,22 +349,22 @@ public class GamePlayStats
 			{
 				// Any overlapping flag bit matches, so a combined flag value counts items of
 				// either type.
-				if ((tossObj.TossableItemType & (int)tossItemType) != 0)	{	floatTotal ++;	}
+				if ((tossObj.TossableItemType & (int)tossItemType) != 0)	{	count ++;	}
 			}
 		}
 
-		return floatTotal;
+		return count;
 	}
 	
 	public static int NumberOfSpecificItemsInThisGroup(TossableItem.TossableItemTypes tossItemType)
 	{
-		int floatTotal = 0;
+		int count = 0;
 		
 		foreach (TossObject tossObj in currTossObjList)
 		{
-			if ((tossObj.TossableItemType & (int)tossItemType) != 0)	{	floatTotal ++;	}
+			if ((tossObj.TossableItemType & (int)tossItemType) != 0)	{	count ++;	}
 		}
 		
-		return floatTotal;
+		return count;
 	}
 }
