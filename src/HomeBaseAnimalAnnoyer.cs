@@ -94,7 +94,7 @@ public class HomeBaseAnimalAnnoyer : MonoBehaviour {
 					int count = SaveData.GetAnimalClickCount();
 					// Progress is a percentage of 200 taps, e.g. 50 taps reports 25; past 200 it
 					// goes over 100.
-					ScoreManager.Singleton.ReportAchievement(Achievement.TapAnimals, (float)count / (float)200 * 100.0f);
+					ScoreManager.Singleton.ReportAchievement(Achievement.TapAnimals, count / 200f * 100.0f);
 				}
 			}
 		}

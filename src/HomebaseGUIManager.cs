@@ -7,7 +7,6 @@ public class HomebaseGUIManager : MonoBehaviour{
 	public MapGUIManager mapGUIManager;
 	
 	public Renderer loadingPlane;
-	private static Dictionary<string, int> gv;
 	
 	void Awake(){
 		Activate();
