@@ -291,8 +291,8 @@ public class HomebaseMain : MonoBehaviour {
 		}
 		
 		// Check complete all levels
-		LevelDetailsObject lv = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel( 4, 1 ));
-		if( lv.IsLevelCompleted() )
+		LevelDetailsObject finalLevel = WorldsDetailsManager.GetLevelDetailsObj(new WorldLevel( 4, 1 ));
+		if( finalLevel.IsLevelCompleted() )
 			ScoreManager.Singleton.ReportAchievement( Achievement.BeatWorld4 );
 		
 		// Check if all medallions have been won

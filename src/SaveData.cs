@@ -376,8 +376,8 @@ public class SaveData
 	{
     // The default "W0L0" is the same text format that SetLastAnimalFanfareLevel writes through
     // WorldLevel.ToString.
-    string tribeIndexStr = PlayerPrefs.GetString(ANIMAL_FANFARE_UNLOCKED_KEY, "W0L0");
-		WorldLevel retVal = new WorldLevel(tribeIndexStr);
+    string levelStr = PlayerPrefs.GetString(ANIMAL_FANFARE_UNLOCKED_KEY, "W0L0");
+		WorldLevel retVal = new WorldLevel(levelStr);
 		return retVal;
 	}
   #endregion
