@@ -82,12 +82,12 @@ public class StoreItem : MonoBehaviour
         itemIcon.transform.localPosition = iconLocal;
 
         Vector3 itemToggleLocal = itemToggleParent.transform.localPosition;
-        itemToggleLocal.y = -1.0f * ((itemBackground.transform.localScale.y) - 15);
+        itemToggleLocal.y = -1.0f * (itemBackground.transform.localScale.y - 15);
         itemToggleParent.transform.localPosition = itemToggleLocal;
 
         //Set the position of the glow relative to the center point of the item
         Vector3 itemGlowLocal = itemGlow.transform.localPosition;
-        itemGlowLocal.y = -1.0f * ((itemBackground.transform.localScale.y) - 30);
+        itemGlowLocal.y = -1.0f * (itemBackground.transform.localScale.y - 30);
         itemGlow.transform.localPosition = itemGlowLocal;
 
         // The glow grows in step with the icon's current size relative to its closed size.

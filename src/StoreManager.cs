@@ -668,9 +668,9 @@ public class StoreManager : MonoBehaviour
 	
 	public void OnActivateItemClicked(UnityEngine.Object obj)
 	{
-		GameObject purchaseButton = ((GameObject)obj);
+		GameObject clickedButton = (GameObject)obj;
 		// Icon clicks sit one level under the item root; other buttons sit two levels under.
-		GameObject item = (purchaseButton.name == "Icon") ? purchaseButton.transform.parent.gameObject : purchaseButton.transform.parent.parent.gameObject;
+		GameObject item = (clickedButton.name == "Icon") ? clickedButton.transform.parent.gameObject : clickedButton.transform.parent.parent.gameObject;
 		StoreItem storeItem = item.GetComponent<StoreItem>();
 		InventoryItem newItem = storeItem.GetData();
 		
