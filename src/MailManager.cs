@@ -342,11 +342,11 @@ public class MailManager : MonoBehaviour
             while(current.Length > 0)
             {
                 int charCount = Mathf.Min(maxCharCount, current.Length);
-                int lastIndexOf = current.LastIndexOf(" ", charCount);
-                if(charCount < maxCharCount || lastIndexOf < 0)
-                    lastIndexOf = charCount;
-                wrappedText += current.Substring( 0 ,lastIndexOf ) + "\n";
-                current = current.Substring( lastIndexOf ).Trim();
+                int breakIndex = current.LastIndexOf(" ", charCount);
+                if(charCount < maxCharCount || breakIndex < 0)
+                    breakIndex = charCount;
+                wrappedText += current.Substring( 0 ,breakIndex ) + "\n";
+                current = current.Substring( breakIndex ).Trim();
             }
         }
         

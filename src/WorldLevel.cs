@@ -22,11 +22,11 @@ public class WorldLevel : IComparable<WorldLevel>
 			return;
 		}
 		text = text.Trim().ToUpperInvariant();
-		int l = text.IndexOf('L');
-		int w, lv;
-		if (text.StartsWith("W") && l > 1 && int.TryParse(text.Substring(1, l - 1), out w) && int.TryParse(text.Substring(l + 1), out lv)) {
-			worldNum = w;
-			levelNum = lv;
+		int levelMark = text.IndexOf('L');
+		int world, level;
+		if (text.StartsWith("W") && levelMark > 1 && int.TryParse(text.Substring(1, levelMark - 1), out world) && int.TryParse(text.Substring(levelMark + 1), out level)) {
+			worldNum = world;
+			levelNum = level;
 		}
 	}
 
