@@ -14,7 +14,7 @@ public class IntroBubble : MonoBehaviour {
 		{
 			//Disable thought cloud
 			renderer.enabled = false;
-			// A new player never gets the tweens, so the bubble is removed before it appears.
+			// A returning player never gets the tweens, so the bubble is removed before it appears.
 			Destroy( gameObject );
 		}
 		else
