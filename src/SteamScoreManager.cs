@@ -15,13 +15,13 @@ public class SteamScoreManager : ScoreManager
     private Dictionary<string, ManagedSteam.SteamTypes.LeaderboardHandle> boards;
 
     //---Steam Score Reporting
-    private List<SteamScoreManager.SteamLeaderboardRequest> leaderboardRequests;
+    private List<SteamLeaderboardRequest> leaderboardRequests;
 
     //---Steam Score Reporting
-    private SteamScoreManager.SteamLeaderboardRequest currentRequest;
+    private SteamLeaderboardRequest currentRequest;
 
     //---Steam Score Reporting
-    private List<SteamScoreManager.SteamScoreReport> scoreReports;
+    private List<SteamScoreReport> scoreReports;
 
     //---Steam Score Requests
     private List<SteamScoreRequest> scoreRequests;
@@ -49,10 +49,10 @@ public class SteamScoreManager : ScoreManager
         this.boards = new Dictionary<string, ManagedSteam.SteamTypes.LeaderboardHandle>();
         // Board-find requests queue, served strictly front first; currentRequest is non-null while
         // a find is waiting on Steam.
-        this.leaderboardRequests = new List<SteamScoreManager.SteamLeaderboardRequest>();
+        this.leaderboardRequests = new List<SteamLeaderboardRequest>();
         this.currentRequest = null;
-        this.scoreReports = new List<SteamScoreManager.SteamScoreReport>();
-        this.scoreRequests = new List<SteamScoreManager.SteamScoreRequest>();
+        this.scoreReports = new List<SteamScoreReport>();
+        this.scoreRequests = new List<SteamScoreRequest>();
     }
 
     /// <summary>
@@ -151,7 +151,7 @@ public class SteamScoreManager : ScoreManager
                 else
                 {
                     //--Queue score message.
-                    SteamScoreManager.SteamScoreReport scoreReport = new SteamScoreManager.SteamScoreReport();
+                    SteamScoreReport scoreReport = new SteamScoreReport();
                     scoreReport.leaderboardId = leaderboardId;
                     scoreReport.score = score;
                     this.scoreReports.Add(scoreReport);
@@ -248,11 +248,11 @@ public class SteamScoreManager : ScoreManager
             //--If we already have the leaderboard, we can post any scores
             for(int i = scoreReports.Count - 1; i >= 0; i--)
             {
-                SteamScoreManager.SteamScoreReport report = scoreReports[i];
+                SteamScoreReport report = scoreReports[i];
                 if (report.leaderboardId == leaderboardId)
                 {
-                    int[] meowzers = new int[1];
-                    steamStats.UploadLeaderboardScore(boards[leaderboardId], ManagedSteam.SteamTypes.LeaderboardUploadScoreMethod.KeepBest, report.score, meowzers);
+                    int[] scoreDetails = new int[1];
+                    steamStats.UploadLeaderboardScore(boards[leaderboardId], ManagedSteam.SteamTypes.LeaderboardUploadScoreMethod.KeepBest, report.score, scoreDetails);
                     scoreReports.RemoveAt(i);
                 }
             }
@@ -261,8 +261,8 @@ public class SteamScoreManager : ScoreManager
             // answers one of them.
             for (int i = scoreRequests.Count - 1; i >= 0; i--)
             {
-                SteamScoreManager.SteamScoreRequest cHandle = scoreRequests[i];
-                if (cHandle.leaderboardId == leaderboardId)
+                SteamScoreRequest scoreRequest = scoreRequests[i];
+                if (scoreRequest.leaderboardId == leaderboardId)
                 {
                     // Asks for entries around the user, from -1 to 1: the user's own row and the
                     // rows right above and below.
@@ -378,12 +378,12 @@ public class SteamScoreManager : ScoreManager
             List<ScoreboardEntry> entries = new List<ScoreboardEntry>();
             string leaderboardId = GetLeaderboardIdFromHandle(value.Leaderboard);
 
-            int[] forceChinaShen = new int[1];
+            int[] entryDetails = new int[1];
 
             for (int i = 0; i < value.EntryCount; i++)
             {
                 ManagedSteam.SteamTypes.LeaderboardEntry lEntry;
-                if (steamStats.GetDownloadedLeaderboardEntry(value.Entries, i, out lEntry, forceChinaShen))
+                if (steamStats.GetDownloadedLeaderboardEntry(value.Entries, i, out lEntry, entryDetails))
                 {
                     ScoreboardEntry sEntry = new ScoreboardEntry();
                     sEntry.score = lEntry.Score;
@@ -398,11 +398,11 @@ public class SteamScoreManager : ScoreManager
             // in SteamFindLeaderboard.
             for (int i = scoreRequests.Count - 1; i >= 0; i--)
             {
-                SteamScoreManager.SteamScoreRequest cHandle = scoreRequests[i];
-                if (cHandle.leaderboardId == leaderboardId)
+                SteamScoreRequest scoreRequest = scoreRequests[i];
+                if (scoreRequest.leaderboardId == leaderboardId)
                 {
-                    if (cHandle.callbackScores != null)
-                        cHandle.callbackScores(entries, false);
+                    if (scoreRequest.callbackScores != null)
+                        scoreRequest.callbackScores(entries, false);
                     scoreRequests.RemoveAt(i);
                     break;
                 }
