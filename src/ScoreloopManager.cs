@@ -16,13 +16,13 @@ public class ScoreloopManager : ScoreManager
 	Texture BlackTexture;
 	static Reign.Achievement[] achievements;
 
-	public static ScoreloopManager Singleton2{ get; private set; }
+	public static ScoreloopManager Instance{ get; private set; }
 
 	protected override void Init()
 	{
 		base.Init();
 		Debug.Log( "CREATING: ScoreloopManager" );
-		Singleton2 = this;
+		Instance = this;
 		
 		BlackTexture = (Texture)Resources.Load( "BB10Achievements/BlackBerryAwardBackground" );
 		
@@ -164,14 +164,13 @@ public class ScoreloopManager : ScoreManager
 
 	Texture getAchievementTexture( Achievement achievement )
 	{
-		Texture t = null;
-		foreach ( Reign.Achievement achievement2 in achievements ) {
+		foreach ( Reign.Achievement reignAchievement in achievements ) {
 			// Matching ignores case because the service ids are stored in lower case.
-			if ( achievement.ToString().ToLower() == achievement2.ID.ToLower() ) {
-				return achievement2.AchievedImage;
+			if ( achievement.ToString().ToLower() == reignAchievement.ID.ToLower() ) {
+				return reignAchievement.AchievedImage;
 			}
 		}
-		return t;
+		return null;
 	}
 	
 	void displayAchievement( Achievement achievement )
