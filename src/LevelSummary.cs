@@ -381,7 +381,7 @@ public class LevelSummary : MonoBehaviour
         SaveData.IncrementSyrupUseCount(GamePlayStats.NumOfSyrupsUsedThisLevel);
         int syrupUses = SaveData.GetSyrupUseCount();
         ScoreManager.Singleton.ReportAchievement(Achievement.UseSyrup15, (((float)syrupUses) / 15) * 100);
-        ScoreManager.Singleton.ReportAchievement(Achievement.UseSyrup50, (((float)syrupUses) / (50)) * 100);
+        ScoreManager.Singleton.ReportAchievement(Achievement.UseSyrup50, (((float)syrupUses) / 50) * 100);
         ScoreManager.Singleton.ReportAchievement(Achievement.UseSyrup100,(((float)syrupUses) / 100) * 100);
     }
 
