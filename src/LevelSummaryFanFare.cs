@@ -80,13 +80,13 @@ public class LevelSummaryFanfare : MonoBehaviour {
 		dance.AddClip(animalDance, "animalDance");
 		dance.clip = animalDance;
 
-		Animal animalAnimalscript = animal.GetComponent<Animal>();
+		Animal animalScript = animal.GetComponent<Animal>();
 		
 		// The sash starts at the old status and switches to newStatus only at the sash moment near
 		// the end of the fanfare.
-		animalAnimalscript.SetSashBasedOnAwardStatus(oldStatus);
+		animalScript.SetSashBasedOnAwardStatus(oldStatus);
 		if(newStatus > LevelDetailsObject.AwardStatuses.None){
-			animalAnimalscript.SetSilhouette(false);
+			animalScript.SetSilhouette(false);
 		}
 		
 		// Moved to the UI layer so the UI camera that the button uses both renders the animal and
