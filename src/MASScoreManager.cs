@@ -262,7 +262,7 @@ public class MASScoreManager : ScoreManager
 					float percentComplete = unreportedAchievements[ achievement ];
 					// Only progress that was sent leaves the queue; a failed report is sent again on the
 					// next pass.
-					Social.ReportProgress( achievement.ToString(), (double)percentComplete, delegate( bool success ) {
+					Social.ReportProgress( achievement.ToString(), percentComplete, delegate( bool success ) {
 						if ( success ) {
 							unreportedAchievements.Remove( achievement );
 						}
